@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members here.
+/// </summary>
+public class AppleWatchMessenger : MonoBehaviour
+{
+
+
+}

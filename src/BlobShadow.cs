@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class BlobShadow : MonoBehaviour
+{
+	Quaternion initalRot;
+
+	void Start()
+    {
+		initalRot = transform.rotation;
+	}
+
+	/// <summary>
+	/// Restores the starting world rotation after everything else has moved this frame, so the
+	/// shadow never turns.
+	/// </summary>
+	void LateUpdate()
+    {
+		transform.rotation = initalRot;
+	}
+}

@@ -1,0 +1,6 @@
+	/// <summary>
+	/// Marker component. Buttons carrying it get no click sound from CheckUIButton.
+	/// </summary>
+	public class StopClickSound : UnityEngine.MonoBehaviour {
+
+	}
