@@ -195,7 +195,7 @@ public class BeatFriendContentTiler : MonoBehaviour {
             }
         }
 
-        SocialConduit.SendMessages(challengers, new LocalData.Message("Challenge", _level.ToString()));
+        SocialConduit.SendMessages(challengers, new ParseModule.LocalData.Message("Challenge", _level.ToString()));
     }
     #endregion
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Ads;
-using Ads.AdVendor;
+using static Ads.AdVendor;
 using UserInterface.System;
 
 // Holds the state of the grid and provides various grid utilities

@@ -108,7 +108,7 @@ public static class LevelEndNavigation
     /// </summary>
     public static void QuickplayExit(LevelData data)
     {
-        int currentPack = data.quest;
+        int currentPack = data.map;
         
         List<int> available = QuickplayMediator.GetAvailablePacks();
         for (int i = 0; i < available.Count; i++)

@@ -95,7 +95,7 @@ public class QuickplayDealPopupControl : AnimatedPopupControl
 
         Store.Purchase(_product, (result, receipt) => 
         {
-            if (result != PurchaseResult.Succeeded) return;
+            if (result != PurchaseResult.Success) return;
 
             // If assets still need downloading, the view switch waits until the download popup
             // finishes.

@@ -437,7 +437,7 @@ public class QuickplaySlide : MonoBehaviour
             // slide back to Closed.
             QuickplayMediator.Purchase(_packIndex, (PurchaseResult result) =>
             {
-                if(result == PurchaseResult.Successful)
+                if(result == PurchaseResult.Success)
                 {
                     SetImmediateStatus(QuickplayMediator.GetPackState(_packIndex));
                 }

@@ -69,8 +69,9 @@ public class QuitConfirmationPopupControl : AnimatedPopupControl
     /// <summary>
     /// Dettaches event handlers when destroyed.
     /// </summary>
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         if (_attached)
         {
             LifeTracker.LifeUpdatedEvent -= LifeUpdatedEvent;

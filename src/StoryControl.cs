@@ -39,8 +39,8 @@ public class StoryControl : UiControl
         }
 
         _skipText.SetActive(false);
-        // Volume 0 starts the intro music silent while it fades in.
-        AudioPool.Instance.ForceNewMusicTrack(Audio.GetClip("introMusic"), fadeTime: 0.5f, volume: 0f);
+        // The intro music fades in from silence.
+        AudioPool.Instance.ForceNewMusicTrack(Audio.GetClip("introMusic"), null, 0.5f);
         _soundSource = AudioPool.Instance.PlaySound(Audio.GetClip("introSFX"));
         _skipTicker = 0.0f;
     }

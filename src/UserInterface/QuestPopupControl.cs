@@ -384,8 +384,9 @@ namespace UserInterface
         }
 
 
-        private void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             LifeTracker.LifeUpdatedEvent -= LifeTrackerOnLifeUpdatedEvent;
         }
 

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which side of an AspectLayout follows the other.
+/// </summary>
+public enum AspectScaleMethod
+{
+	WidthFromHeight,
+	HeightFromWidth
+}

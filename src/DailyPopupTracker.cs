@@ -1,0 +1,29 @@
+using System;
+using SocialModule;
+using UserInterface.System;
+
+/// <summary>
+/// One kind of daily popup: shown at most once a day, and only to players signed in to the social
+/// network.
+/// </summary>
+public abstract class DailyPopupTracker
+{
+    public DateTime lastReveal;
+
+    public virtual bool CanShow()
+    {
+        return SocialNetwork.Service.IsLoggedIn && DateTime.Now - lastReveal >= TimeSpan.FromDays(1);
+    }
+
+    public virtual bool CanShowFirstRun()
+    {
+        return CanShow();
+    }
+
+    public abstract void CreatePopup(Action<Popup> callback);
+
+    public void SetLastReveal()
+    {
+        lastReveal = DateTime.Now;
+    }
+}

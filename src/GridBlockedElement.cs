@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A tile on no line of the level: it shows brambles and no line may enter it.
+/// </summary>
+public class GridBlockedElement : IGridElement
+{
+	public SpriteRenderer Sprite { get; set; }
+
+	public Transform SpritePos { get; set; }
+
+	public IntVector2 GridPosition { get; set; }
+
+	public List<GridElement> TileInputs { get; set; }
+
+	public List<GridElement> TileOutputs { get; set; }
+
+	public string BackgroundIdentifier { get; set; }
+
+	public int SpriteId { get; set; }
+
+	public List<int> LineIds { get; set; }
+
+	public void Init()
+	{
+		TileInputs = new List<GridElement>();
+		TileInputs.Add(null);
+		TileOutputs = new List<GridElement>();
+		TileOutputs.Add(null);
+		LineIds = new List<int>();
+		LineIds.Add(-1);
+		BackgroundIdentifier = "Blocked";
+		Sprite.sprite = GridSprites.Instance.GetGlobalSprite(0);
+	}
+
+	public bool LeftTileLogic(GridElement element)
+	{
+		return true;
+	}
+
+	public bool CheckSourcePointReset(GridElement element)
+	{
+		return false;
+	}
+
+	public bool VerifyPointCompletion()
+	{
+		return true;
+	}
+
+	public bool AllowAlphaFade()
+	{
+		return false;
+	}
+
+	public bool CheckValidInput(GridElement element)
+	{
+		return false;
+	}
+
+	public bool ContinueMoveCompletion()
+	{
+		return false;
+	}
+
+	public bool CheckContinuePolling(GridElement element)
+	{
+		return true;
+	}
+
+	public bool CheckSelfCollision(GridElement element)
+	{
+		return false;
+	}
+
+	public bool CheckOtherCollision(GridElement element)
+	{
+		return false;
+	}
+
+	public void ResetElement()
+	{
+	}
+
+	public void BacktrackElement(GridElement element)
+	{
+	}
+
+	public bool CheckBacktrackContinuation()
+	{
+		return false;
+	}
+
+	public void EnterElement(GridElement element)
+	{
+	}
+
+	public void ExitElement(GridElement element, GridElement lastElement)
+	{
+	}
+
+	public void UpdateGraphic()
+	{
+	}
+
+	public void UpdateProgressGraphic()
+	{
+	}
+
+	public GridElement GetTileInput(GridElement element)
+	{
+		return TileInputs[0];
+	}
+
+	public GridElement GetTileOutput(GridElement element)
+	{
+		return TileOutputs[0];
+	}
+
+	public void SetInput(GridElement element)
+	{
+	}
+
+	public void ClearInputOutput(GridElement element)
+	{
+	}
+
+	public void ClearInput()
+	{
+	}
+
+	public void ClearOutput(GridElement element)
+	{
+	}
+
+	public int GetCurrentLineID()
+	{
+		return LineIds[0];
+	}
+}

@@ -1,0 +1,27 @@
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace Purchasing
+{
+    /// <summary>
+    /// An animal skin for a path, owned once bought or won from a chest.
+    /// </summary>
+    public class AnimalProduct : UnlockableProduct
+    {
+        [JsonProperty("uniqueId")]
+        public int UniqueId { get; private set; }
+
+        [JsonProperty("path")]
+        public int Path { get; private set; }
+
+        public string Animal()
+        {
+            return GetDisplayName();
+        }
+
+        public Sprite AnimalHead()
+        {
+            return Resources.Load<Sprite>(string.Format("AnimalHead_{0}", UniqueId));
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Purchasing
+{
+    public enum PurchaseResult
+    {
+        Success,
+        InsufficientFunds,
+        Failed
+    }
+}

@@ -1,0 +1,92 @@
+using ParseModule;
+
+/// <summary>
+/// Answers the map and level screens' questions about the player's saved progress.
+/// </summary>
+public static class StorageMediator
+{
+	/// <summary>
+	/// Timed levels that make up each map's roadblock.
+	/// </summary>
+	public const int LevelsPerRoadblock = 5;
+
+	/// <summary>
+	/// The furthest level finished: map 0, quest 0, level -1 before any.
+	/// </summary>
+	public static LevelData Progress
+	{
+		get { return GameStateController.GameState.Progress; }
+	}
+
+	/// <summary>
+	/// The furthest quest open to the player. Once the last quest of a map is finished, the quest
+	/// equals the map's quest count (its roadblock) until the roadblock is completed, then the next
+	/// map opens.
+	/// </summary>
+	public static LevelData UnlockedProgress
+	{
+		get
+		{
+			LevelData progress = Progress;
+			if (progress.level < 0)
+				return new LevelData(0, 0, 0);
+			if (!QuestFinished(progress.map, progress.quest))
+				return new LevelData(progress.map, progress.quest, progress.level);
+			if (progress.quest + 1 < MapConstants.QuestAmount(progress.map))
+				return new LevelData(progress.map, progress.quest + 1, 0);
+			if (GameStateController.GameState.RoadblocksCompleted > progress.map)
+				return new LevelData(progress.map + 1, 0, 0);
+			return new LevelData(progress.map, MapConstants.QuestAmount(progress.map), 0);
+		}
+	}
+
+	public static ScoreHolder GetScore(int map, int quest, int level)
+	{
+		LevelData data = new LevelData(map, quest, level);
+		return new ScoreHolder {
+			score = GameStateController.RetrieveUserScore(data),
+			stars = GameStateController.RetrieveUserStarCount(data)
+		};
+	}
+
+	public static int GetStars(LevelData level)
+	{
+		return GameStateController.RetrieveUserStarCount(level);
+	}
+
+	/// <summary>
+	/// Average stars over the quest's levels, unfinished ones counting 0, rounded down.
+	/// </summary>
+	public static int GetStarsAvg(int map, int quest)
+	{
+		int amount = MapConstants.PuzzleAmount(map, quest);
+		if (amount == 0)
+			return 0;
+		int total = 0;
+		for (int i = 0; i < amount; i++)
+			total += GetStars(new LevelData(map, quest, i));
+		return total / amount;
+	}
+
+	public static float GetScoresAvg(int map, int quest)
+	{
+		int amount = MapConstants.PuzzleAmount(map, quest);
+		if (amount == 0)
+			return 0f;
+		float total = 0f;
+		for (int i = 0; i < amount; i++)
+			total += GetScore(map, quest, i).score;
+		return total / amount;
+	}
+
+	private static bool QuestFinished(int map, int quest)
+	{
+		int amount = MapConstants.PuzzleAmount(map, quest);
+		for (int i = 0; i < amount; i++)
+		{
+			if (GetScore(map, quest, i).score <= 0f)
+				return false;
+		}
+		return amount > 0;
+	}
+}

@@ -1,0 +1,10 @@
+namespace UserInterface.Store
+{
+	public enum StoreType
+	{
+		Gold,
+		Booster,
+		Hint,
+		Totem
+	}
+}

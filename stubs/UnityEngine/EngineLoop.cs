@@ -1,0 +1,462 @@
+// Part of the Unity engine stand-in: the frame loop that the host and tests drive, with the scene registry and lifecycle messages.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class EngineLoop
+	{
+		// Runs one frame: Start for new behaviours, Update, Invokes, coroutines, LateUpdate,
+		// end-of-frame coroutines, destroys and a pending scene load. Time advances by Time.deltaTime.
+		public static void Step()
+		{
+			Engine.Step();
+		}
+
+		public static void Run(int frames)
+		{
+			for (int i = 0; i < frames; i++)
+				Engine.Step();
+		}
+
+		public static void RunSeconds(float seconds)
+		{
+			Run((int)Math.Ceiling(seconds / Time.unscaledDeltaTime - 0.001));
+		}
+
+		// Destroys every object (DontDestroyOnLoad ones too), stops coroutines and invokes,
+		// resets Time, Input and Screen, and reloads PlayerPrefs.
+		public static void Reset()
+		{
+			Engine.Reset();
+		}
+	}
+
+	internal static class Engine
+	{
+		sealed class InvokeEntry
+		{
+			public MonoBehaviour owner;
+			public string method;
+			public float time;
+			public float rate;
+		}
+
+		sealed class DestroyEntry
+		{
+			public Object target;
+			public float time;
+		}
+
+		static readonly List<GameObject> objects = new List<GameObject>();
+		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+		static readonly List<DestroyEntry> destroyQueue = new List<DestroyEntry>();
+		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		internal static bool inFrame;
+
+		// Registry
+
+		internal static void Register(GameObject go)
+		{
+			objects.Add(go);
+		}
+
+		internal static GameObject[] SceneObjects()
+		{
+			return objects.ToArray();
+		}
+
+		internal static void ComponentAdded(Component component)
+		{
+			MonoBehaviour behaviour = component as MonoBehaviour;
+			if (behaviour == null)
+				return;
+			behaviours.Add(behaviour);
+			if (behaviour.gameObject.activeInHierarchy)
+				Activate(behaviour);
+		}
+
+		// Adds a finished clone (built as a template) to the scene and wakes it.
+		internal static void AddToScene(GameObject root)
+		{
+			List<GameObject> tree = Tree(root);
+			foreach (GameObject go in tree)
+			{
+				go.template = false;
+				objects.Add(go);
+				foreach (Component c in go.components)
+				{
+					MonoBehaviour behaviour = c as MonoBehaviour;
+					if (behaviour != null)
+						behaviours.Add(behaviour);
+				}
+			}
+			if (root.activeInHierarchy)
+				ActiveChanged(root, true);
+		}
+
+		static List<GameObject> Tree(GameObject root)
+		{
+			List<GameObject> tree = new List<GameObject>();
+			AddTree(root, tree);
+			return tree;
+		}
+
+		static void AddTree(GameObject go, List<GameObject> tree)
+		{
+			tree.Add(go);
+			foreach (Transform child in go.transform.children.ToArray())
+				AddTree(child.gameObject, tree);
+		}
+
+		// Lifecycle
+
+		static void Activate(MonoBehaviour behaviour)
+		{
+			if (!behaviour.awoken)
+			{
+				behaviour.awoken = true;
+				Send(behaviour, "Awake");
+			}
+			if (Object.Alive(behaviour) && behaviour.enabled && !behaviour.enabledCalled && behaviour.gameObject.activeInHierarchy)
+			{
+				behaviour.enabledCalled = true;
+				Send(behaviour, "OnEnable");
+			}
+		}
+
+		internal static void ActiveChanged(GameObject go, bool nowActive)
+		{
+			foreach (GameObject g in Tree(go))
+			{
+				if (g.destroyed || g.template)
+					continue;
+				foreach (Component c in g.components.ToArray())
+				{
+					MonoBehaviour behaviour = c as MonoBehaviour;
+					if (behaviour == null || behaviour.destroyed)
+						continue;
+					if (nowActive)
+					{
+						if (g.activeInHierarchy)
+							Activate(behaviour);
+					}
+					else if (behaviour.enabledCalled)
+					{
+						behaviour.enabledCalled = false;
+						StopCoroutines(behaviour);
+						Send(behaviour, "OnDisable");
+					}
+				}
+			}
+		}
+
+		internal static void EnabledChanged(Behaviour b)
+		{
+			MonoBehaviour behaviour = b as MonoBehaviour;
+			if (behaviour == null || behaviour.destroyed || behaviour.gameObject == null || behaviour.gameObject.template)
+				return;
+			if (behaviour.enabled && behaviour.awoken && !behaviour.enabledCalled && behaviour.gameObject.activeInHierarchy)
+			{
+				behaviour.enabledCalled = true;
+				Send(behaviour, "OnEnable");
+			}
+			else if (!behaviour.enabled && behaviour.enabledCalled)
+			{
+				behaviour.enabledCalled = false;
+				Send(behaviour, "OnDisable");
+			}
+		}
+
+		internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
+		{
+			string key = type.AssemblyQualifiedName + ":" + name + ":" + parameterCount;
+			MethodInfo found;
+			if (methods.TryGetValue(key, out found))
+				return found;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (m.Name == name && m.GetParameters().Length == parameterCount && !m.IsGenericMethodDefinition)
+					{
+						found = m;
+						break;
+					}
+				}
+				if (found != null)
+					break;
+			}
+			methods[key] = found;
+			return found;
+		}
+
+		static object Send(MonoBehaviour behaviour, string message)
+		{
+			MethodInfo method = FindMethod(behaviour.GetType(), message, 0);
+			if (method == null)
+				return null;
+			try
+			{
+				return method.Invoke(behaviour, null);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+				return null;
+			}
+		}
+
+		// Frame
+
+		internal static void Step()
+		{
+			Time.BeginFrame();
+			inFrame = true;
+			try
+			{
+				MonoBehaviour[] current = behaviours.ToArray();
+				foreach (MonoBehaviour b in current)
+				{
+					if (!b.destroyed && b.enabledCalled && !b.started)
+					{
+						b.started = true;
+						IEnumerator routine = Send(b, "Start") as IEnumerator;
+						if (routine != null && !b.destroyed)
+							b.StartCoroutine(routine);
+					}
+				}
+				current = behaviours.ToArray();
+				foreach (MonoBehaviour b in current)
+				{
+					if (!b.destroyed && b.enabledCalled && b.started)
+						Send(b, "Update");
+				}
+				RunInvokes();
+				foreach (Coroutine c in coroutines.ToArray())
+				{
+					if (c.Ready())
+						c.Resume();
+				}
+				foreach (MonoBehaviour b in current)
+				{
+					if (!b.destroyed && b.enabledCalled && b.started)
+						Send(b, "LateUpdate");
+				}
+				foreach (Coroutine c in coroutines.ToArray())
+				{
+					if (c.ReadyAtEndOfFrame())
+						c.Resume();
+				}
+				coroutines.RemoveAll(c => c.done);
+				ProcessDestroys();
+				SceneManagement.SceneManager.FinishPendingLoad();
+				ProcessDestroys();
+			}
+			finally
+			{
+				inFrame = false;
+				Input.EndFrame();
+			}
+		}
+
+		// Coroutines and Invoke
+
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			foreach (Coroutine c in coroutines)
+			{
+				if (ReferenceEquals(c.owner, owner))
+					c.Stop();
+			}
+		}
+
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate)
+		{
+			invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, rate = rate });
+		}
+
+		internal static void CancelInvokes(MonoBehaviour owner, string method)
+		{
+			invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+		}
+
+		internal static bool IsInvoking(MonoBehaviour owner, string method)
+		{
+			return invokes.Exists(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+		}
+
+		static void RunInvokes()
+		{
+			foreach (InvokeEntry e in invokes.ToArray())
+			{
+				if (!invokes.Contains(e))
+					continue;
+				if (e.owner.destroyed)
+				{
+					invokes.Remove(e);
+					continue;
+				}
+				if (Time.time + 0.00001f < e.time)
+					continue;
+				if (e.rate > 0f)
+					e.time += e.rate;
+				else
+					invokes.Remove(e);
+				MethodInfo method = FindMethod(e.owner.GetType(), e.method, 0);
+				if (method == null)
+				{
+					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
+					continue;
+				}
+				try
+				{
+					method.Invoke(e.owner, null);
+				}
+				catch (TargetInvocationException ex)
+				{
+					Debug.LogException(ex.InnerException ?? ex);
+				}
+			}
+		}
+
+		// Destroy
+
+		internal static void ScheduleDestroy(Object target, float delay)
+		{
+			destroyQueue.Add(new DestroyEntry { target = target, time = Time.time + delay });
+		}
+
+		static void ProcessDestroys()
+		{
+			while (true)
+			{
+				DestroyEntry due = destroyQueue.Find(e => e.time <= Time.time + 0.00001f);
+				if (due == null)
+					return;
+				destroyQueue.Remove(due);
+				DestroyNow(due.target);
+			}
+		}
+
+		internal static void DestroyNow(Object target)
+		{
+			if (!Object.Alive(target))
+				return;
+			GameObject go = target as GameObject;
+			if (go != null)
+			{
+				List<GameObject> tree = Tree(go);
+				foreach (GameObject g in tree)
+				{
+					foreach (Component c in g.components.ToArray())
+					{
+						MonoBehaviour b = c as MonoBehaviour;
+						if (b != null && b.enabledCalled)
+						{
+							b.enabledCalled = false;
+							Send(b, "OnDisable");
+						}
+					}
+				}
+				foreach (GameObject g in tree)
+				{
+					foreach (Component c in g.components.ToArray())
+					{
+						MonoBehaviour b = c as MonoBehaviour;
+						if (b != null && b.awoken && !b.destroyed)
+							Send(b, "OnDestroy");
+					}
+				}
+				go.transform.DetachFromParent();
+				HashSet<GameObject> gone = new HashSet<GameObject>(tree, ReferenceEqualityComparer.Instance);
+				foreach (GameObject g in tree)
+				{
+					g.destroyed = true;
+					foreach (Component c in g.components)
+						Forget(c);
+				}
+				objects.RemoveAll(o => gone.Contains(o));
+				return;
+			}
+			Component component = target as Component;
+			if (component != null)
+			{
+				if (component is Transform)
+				{
+					Debug.LogError("Destroying the transform component is not allowed.");
+					return;
+				}
+				MonoBehaviour b = component as MonoBehaviour;
+				if (b != null && b.enabledCalled)
+				{
+					b.enabledCalled = false;
+					Send(b, "OnDisable");
+				}
+				if (b != null && b.awoken)
+					Send(b, "OnDestroy");
+				List<Component> list = component.gameObject.components;
+				int index = list.FindIndex(c => ReferenceEquals(c, component));
+				if (index >= 0)
+					list.RemoveAt(index);
+				Forget(component);
+				return;
+			}
+			target.destroyed = true;
+		}
+
+		static void Forget(Component c)
+		{
+			c.destroyed = true;
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b == null)
+				return;
+			int index = behaviours.FindIndex(x => ReferenceEquals(x, b));
+			if (index >= 0)
+				behaviours.RemoveAt(index);
+			StopCoroutines(b);
+			CancelInvokes(b, null);
+		}
+
+		// Scene loads: every root not kept by DontDestroyOnLoad goes.
+		internal static void UnloadScene()
+		{
+			foreach (GameObject go in objects.ToArray())
+			{
+				if (!go.destroyed && go.transform.parent == null && !go.keptOnLoad)
+					DestroyNow(go);
+			}
+		}
+
+		internal static void Reset()
+		{
+			foreach (GameObject go in objects.ToArray())
+			{
+				if (!go.destroyed && go.transform.parent == null)
+					DestroyNow(go);
+			}
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components)
+					c.destroyed = true;
+			}
+			objects.Clear();
+			behaviours.Clear();
+			coroutines.Clear();
+			invokes.Clear();
+			destroyQueue.Clear();
+			inFrame = false;
+			Time.Reset();
+			Input.Reset();
+			Screen.Reset();
+			PlayerPrefs.Reload();
+			Resources.ClearCache();
+			SceneManagement.SceneManager.Reset();
+		}
+	}
+}

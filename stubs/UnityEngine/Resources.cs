@@ -1,0 +1,185 @@
+// Part of the Unity engine stand-in: Resources (TextAssets from files, prefabs from .prefab files naming their root components, blank art placeholders) and TextAsset.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+		static readonly Dictionary<string, Object> art = new Dictionary<string, Object>();
+
+		// The folder that stands in for the Resources folders (src/Resources is copied to the output).
+		public static string RootPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path, typeof(T)) as T;
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance))
+			{
+				GameObject prefab = LoadPrefab(path);
+				if (prefab == null || systemTypeInstance == typeof(GameObject))
+					return prefab;
+				return prefab.GetComponent(systemTypeInstance);
+			}
+			if (systemTypeInstance == typeof(TextAsset))
+				return LoadText(path);
+			if (systemTypeInstance == typeof(Object))
+				return (Object)LoadPrefab(path) ?? LoadText(path);
+			return LoadArt(path, systemTypeInstance);
+		}
+
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object
+		{
+			ResourceRequest request = new ResourceRequest();
+			request.loaded = Load(path, typeof(T));
+			request.done = true;
+			return request;
+		}
+
+		internal static void ClearCache()
+		{
+			prefabs.Clear();
+			art.Clear();
+		}
+
+		static GameObject LoadPrefab(string path)
+		{
+			GameObject prefab;
+			if (prefabs.TryGetValue(path, out prefab) && Object.Alive(prefab))
+				return prefab;
+			string file = FindFile(path, true);
+			if (file == null)
+				return null;
+			List<Type> types = new List<Type>();
+			foreach (string line in File.ReadAllLines(file))
+			{
+				string typeName = line.Trim();
+				if (typeName.Length == 0)
+					continue;
+				Type type = Cloner.ResolveComponentType(typeName);
+				if (type == null)
+					Debug.LogError("Prefab " + path + " names an unknown component type: " + typeName);
+				else
+					types.Add(type);
+			}
+			prefab = Cloner.BuildTemplate(LastSegment(path), types);
+			prefabs[path] = prefab;
+			return prefab;
+		}
+
+		static TextAsset LoadText(string path)
+		{
+			string file = FindFile(path, false);
+			if (file == null)
+				return null;
+			TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+			asset.name = LastSegment(path);
+			return asset;
+		}
+
+		static Object LoadArt(string path, Type type)
+		{
+			if (type.IsAbstract)
+				return null;
+			string key = type.FullName + ":" + path;
+			Object asset;
+			if (art.TryGetValue(key, out asset) && Object.Alive(asset))
+				return asset;
+			asset = (Object)Activator.CreateInstance(type, true);
+			asset.name = LastSegment(path);
+			art[key] = asset;
+			return asset;
+		}
+
+		static string LastSegment(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			return slash < 0 ? path : path.Substring(slash + 1);
+		}
+
+		// Finds <RootPath>/<path>.<any extension> (or <path> itself); names match without regard to case, as in Unity.
+		static string FindFile(string path, bool prefab)
+		{
+			string[] parts = path.Replace('\\', '/').Trim('/').Split('/');
+			string dir = RootPath;
+			for (int i = 0; i < parts.Length - 1; i++)
+			{
+				if (!Directory.Exists(dir))
+					return null;
+				string next = null;
+				foreach (string d in Directory.GetDirectories(dir))
+				{
+					if (string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase))
+					{
+						next = d;
+						break;
+					}
+				}
+				if (next == null)
+					return null;
+				dir = next;
+			}
+			if (!Directory.Exists(dir))
+				return null;
+			string name = parts[parts.Length - 1];
+			string[] files = Directory.GetFiles(dir);
+			Array.Sort(files, StringComparer.Ordinal);
+			foreach (string f in files)
+			{
+				string extension = Path.GetExtension(f);
+				bool isPrefab = string.Equals(extension, ".prefab", StringComparison.OrdinalIgnoreCase);
+				if (isPrefab != prefab || string.Equals(extension, ".meta", StringComparison.OrdinalIgnoreCase))
+					continue;
+				if (string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)
+					|| (!prefab && string.Equals(Path.GetFileName(f), name, StringComparison.OrdinalIgnoreCase)))
+					return f;
+			}
+			return null;
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] data;
+
+		public TextAsset() : this(new byte[0])
+		{
+		}
+
+		internal TextAsset(byte[] bytes)
+		{
+			data = bytes;
+		}
+
+		public string text
+		{
+			get
+			{
+				string s = Encoding.UTF8.GetString(data);
+				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
+			}
+		}
+
+		public byte[] bytes
+		{
+			get { return data; }
+		}
+
+		public override string ToString()
+		{
+			return text;
+		}
+	}
+}

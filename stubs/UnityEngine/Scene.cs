@@ -1,0 +1,79 @@
+// Part of the Unity engine stand-in: scene loads. Scenes are not written: a loaded scene starts empty, and every root object not kept by DontDestroyOnLoad is destroyed.
+using System.Collections.Generic;
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
+		internal string sceneName;
+		internal int index;
+
+		public string name
+		{
+			get { return sceneName; }
+		}
+
+		public int buildIndex
+		{
+			get { return index; }
+		}
+	}
+
+	public static class SceneManager
+	{
+		static readonly List<string> names = new List<string> { "" };
+		static Scene active = new Scene { sceneName = "" };
+		static string pending;
+		static AsyncOperation pendingOperation;
+
+		public static Scene GetActiveScene()
+		{
+			return active;
+		}
+
+		// The load happens at the end of the current frame, as in Unity.
+		public static void LoadScene(string sceneName)
+		{
+			pending = sceneName;
+			pendingOperation = null;
+		}
+
+		public static void LoadScene(int sceneBuildIndex)
+		{
+			LoadScene(sceneBuildIndex >= 0 && sceneBuildIndex < names.Count ? names[sceneBuildIndex] : sceneBuildIndex.ToString());
+		}
+
+		public static AsyncOperation LoadSceneAsync(string sceneName)
+		{
+			pending = sceneName;
+			pendingOperation = new AsyncOperation();
+			return pendingOperation;
+		}
+
+		internal static void FinishPendingLoad()
+		{
+			if (pending == null)
+				return;
+			string sceneName = pending;
+			AsyncOperation operation = pendingOperation;
+			pending = null;
+			pendingOperation = null;
+			Engine.UnloadScene();
+			if (!names.Contains(sceneName))
+				names.Add(sceneName);
+			active.sceneName = sceneName;
+			active.index = names.IndexOf(sceneName);
+			if (operation != null)
+				operation.done = true;
+		}
+
+		internal static void Reset()
+		{
+			names.Clear();
+			names.Add("");
+			active = new Scene { sceneName = "" };
+			pending = null;
+			pendingOperation = null;
+		}
+	}
+}

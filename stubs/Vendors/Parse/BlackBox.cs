@@ -1,0 +1,4 @@
+// Stands in for the Parse SDK's Parse.Unity.BlackBox: MapState names only its namespace and calls none of it.
+namespace Parse.Unity.BlackBox
+{
+}
