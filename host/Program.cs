@@ -48,7 +48,9 @@ public static class Program
 		string methodName = name[name.Length - 1];
 		string[] arguments = words.Skip(1).ToArray();
 
-		foreach (MonoBehaviour control in Object.FindObjectsOfType<MonoBehaviour>().Reverse())
+		// "Animator.Play StoryOff" stands in for the front-most animator's clip reaching that state,
+		// as the stand-in plays no clips.
+		foreach (Behaviour control in Object.FindObjectsOfType<Behaviour>().Reverse())
 		{
 			if (!control.isActiveAndEnabled || (typeName != null && control.GetType().Name != typeName))
 			{
@@ -56,7 +58,7 @@ public static class Program
 			}
 
 			MethodInfo method = control.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m =>
-				m.Name == methodName && m.GetParameters().Length == arguments.Length && m.DeclaringType.Assembly != typeof(Object).Assembly);
+				m.Name == methodName && m.GetParameters().Length == arguments.Length && (m.DeclaringType.Assembly != typeof(Object).Assembly || typeName == "Animator"));
 
 			if (method == null)
 			{

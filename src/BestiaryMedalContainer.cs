@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ParseModule;
 using Purchasing;
 using UnityEngine;
 using UserInterface.System;
@@ -31,8 +30,7 @@ public class BestiaryMedalContainer : MonoBehaviour
         _category = category;
 
         BestiaryMedal prefab = Resources.Load<BestiaryMedal>(_MEDAL_RESOURCE);
-        // The path's own animal comes first, then its skins.
-        _medals.Add(BestiaryMedal.Spawn(prefab, _medalParent, category, Constants.INITIAL_SELECTED_ANIMALS[category], null, this));
+        // In the products' order: the path's own animal first, then its skins.
         List<AnimalProduct> animals = ProductList.AnimalProducts;
         for (int i = 0; i < animals.Count; i++)
         {
@@ -40,7 +38,7 @@ public class BestiaryMedalContainer : MonoBehaviour
             {
                 continue;
             }
-            _medals.Add(BestiaryMedal.Spawn(prefab, _medalParent, category, animals[i].UniqueId, animals[i], this));
+            _medals.Add(BestiaryMedal.Spawn(prefab, _medalParent, animals[i], this));
         }
 
         int pages = Mathf.Max(1, Mathf.CeilToInt(_medals.Count / (float)_MEDALS_PER_PAGE));

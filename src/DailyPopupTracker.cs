@@ -1,10 +1,8 @@
 using System;
-using SocialModule;
 using UserInterface.System;
 
 /// <summary>
-/// One kind of daily popup: shown at most once a day, and only to players signed in to the social
-/// network.
+/// One kind of daily popup: shown at most once a day.
 /// </summary>
 public abstract class DailyPopupTracker
 {
@@ -12,7 +10,7 @@ public abstract class DailyPopupTracker
 
     public virtual bool CanShow()
     {
-        return SocialNetwork.Service.IsLoggedIn && DateTime.Now - lastReveal >= TimeSpan.FromDays(1);
+        return DateTime.Now - lastReveal >= TimeSpan.FromDays(1);
     }
 
     public virtual bool CanShowFirstRun()

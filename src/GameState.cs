@@ -1,3 +1,4 @@
+using ParseModule;
 using UnityEngine;
 using UserInterface;
 using UserInterface.System;
@@ -124,13 +125,31 @@ public class GameState : UiState
 	}
 
 	/// <summary>
-	/// Stores the result of a quest level, then shows the win popup. Roadblock levels show the
-	/// roadblock win popup, which returns to the map.
+	/// Only the next level of a roadblock not yet cleared counts, so replaying a level adds
+	/// nothing.
+	/// </summary>
+	private void CountRoadblockWin()
+	{
+		ParseModule.LocalData.GameState gameState = GameStateController.GameState;
+		if (_levelData.map < gameState.RoadblocksCompleted || _levelData.level != gameState.RbQuestsCompleted)
+		{
+			return;
+		}
+
+		gameState.RbQuestsCompleted++;
+		gameState.RbQuestCompletedTime = System.DateTime.UtcNow;
+		UserController.Save(null, false, false);
+	}
+
+	/// <summary>
+	/// Stores the result of a quest level, then shows the win popup. A roadblock level counts
+	/// towards its roadblock and shows the roadblock win popup, which returns to the map.
 	/// </summary>
 	public void Win(CompletionData data)
 	{
 		if (IsRoadblock())
 		{
+			CountRoadblockWin();
 			PopupMachine.Spawn(new RoadblockWinPopup(() => StateMachine.LoadNewState(new MapState(true, _levelData))), true);
 			return;
 		}
@@ -139,7 +158,8 @@ public class GameState : UiState
 		if (!_levelData.isFreeplay)
 		{
 			bool questDoneBefore = LevelScores.QuestComplete(_levelData);
-			previousScore = LevelScores.Record(_levelData, data);
+			previousScore = GameStateController.RetrieveUserScore(_levelData);
+			GameStateController.UpdateLevelScore(_levelData, data.score, data.stars, null);
 			FinishedQuest = !questDoneBefore && LevelScores.QuestComplete(_levelData);
 		}
 

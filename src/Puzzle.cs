@@ -367,11 +367,11 @@ public class Puzzle : MonoBehaviour
         else
         {
             quickPlayViewedPuzzle = false;
-            if (ParseModule.GameStateController.GetQpAttemptsCount(_gameState.LevelData.quest, _gameState.LevelData.level) == 0)
+            if (ParseModule.GameStateController.GetQpAttemptsCount(QuickplayMediator.TranslatePackIndex(_gameState.LevelData.map, _gameState.LevelData.quest), _gameState.LevelData.level) == 0)
             {
                 AnalyticsEventHandler.quickPlayInitialLevelAttempt.FireEvent(_gameState.LevelData.quest, _gameState.LevelData.level);
             }
-            ParseModule.GameStateController.UpdateQpAttempts(_gameState.LevelData.quest, _gameState.LevelData.level, null);
+            ParseModule.GameStateController.UpdateQpAttempts(QuickplayMediator.TranslatePackIndex(_gameState.LevelData.map, _gameState.LevelData.quest), _gameState.LevelData.level, null);
             AnalyticsEventHandler.quickPlayReportLevelSize.FireEvent(Grid.GridSize.x);
         }
     }

@@ -4,7 +4,8 @@ using UnityEngine;
 namespace Purchasing
 {
     /// <summary>
-    /// An animal skin for a path, owned once bought or won from a chest.
+    /// An animal for a path: the path's own animal, free and owned from the start, or a skin, owned
+    /// once bought or won from a chest.
     /// </summary>
     public class AnimalProduct : UnlockableProduct
     {
@@ -13,6 +14,11 @@ namespace Purchasing
 
         [JsonProperty("path")]
         public int Path { get; private set; }
+
+        public override bool IsConsumed()
+        {
+            return GetDefaultCurrency() == Currency.None || base.IsConsumed();
+        }
 
         public string Animal()
         {

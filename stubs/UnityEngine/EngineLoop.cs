@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
-		// Runs one frame: Start for new behaviours, Update, Invokes, coroutines, LateUpdate,
+		// Runs one frame: Start for new behaviours, Update, Invokes, coroutines, animator transitions, LateUpdate,
 		// end-of-frame coroutines, destroys and a pending scene load. Time advances by Time.deltaTime.
 		public static void Step()
 		{
@@ -242,6 +242,7 @@ namespace UnityEngine
 					if (c.Ready())
 						c.Resume();
 				}
+				Animator.UpdateAll();
 				foreach (MonoBehaviour b in current)
 				{
 					if (!b.destroyed && b.enabledCalled && b.started)
@@ -456,6 +457,7 @@ namespace UnityEngine
 			Screen.Reset();
 			PlayerPrefs.Reload();
 			Resources.ClearCache();
+			Animator.Reset();
 			SceneManagement.SceneManager.Reset();
 		}
 	}

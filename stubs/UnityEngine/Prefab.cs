@@ -9,7 +9,6 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		const int PlaceholderDepth = 3;
 		const int CopyDepth = 7;
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -191,31 +190,129 @@ namespace UnityEngine
 		}
 
 		// Prefab templates
+		//
+		// A prefab file (Resources/<Name>.prefab) holds one entry a line; blank lines and lines starting with # are ignored.
+		//   TypeName                a component on the root object
+		//   field: TypeA TypeB      the placeholder made for the serialized field of that name also carries these components
+		//   field[N], field[N]: A   an array or List field gets N placeholders (each also carrying those components)
+		//   /ChildName: TypeA       a named child of the root carrying these components (/ChildName alone: an empty child)
+		//   field = value           the value of a plain serialized field (text, number, true/false) of a root component
 
-		internal static GameObject BuildTemplate(string name, IEnumerable<Type> rootComponents)
+		// The field entries of the prefab file being built. They apply to the fields of that name in placeholders
+		// too (e.g. _levelIcons[30] gives each page placeholder of _pages[2] its 30 icons).
+		static Dictionary<string, FieldEntry> entries;
+
+		sealed class FieldEntry
+		{
+			public int count;
+			public List<Type> types = new List<Type>();
+		}
+
+		internal static GameObject BuildTemplate(string name, string[] lines, string path)
 		{
 			GameObject root = new GameObject(name, true, true);
-			foreach (Type type in rootComponents)
-				root.AddComponent(type);
-			FillObject(root, 0);
+			Dictionary<string, FieldEntry> fields = new Dictionary<string, FieldEntry>();
+			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
+			foreach (string raw in lines)
+			{
+				string line = raw.Trim();
+				if (line.Length == 0 || line.StartsWith("#"))
+					continue;
+				int equals = line.IndexOf('=');
+				if (equals > 0)
+				{
+					values.Add(new KeyValuePair<string, string>(line.Substring(0, equals).Trim(), line.Substring(equals + 1).Trim()));
+					continue;
+				}
+				int colon = line.IndexOf(':');
+				string head = (colon < 0 ? line : line.Substring(0, colon)).Trim();
+				List<Type> types = ResolveTypes(colon < 0 ? "" : line.Substring(colon + 1), path);
+				int bracket = head.IndexOf('[');
+				if (head.StartsWith("/"))
+					AddComponents(NewChild(root, head.Substring(1).Trim()), types);
+				else if (colon < 0 && bracket < 0)
+					AddComponents(root, ResolveTypes(head, path));
+				else
+				{
+					FieldEntry entry = new FieldEntry();
+					entry.types = types;
+					if (bracket >= 0)
+					{
+						entry.count = int.Parse(head.Substring(bracket + 1, head.IndexOf(']') - bracket - 1));
+						head = head.Substring(0, bracket).Trim();
+					}
+					fields[head] = entry;
+				}
+			}
+			SetValues(root, values, path);
+			entries = fields;
+			FillObject(root, new HashSet<Type>());
+			entries = null;
 			return root;
 		}
 
-		static void FillObject(GameObject go, int depth)
+		static void SetValues(GameObject root, List<KeyValuePair<string, string>> values, string path)
+		{
+			foreach (KeyValuePair<string, string> value in values)
+			{
+				FieldInfo field = null;
+				Component owner = null;
+				foreach (Component c in root.components)
+				{
+					for (Type t = c.GetType(); field == null && t != null && !IsCoreType(t) && t != typeof(object); t = t.BaseType)
+						field = t.GetField(value.Key, Fields);
+					if (field != null)
+					{
+						owner = c;
+						break;
+					}
+				}
+				if (field == null || !IsSerialized(field))
+					Debug.LogError("Prefab " + path + " sets an unknown field: " + value.Key);
+				else
+					field.SetValue(owner, Convert.ChangeType(value.Value, field.FieldType, global::System.Globalization.CultureInfo.InvariantCulture));
+			}
+		}
+
+		static List<Type> ResolveTypes(string names, string path)
+		{
+			List<Type> types = new List<Type>();
+			foreach (string typeName in names.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+			{
+				Type type = ResolveComponentType(typeName);
+				if (type == null)
+					Debug.LogError("Prefab " + path + " names an unknown component type: " + typeName);
+				else
+					types.Add(type);
+			}
+			return types;
+		}
+
+		static void AddComponents(GameObject go, List<Type> types)
+		{
+			foreach (Type type in types)
+				go.AddComponent(type);
+		}
+
+		static void FillObject(GameObject go, HashSet<Type> path)
 		{
 			foreach (Component c in go.components.ToArray())
 			{
 				if (!(c is Transform))
-					Fill(c, c, go, depth);
+					Fill(c, c, go, path);
 			}
 		}
 
-		// Gives each unset serialized field a blank: "" for strings, empty arrays and lists, new [Serializable]
-		// objects, and for UnityEngine.Object fields a placeholder (a child GameObject named after the field
-		// carrying the component, or a blank asset).
-		static void Fill(object target, Component owner, GameObject go, int depth)
+		// Gives each unset serialized field a blank: "" for strings, arrays and lists (empty unless the prefab file
+		// gives a count), new [Serializable] objects, and for UnityEngine.Object fields a placeholder (a child
+		// GameObject named after the field carrying the component, or a blank asset). Placeholders are filled in
+		// turn, except for a type already being filled further up (so a cycle of types ends).
+		static void Fill(object target, Component owner, GameObject go, HashSet<Type> path)
 		{
-			for (Type t = target.GetType(); t != null && !IsCoreType(t) && t != typeof(object); t = t.BaseType)
+			Type own = target.GetType();
+			if (!path.Add(own))
+				return;
+			for (Type t = own; t != null && !IsCoreType(t) && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
@@ -224,59 +321,79 @@ namespace UnityEngine
 					object value = f.GetValue(target);
 					if (value is Object ? Object.Alive((Object)value) : value != null)
 						continue;
-					object blank = Blank(f, owner, go, depth);
+					if (typeof(Object).IsAssignableFrom(f.FieldType) && f.IsDefined(typeof(HideInInspector), true))
+						continue;
+					FieldEntry entry;
+					entries.TryGetValue(f.Name, out entry);
+					object blank = Blank(f.FieldType, f.Name, owner, go, entry, path);
 					if (blank != null)
 						f.SetValue(target, blank);
 				}
 			}
+			path.Remove(own);
 		}
 
-		static object Blank(FieldInfo f, Component owner, GameObject go, int depth)
+		static object Blank(Type type, string name, Component owner, GameObject go, FieldEntry entry, HashSet<Type> path)
 		{
-			Type type = f.FieldType;
+			List<Type> types = entry != null ? entry.types : new List<Type>();
+			int count = entry != null ? entry.count : 0;
+			if (type.IsValueType)
+				return Activator.CreateInstance(type);
 			if (type == typeof(string))
 				return "";
 			if (type.IsArray)
-				return Array.CreateInstance(type.GetElementType(), 0);
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-				return Activator.CreateInstance(type);
-			if (typeof(Object).IsAssignableFrom(type))
 			{
-				if (f.IsDefined(typeof(HideInInspector), true))
-					return null;
-				return Placeholder(type, f.Name, owner, go, depth);
+				Array array = Array.CreateInstance(type.GetElementType(), count);
+				for (int i = 0; i < count; i++)
+					array.SetValue(Blank(type.GetElementType(), name + "[" + i + "]", owner, go, Element(types), path), i);
+				return array;
 			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(type);
+				for (int i = 0; i < count; i++)
+					list.Add(Blank(type.GetGenericArguments()[0], name + "[" + i + "]", owner, go, Element(types), path));
+				return list;
+			}
+			if (typeof(Object).IsAssignableFrom(type))
+				return Placeholder(type, name, owner, go, entry, path);
 			if (type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
-				&& type.GetConstructor(Type.EmptyTypes) != null && depth < PlaceholderDepth)
+				&& type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				object instance = Activator.CreateInstance(type);
-				Fill(instance, owner, go, depth + 1);
+				Fill(instance, owner, go, path);
 				return instance;
 			}
 			return null;
 		}
 
-		static Object Placeholder(Type type, string fieldName, Component owner, GameObject go, int depth)
+		static FieldEntry Element(List<Type> types)
 		{
+			FieldEntry entry = new FieldEntry();
+			entry.types = types;
+			return entry;
+		}
+
+		// A field that the prefab file names (and each element of an array) always gets a child of its own.
+		static Object Placeholder(Type type, string fieldName, Component owner, GameObject go, FieldEntry entry, HashSet<Type> path)
+		{
+			List<Type> types = entry != null ? entry.types : new List<Type>();
 			if (type == typeof(GameObject))
-				return NewChild(go, fieldName);
+				return NewPlaceholderChild(go, fieldName, null, types, path);
 			if (typeof(Transform).IsAssignableFrom(type))
 			{
-				GameObject child = NewChild(go, fieldName);
+				GameObject child = NewPlaceholderChild(go, fieldName, null, types, path);
 				return type == typeof(RectTransform) ? child.MakeRectTransform() : child.transform;
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				Component own = go.GetComponent(type);
-				if (own != null && !ReferenceEquals(own, owner))
+				if (own != null && !ReferenceEquals(own, owner) && entry == null)
 					return own;
 				Type concrete = Concrete(type);
-				if (concrete == null || depth >= PlaceholderDepth)
+				if (concrete == null)
 					return null;
-				GameObject child = NewChild(go, fieldName);
-				Component component = child.AddComponent(concrete);
-				FillObject(child, depth + 1);
-				return component;
+				return NewPlaceholderChild(go, fieldName, concrete, types, path).GetComponent(concrete);
 			}
 			Type assetType = Concrete(type);
 			if (assetType == null || type == typeof(Object))
@@ -284,6 +401,20 @@ namespace UnityEngine
 			Object asset = (Object)Activator.CreateInstance(assetType, true);
 			asset.name = fieldName;
 			return asset;
+		}
+
+		// A child carrying the component (if any) and the extra types, and, as Unity's buttons and toggles carry
+		// one, an Image beside a Selectable; its components are filled in turn.
+		static GameObject NewPlaceholderChild(GameObject go, string name, Type component, List<Type> types, HashSet<Type> path)
+		{
+			GameObject child = NewChild(go, name);
+			if (component != null)
+				child.AddComponent(component);
+			AddComponents(child, types);
+			if (child.GetComponent<UI.Selectable>() != null && child.GetComponent<UI.Graphic>() == null)
+				child.AddComponent<UI.Image>();
+			FillObject(child, path);
+			return child;
 		}
 
 		static GameObject NewChild(GameObject parent, string name)

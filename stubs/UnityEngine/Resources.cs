@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Resources (TextAssets from files, prefabs from .prefab files naming their root components, blank art placeholders) and TextAsset.
+// Part of the Unity engine stand-in: Resources (TextAssets from files, prefabs from .prefab files (format in Prefab.cs), blank art placeholders) and TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,19 +62,7 @@ namespace UnityEngine
 			string file = FindFile(path, true);
 			if (file == null)
 				return null;
-			List<Type> types = new List<Type>();
-			foreach (string line in File.ReadAllLines(file))
-			{
-				string typeName = line.Trim();
-				if (typeName.Length == 0)
-					continue;
-				Type type = Cloner.ResolveComponentType(typeName);
-				if (type == null)
-					Debug.LogError("Prefab " + path + " names an unknown component type: " + typeName);
-				else
-					types.Add(type);
-			}
-			prefab = Cloner.BuildTemplate(LastSegment(path), types);
+			prefab = Cloner.BuildTemplate(LastSegment(path), File.ReadAllLines(file), path);
 			prefabs[path] = prefab;
 			return prefab;
 		}

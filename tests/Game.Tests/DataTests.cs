@@ -5,7 +5,6 @@ using ParseModule;
 using ParseModule.LocalData;
 using UnityEngine;
 using UserInterface;
-using UserInterface.Win;
 using Xunit;
 
 /// <summary>
@@ -25,7 +24,7 @@ public class DataTests
     public void ProgressAndWalletAreKeptAcrossARestart()
     {
         Fresh();
-        LevelScores.Record(new LevelData(0, 0, 0), new CompletionData { score = 150f, stars = 3 });
+        GameStateController.UpdateLevelScore(new LevelData(0, 0, 0), 150f, 3, null);
         WalletController.Currency += 40;
         WalletController.AddDurablePurchase("animal_fox");
         GameStateController.UpdateVirtualGoods(GameStateController.VirtualGoodType.SpinToken, 2);

@@ -21,6 +21,8 @@ public class LaunchTests
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "LaunchTests_" + Guid.NewGuid().ToString("N"));
         EngineLoop.Reset();
+        // The animals that the launch registers are kept for the run of the program.
+        PathMediator._allAnimals.Clear();
         OldVersionPopup.active = false;
         new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
         Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
@@ -35,16 +37,6 @@ public class LaunchTests
         {
             EngineLoop.Step();
         }
-    }
-
-    /// <summary>
-    /// Stands in for the popup's open or close clip reaching its end state.
-    /// </summary>
-    private static void EndAnimation(PopupControl control, string state)
-    {
-        EngineLoop.Run(3);
-        control.GetComponentInChildren<Animator>().Play(state);
-        EngineLoop.Run(2);
     }
 
     [Fact]
@@ -102,18 +94,18 @@ public class LaunchTests
         Assert.IsType<OldVersionPopup>(first.Base);
         Assert.Null(Object.FindObjectOfType<AppExitConfirmationPopupControl>());
 
-        EndAnimation(first, "PopupOnscreen");
+        EngineLoop.Run(5);
         first.Close();
-        EndAnimation(first, "PopupOutscreen");
+        EngineLoop.Run(5);
 
         Assert.True(first == null);
         AppExitConfirmationPopupControl second = Object.FindObjectOfType<AppExitConfirmationPopupControl>();
         Assert.NotNull(second);
         Assert.True(PopupMachine.IsPopupActive);
 
-        EndAnimation(second, "PopupOnscreen");
+        EngineLoop.Run(5);
         second.Close();
-        EndAnimation(second, "PopupOutscreen");
+        EngineLoop.Run(5);
         Assert.False(PopupMachine.IsPopupActive);
     }
 }

@@ -17,7 +17,8 @@ using Object = UnityEngine.Object;
 public class MapTests
 {
     /// <summary>
-    /// Two maps, each of two quests of two levels, with an empty player.
+    /// An empty player with the shipped levels (two bundles: four maps, each of one quest of five
+    /// levels), as the download state makes them ready.
     /// </summary>
     private static void Fresh()
     {
@@ -25,49 +26,70 @@ public class MapTests
         EngineLoop.Reset();
         InScene();
         UserController.Login(null);
-        MapConstants.SetPuzzleBreakdown(new Breakdown { breakdown = new[] { new[] { 2, 2 }, new[] { 2, 2 } } });
+        AssetLibrary.Initialize(() => QuestBreakdown.Generate(null));
+    }
+
+    /// <summary>
+    /// The five levels of map 0's quest won with these stars.
+    /// </summary>
+    private static void WinQuest(params int[] stars)
+    {
+        for (int level = 0; level < stars.Length; level++)
+        {
+            GameStateController.UpdateLevelScore(new LevelData(0, 0, level), 100f, stars[level], null);
+        }
     }
 
     [Fact]
-    public void QuestPopupShowsEachLevelsStarsFromThePlayersData()
+    public void MapShowsEachQuestsStarsAndTheQuestPopupEachLevels()
     {
         Fresh();
-        GameStateController.UpdateLevelScore(new LevelData(0, 1, 0), 120f, 2, null);
+        WinQuest(3, 2, 2, 2, 1);
 
-        // The popup's level buttons, as its prefab holds them.
-        QuestPopupControl template = Resources.Load<QuestPopupControl>("QuestPopup");
-        Set(template, "_questButtons", Children<Button>(template, 2));
-        Set(template, "_questGridSizes", Children<Text>(template, 2));
-        Set(template, "_selectedOverlays", Children<Transform>(template, 2).Select(t => t.gameObject).ToArray());
-        Set(template, "_clearedOverlays", Children<Transform>(template, 2).Select(t => t.gameObject).ToArray());
-        StarControl[] rows = Children<StarControl>(template, 2);
-        foreach (StarControl row in rows)
-        {
-            Set(row, "_stars", Children<Transform>(row, 3).Select(t => t.gameObject).ToArray());
-        }
-        Set(template, "_questStars", rows);
+        // What the map scene holds.
+        Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
+        new GameObject("Scroller").AddComponent<WorldScroller>();
+        CloudBox clouds = new GameObject("Clouds").AddComponent<CloudBox>();
+        clouds.cloudPrefabs = new[] { new GameObject("Cloud", typeof(Cloud)) };
+        clouds.cam = camera.transform;
+        new GameObject("Cloud Wall").AddComponent<CloudWall>();
+        WorldMapTiler tiler = new GameObject("World").AddComponent<WorldMapTiler>();
+        tiler.decorator = tiler.gameObject.AddComponent<WorldMapDecorator>();
 
-        PopupMachine.Spawn(new QuestPopup(new LevelData(0, 1, -1)));
+        StateMachine.State = new MapState(true);
+        EngineLoop.RunSeconds(1f);
 
-        QuestPopupControl control = Object.FindObjectOfType<QuestPopupControl>();
-        StarControl[] shown = (StarControl[])Get(control, "_questStars");
-        Assert.Equal(2, ActiveStars(shown[0]));
-        Assert.Equal(0, ActiveStars(shown[1]));
-        // The first level without stars is the one offered.
-        Assert.True(((GameObject[])Get(control, "_selectedOverlays"))[1].activeSelf);
+        // Maps 0 to 2 are loaded around the player, who stands at map 0's roadblock.
+        Assert.Equal(new[] { 0, 1, 2 }, tiler.MapsLoaded);
+        Assert.Equal(2, ActiveStars(Get(tiler.GetIcon(0, 0), "_stars")));
+        Assert.True(((GameObject)Get(tiler.GetIcon(1, 0), "_locked")).activeSelf);
+        Assert.Same(tiler.GetIcon(0, 1), tiler.FindActiveRoadblock());
+        Assert.Equal(tiler.GetIconPosition(0, 1).z, camera.transform.position.z);
+
+        // Scrolled far off, the quick scroll arrow brings the view back.
+        CenterMapToPosition center = new GameObject("Quick Scroll").AddComponent<CenterMapToPosition>();
+        Set(center, "_quickScrollUp", new GameObject("Up"));
+        Set(center, "_quickScrollDown", new GameObject("Down"));
+        EngineLoop.Step();
+        camera.transform.position = new Vector3(0f, 0f, 90f);
+        EngineLoop.RunSeconds(1f);
+        Assert.True(center.ShowScrollDown);
+        center.QuickScroll();
+        Assert.Equal(tiler.GetIconPosition(0, 1).z, camera.transform.position.z);
+
+        PopupMachine.Spawn(new QuestPopup(new LevelData(0, 0, -1)));
+
+        QuestPopupControl popup = Object.FindObjectOfType<QuestPopupControl>();
+        Assert.Equal(new[] { 3, 2, 2, 2, 1 }, ((StarControl[])Get(popup, "_questStars")).Select(ActiveStars));
+        // Every level is starred, so the first is offered.
+        Assert.True(((GameObject[])Get(popup, "_selectedOverlays"))[0].activeSelf);
     }
 
     [Fact]
     public void RoadblockBlocksTheNextMapUntilItsLevelsAreWon()
     {
         Fresh();
-        for (int quest = 0; quest < 2; quest++)
-        {
-            for (int level = 0; level < 2; level++)
-            {
-                GameStateController.UpdateLevelScore(new LevelData(0, quest, level), 100f, 3, null);
-            }
-        }
+        WinQuest(3, 3, 3, 3, 3);
 
         RoadBlockIcon roadblock = Object.Instantiate(Resources.Load<RoadBlockIcon>("Roadblock"));
         roadblock.Init(new LevelData(0, -1, 0));
@@ -94,26 +116,38 @@ public class MapTests
     }
 
     [Fact]
-    public void BestiaryPageUnlockIsAnnouncedOnceAndKept()
+    public void BestiaryTurnsItsTabsAndPagesAndAnnouncesAnUnlockedPageOnce()
     {
         Fresh();
-        for (int quest = 0; quest < 2; quest++)
-        {
-            for (int level = 0; level < 2; level++)
-            {
-                GameStateController.UpdateLevelScore(new LevelData(0, quest, level), 100f, 3, null);
-            }
-        }
-        GameStateController.UpdateLevelScore(new LevelData(1, 0, 0), 100f, 3, null);
+        WinQuest(3, 3, 3, 3, 3);
 
-        BestiaryMediator.PopupNextUnlock();
+        StateMachine.State = new BestiaryState(BestiaryState.FromState.Map);
+        EngineLoop.RunSeconds(0.5f);
+        BestiaryControl book = Object.FindObjectOfType<BestiaryControl>();
+        // The store's introduction on the first visit.
+        Object.FindObjectOfType<AnimalStoreIntroPopupControl>().ButtonOkay();
 
+        // The store page: the medals of the chosen path, a page of them at a time.
+        book.SelectBookTab(1);
+        EngineLoop.RunSeconds(0.5f);
+        int path1 = ProductList.AnimalProducts.Count(animal => animal.Path == 1);
+        Assert.Equal(path1, Object.FindObjectsOfType<BestiaryMedal>().Length);
+
+        // The diary: 15 stars open the second page of the first category.
+        book.SelectDiaryTab();
+        book.SelectBookTab(1);
+        EngineLoop.RunSeconds(0.5f);
+        Text[] texts = Object.FindObjectOfType<BestiaryDisplay>().GetComponentsInChildren<Text>();
+        Assert.Contains(texts, text => text.text == I2.Loc.ScriptLocalization.Get("BEST_RiverName"));
+
+        // Back on the map (the book's escape blocker is hidden, as its prefab holds it) the page is
+        // announced, and after a restart it is not announced again.
+        ((GameObject)Get(book, "_escapeActiveDependancy")).SetActive(false);
+        book.BackToMenu();
+        EngineLoop.RunSeconds(2f);
         UnlockPopup popup = Object.FindObjectOfType<UnlockPopupControl>().GetPopup<UnlockPopup>();
-        Assert.False(popup.IsPuzzle);
         Assert.Equal(15, popup.GetEntry().starRequirement);
-        Assert.True(popup.GetEntry().IsUnlocked);
 
-        // After a restart the page is still open and is not announced again.
         EngineLoop.Reset();
         InScene();
         UserController.Login(null);
@@ -121,7 +155,7 @@ public class MapTests
 
         Assert.Null(Object.FindObjectOfType<UnlockPopupControl>());
         Assert.True(BestiaryData.GetEntry(0, 1).IsUnlocked);
-        Assert.False(BestiaryData.GetEntry(1, 0).IsUnlocked);
+        Assert.False(BestiaryData.GetEntry(0, 2).IsUnlocked);
     }
 
     [Fact]
@@ -129,11 +163,11 @@ public class MapTests
     {
         Fresh();
         GameStateController.GameState.SpinTokens = 1;
-        new GameObject("Totem").AddComponent<TotemMachine>();
-        Slider slider = new GameObject("Lever Slider").AddComponent<Slider>();
-        new GameObject("Lever").AddComponent<TotemLever>().Init(slider);
+        StateMachine.State = new TotemState();
+        EngineLoop.Step();
 
-        slider.value = 1f;
+        // The lever pulled all the way down.
+        ((Slider)Get(Object.FindObjectOfType<TotemControl>(), "_totemSlider")).value = 1f;
         EngineLoop.Step();
 
         Assert.Equal(0, GameStateController.GameState.SpinTokens);
@@ -149,17 +183,14 @@ public class MapTests
     [Fact]
     public void LegendShowsNewAnimalsOnlyUntilItIsOpened()
     {
-        Fresh();
-        GameStateController.GameState.IntroducedAnimals = 2;
-        LegendDisplay display = new GameObject("Legend Button").AddComponent<LegendDisplay>();
-        display._legendLabel = new GameObject("Label").AddComponent<Text>();
-        display._legendIndicator = new GameObject("Indicator");
-        EngineLoop.Step();
+        // The first level introduces its animal.
+        RoadblockTests.Play(new LevelData(0, 0, 0));
+        LegendDisplay display = Object.FindObjectOfType<LegendDisplay>();
 
         Assert.True(display._legendIndicator.activeSelf);
-        Assert.Equal("2", display._legendLabel.text);
+        Assert.Equal("1", display._legendLabel.text);
 
-        PopupMachine.Spawn(new LegendPopup());
+        Object.FindObjectOfType<GameControl>().ShowLegend();
 
         Assert.False(display._legendIndicator.activeSelf);
         Assert.Equal("0", display._legendLabel.text);
@@ -190,21 +221,9 @@ public class MapTests
         Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
     }
 
-    private static int ActiveStars(StarControl row)
+    private static int ActiveStars(object row)
     {
         return ((GameObject[])Get(row, "_stars")).Count(star => star.activeSelf);
-    }
-
-    private static T[] Children<T>(Component parent, int amount) where T : Component
-    {
-        T[] children = new T[amount];
-        for (int i = 0; i < amount; i++)
-        {
-            GameObject child = new GameObject(typeof(T).Name + i);
-            child.transform.SetParent(parent.transform, false);
-            children[i] = typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
-        }
-        return children;
     }
 
     private static FieldInfo Field(object target, string name)

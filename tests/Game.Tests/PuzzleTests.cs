@@ -19,16 +19,20 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class PuzzleTests
 {
+    /// <summary>
+    /// A fresh start of the program: the launch logs in, loads the products and registers the
+    /// player's animals, up to the splash screen.
+    /// </summary>
     private static void Fresh()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "PuzzleTests_" + Guid.NewGuid().ToString("N"));
         EngineLoop.Reset();
-        new GameObject("Reachability").AddComponent<Reachability>();
-        UserController.Login(null);
-        // The player's animals, as the download state reads them from their prefabs.
-        for (int i = 0; i < 10; i++)
+        PathMediator._allAnimals.Clear();
+        new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
+        StateMachine.State = new FirstLoadState();
+        for (int frame = 0; frame < 300 && Object.FindObjectOfType<SplashControl>() == null; frame++)
         {
-            PathMediator._allAnimals[i] = new Animal { id = i, name = "Animal" + i, speed = 1, foodSpritePath = "Food" + i };
+            EngineLoop.Step();
         }
     }
 
@@ -134,7 +138,8 @@ public class PuzzleTests
 
         Drag(HintVendor.GetTutorialLine());
         Drag(HintVendor.GetTutorialLine());
-        EngineLoop.RunSeconds(1);
+        // The win shows once the animals have walked home.
+        EngineLoop.RunSeconds(5);
 
         Assert.True(Puzzle.Instance.GameFinished);
         Assert.Equal(3, ShownWinPopup().CompletionData.stars);

@@ -5,14 +5,16 @@ using System.Reflection;
 using ParseModule;
 using Purchasing;
 using UnityEngine;
+using UnityEngine.UI;
+using UserInterface;
 using UserInterface.System;
 using Xunit;
 
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Quickplay: the shipped pack of two levels, played as quickplay GameStates, its records, arrows
-/// and purchase.
+/// Quickplay: the shipped pack of two levels, opened from the pack list, played as quickplay
+/// GameStates, its records, arrows and purchase.
 /// </summary>
 public class QuickplayTests
 {
@@ -20,16 +22,16 @@ public class QuickplayTests
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "QuickplayTests_" + Guid.NewGuid().ToString("N"));
         EngineLoop.Reset();
+        // A fresh start of the program: the launch logs in, loads the products and registers the
+        // player's animals, up to the splash screen.
+        PathMediator._allAnimals.Clear();
         new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
-        UserController.Login(null);
-        for (int i = 0; i < 10; i++)
+        Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
+        StateMachine.State = new FirstLoadState();
+        for (int frame = 0; frame < 300 && Object.FindObjectOfType<SplashControl>() == null; frame++)
         {
-            PathMediator._allAnimals[i] = new Animal { id = i, name = "Animal" + i, speed = 1, foodSpritePath = "Food" + i };
+            EngineLoop.Step();
         }
-        // As the first loads do.
-        AssetLibrary.Initialize(null);
-        ProductController.CheckProductRefresh(() => ProductList.SetProducts(ProductController.DurableProducts, ProductController.ConsumableProducts, ProductController.CompositeProducts, ProductController.AnimalProducts));
-        QuickplayMediator.SetUp(ProductList.AllQuickPlayProducts);
     }
 
     /// <summary>
@@ -39,6 +41,34 @@ public class QuickplayTests
     {
         EngineLoop.Reset();
         new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
+        Object.Instantiate(Resources.Load<AudioPool>("AudioPool"));
+        GameScene();
+
+        GameState state = new GameState(new LevelData(0, 0, level, true));
+        StateMachine.State = state;
+        EngineLoop.RunSeconds(4);
+        return state;
+    }
+
+    /// <summary>
+    /// Runs frames until the game scene is loaded anew and fills it as the scene would be.
+    /// </summary>
+    private static GameState ArriveInGameScene()
+    {
+        for (int frame = 0; frame < 300 && Object.FindObjectOfType<Puzzle>() != null; frame++)
+        {
+            EngineLoop.Step();
+        }
+        GameScene();
+        EngineLoop.RunSeconds(4);
+        return Assert.IsType<GameState>(StateMachine.State);
+    }
+
+    /// <summary>
+    /// What the game scene holds.
+    /// </summary>
+    private static void GameScene()
+    {
         GameObject camera = new GameObject("Main Camera");
         camera.AddComponent<Camera>();
         camera.transform.position = new Vector3(0, 0, -10);
@@ -56,12 +86,6 @@ public class QuickplayTests
         BackgroundBuilder background = scene.AddComponent<BackgroundBuilder>();
         Set(background, "NormalDarkPoints", new[] { new GameObject("Dark") });
         Set(background, "NormalLightPoints", new[] { new GameObject("Light") });
-        Object.Instantiate(Resources.Load<AudioPool>("AudioPool"));
-
-        GameState state = new GameState(new LevelData(0, 0, level, true));
-        StateMachine.State = state;
-        EngineLoop.RunSeconds(4);
-        return state;
     }
 
     /// <summary>
@@ -126,6 +150,30 @@ public class QuickplayTests
     }
 
     [Fact]
+    public void PackReachedWithItsStarsOpensFromTheListAndShowsItsLevelsWithTheirStars()
+    {
+        Fresh();
+        GameStateController.GameState.Stars = new List<List<List<int>>> { new List<List<int>> { new List<int> { 3, 3 } } };
+        GameStateController.UpdateQpStarCount(QuickplayMediator.TranslatePackIndex(0, 0), 1, 2, null);
+        Object.FindObjectOfType<SplashControl>().OpenFreeplay();
+        EngineLoop.RunSeconds(3);
+
+        QuickplaySlide slide = Object.FindObjectOfType<QuickplaySlide>();
+        Assert.Equal(QuickplaySlide.Status.Closed, QuickplayMediator.GetPackState(0));
+        slide.OpenPack();
+        slide.OpenPack();
+        EngineLoop.RunSeconds(4);
+
+        Assert.IsType<QuickplayPackState>(StateMachine.State);
+        Assert.Equal(QuickplaySlide.Status.Open, QuickplayMediator.GetPackState(0));
+        QuickplayPackPage page = ((QuickplayPackPage[])Get(Object.FindObjectOfType<QuickplayPackControl>(), "_pages"))[0];
+        QuickplayPackLevel[] levels = Array.FindAll(page.GetComponentsInChildren<QuickplayPackLevel>(true), l => l.gameObject.activeSelf);
+        Assert.Equal(2, levels.Length);
+        Assert.False(((GameObject)Get(levels[0], "_halfFlower")).activeSelf || ((GameObject)Get(levels[0], "_fullFlower")).activeSelf);
+        Assert.True(((GameObject)Get(levels[1], "_fullFlower")).activeSelf);
+    }
+
+    [Fact]
     public void RightArrowMovesThroughThePackAndStopsAtItsLastLevel()
     {
         Fresh();
@@ -134,9 +182,8 @@ public class QuickplayTests
         Assert.True(((GameObject)Get(control, "_rightArrow")).activeSelf);
 
         control.QuickplayRightArrow();
-        EngineLoop.RunSeconds(4);
 
-        GameState state = Assert.IsType<GameState>(StateMachine.State);
+        GameState state = ArriveInGameScene();
         Assert.Equal(1, state.LevelData.level);
         control = Object.FindObjectOfType<GameControl>();
         Assert.False(((GameObject)Get(control, "_rightArrow")).activeSelf);
@@ -148,27 +195,34 @@ public class QuickplayTests
     }
 
     [Fact]
-    public void LockedPackOpensOnlyWhenPaidWithAcornsHeld()
+    public void LockedPackOpensOnlyWhenItsAcornDealIsConfirmedWithTheAcornsHeld()
     {
         Fresh();
-        int price = ProductList.AllQuickPlayProducts[0].Price(Currency.Acorn);
+        Object.FindObjectOfType<SplashControl>().OpenFreeplay();
+        EngineLoop.RunSeconds(3);
+        QuickplayDeal deal = Array.Find(Object.FindObjectsOfType<QuickplayDeal>(), d => ((Product)Get(d, "_product")).GetDefaultCurrency() == Currency.Acorn);
+        int price = ((Product)Get(deal, "_product")).Price(Currency.Acorn);
         WalletController.Currency = price - 1;
         Assert.Equal(QuickplaySlide.Status.Locked, QuickplayMediator.GetPackState(0));
 
-        PurchaseResult result = PurchaseResult.Success;
-        QuickplayMediator.Purchase(0, r => result = r);
+        deal.OpenDeal();
+        EngineLoop.RunSeconds(1);
+        Object.FindObjectOfType<QuickplayAcornPurchasePopupControl>().Confirm();
+        EngineLoop.RunSeconds(1);
 
-        Assert.Equal(PurchaseResult.InsufficientFunds, result);
         Assert.Equal(QuickplaySlide.Status.Locked, QuickplayMediator.GetPackState(0));
         Assert.Equal(price - 1, WalletController.Currency);
 
         WalletController.Currency = price + 5;
-        QuickplayMediator.Purchase(0, r => result = r);
+        deal.OpenDeal();
+        EngineLoop.RunSeconds(1);
+        Object.FindObjectOfType<QuickplayAcornPurchasePopupControl>().Confirm();
+        EngineLoop.RunSeconds(1);
 
-        Assert.Equal(PurchaseResult.Success, result);
         Assert.True(QuickplayMediator.PackUnlocked(0, 0));
         Assert.Equal(QuickplaySlide.Status.Closed, QuickplayMediator.GetPackState(0));
         Assert.Equal(5, WalletController.Currency);
+        Assert.Equal(I2.Loc.ScriptLocalization.Get("QPSLIDEBTN_Closed"), ((Text)Get(Object.FindObjectOfType<QuickplaySlide>(), "_buttonText")).text);
     }
 
     private static void Set(object target, string field, object value)

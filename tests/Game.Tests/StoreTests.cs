@@ -4,8 +4,10 @@ using System.Reflection;
 using ParseModule;
 using Purchasing;
 using UnityEngine;
+using UserInterface;
 using UserInterface.ProductSlide;
 using UserInterface.Store;
+using UserInterface.System;
 using Xunit;
 
 using Object = UnityEngine.Object;
@@ -20,15 +22,17 @@ public class StoreTests
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "StoreTests_" + Guid.NewGuid().ToString("N"));
         EngineLoop.Reset();
-        new GameObject("Reachability", typeof(Reachability), typeof(UserInterface.System.DontDestroyOnLoad));
-        UserController.Login(null);
-        // As the first load does.
-        ProductController.CheckProductRefresh(() => ProductList.SetProducts(ProductController.DurableProducts, ProductController.ConsumableProducts, ProductController.CompositeProducts, ProductController.AnimalProducts));
-        Biller.Init(ProductList.Definitions, (state, prices) =>
+        // A fresh start of the program, up to the splash screen: the launch logs in and sets up
+        // the products and the biller.
+        PathMediator._allAnimals.Clear();
+        new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
+        Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
+        StateMachine.State = new FirstLoadState();
+        for (int frame = 0; frame < 300 && !(StateMachine.State is SplashState); frame++)
         {
-            ProductList.AssignPrices(prices);
-            ProductList.CheckForCorrectAcornStore();
-        });
+            EngineLoop.Step();
+        }
+        EngineLoop.RunSeconds(1);
     }
 
     /// <summary>

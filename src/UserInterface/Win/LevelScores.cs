@@ -1,23 +1,10 @@
-using ParseModule;
-
 namespace UserInterface.Win
 {
 	/// <summary>
-	/// The results of won levels in the player's game state.
+	/// Questions about the won levels of a quest, asked when a level is won.
 	/// </summary>
 	public static class LevelScores
 	{
-		/// <summary>
-		/// Stores the score and stars of a won level, keeping the better ones, and returns the
-		/// score stored before.
-		/// </summary>
-		public static float Record(LevelData level, CompletionData data)
-		{
-			float previousScore = GameStateController.RetrieveUserScore(level);
-			GameStateController.UpdateLevelScore(level, data.score, data.stars, null);
-			return previousScore;
-		}
-
 		// Every level of the level's quest has stars.
 		public static bool QuestComplete(LevelData level)
 		{

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameAnalyticsSDK;
+using Generator;
+using MatrixManipulation;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The developer tools: the level generator's panels, the matrix transforms and the GameAnalytics
+/// studio and game lists.
+/// </summary>
+public class ToolsTests
+{
+    private static void Fresh()
+    {
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ToolsTests_" + Guid.NewGuid().ToString("N"));
+        EngineLoop.Reset();
+    }
+
+    [Fact]
+    public void GeneratorUiShowsOnlyTheChosenPanelUnderItsTitle()
+    {
+        Fresh();
+        // What the generator scene holds: the menu with its panels, woken once they are set.
+        GameObject menu = new GameObject("Generator");
+        menu.SetActive(false);
+        GeneratorUI ui = menu.AddComponent<GeneratorUI>();
+        ui.panels = new[] { new GameObject("Grid"), new GameObject("Animals") };
+        ui.title = new GameObject("Title").AddComponent<Text>();
+        menu.SetActive(true);
+        Assert.Same(ui, GeneratorUI.instance);
+
+        ui.ChangeMenu("Animals");
+        Assert.Equal("Animals", ui.title.text);
+        Assert.False(ui.panels[0].activeSelf);
+        Assert.True(ui.panels[1].activeSelf);
+
+        ui.RefreshMenu();
+        Assert.True(ui.panels[1].activeSelf);
+
+        // An unknown name hides every panel and keeps the title.
+        ui.ChangeMenu("Settings");
+        Assert.Equal("Animals", ui.title.text);
+        Assert.False(ui.panels[1].activeSelf);
+    }
+
+    [Fact]
+    public void MatrixTestLogsTheGridAndItsRowsReversed()
+    {
+        Fresh();
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            new GameObject("MatrixTest").AddComponent<MatrixTest>();
+            EngineLoop.Step();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        string grid = "0, 1, 2, 3, 4\n5, 6, 7, 8, 9\n10, 11, 12, 13, 14\n15, 16, 17, 18, 19\n20, 21, 22, 23, 24\n";
+        string flipped = "20, 21, 22, 23, 24\n15, 16, 17, 18, 19\n10, 11, 12, 13, 14\n5, 6, 7, 8, 9\n0, 1, 2, 3, 4\n";
+        Assert.Contains(grid + Environment.NewLine + flipped, log.ToString());
+    }
+
+    [Fact]
+    public void MatrixRotationsAndFlipsMoveEachCellToItsPlace()
+    {
+        // 0 1 2 / 3 4 5 / 6 7 8
+        int[] m = Matrix.BlankMatrix(3);
+
+        Assert.Equal(new[] { 6, 3, 0, 7, 4, 1, 8, 5, 2 }, Matrix.Rotate90(m));
+        Assert.Equal(new[] { 2, 5, 8, 1, 4, 7, 0, 3, 6 }, Matrix.Rotate270(m));
+        Assert.Equal(new[] { 8, 7, 6, 5, 4, 3, 2, 1, 0 }, Matrix.Rotate180(m));
+        Assert.Equal(new[] { 2, 1, 0, 5, 4, 3, 8, 7, 6 }, Matrix.FlipHorizontally(m));
+        Assert.Equal(m, Matrix.Rotate270(Matrix.Rotate90(m)));
+    }
+
+    [Fact]
+    public void StudioListsNameStudiosAndTheirGamesDistinctly()
+    {
+        List<Studio> studios = new List<Studio>
+        {
+            new Studio("Acorn", "s1", new List<Game> { new Game("Puzzle", 1, "key1", "secret1"), new Game("Puzzle", 2, "key2", "secret2") }),
+            new Studio("Acorn", "s2", null)
+        };
+
+        Assert.Equal(new[] { "-", "Acorn", "Acorn " }, Studio.GetStudioNames(studios));
+        Assert.Equal(new[] { "Acorn", "Acorn " }, Studio.GetStudioNames(studios, false));
+        Assert.Equal(new[] { "-" }, Studio.GetStudioNames(null));
+        Assert.Equal(new[] { "-", "Puzzle", "Puzzle " }, Studio.GetGameNames(0, studios));
+        Assert.Equal(new[] { "-" }, Studio.GetGameNames(1, studios));
+    }
+}
