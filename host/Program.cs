@@ -48,9 +48,7 @@ public static class Program
 		string methodName = name[name.Length - 1];
 		string[] arguments = words.Skip(1).ToArray();
 
-		// "Animator.Play StoryOff" stands in for the front-most animator's clip reaching that state,
-		// as the stand-in plays no clips.
-		foreach (Behaviour control in Object.FindObjectsOfType<Behaviour>().Reverse())
+		foreach (MonoBehaviour control in Object.FindObjectsOfType<MonoBehaviour>().Reverse())
 		{
 			if (!control.isActiveAndEnabled || (typeName != null && control.GetType().Name != typeName))
 			{
@@ -58,7 +56,7 @@ public static class Program
 			}
 
 			MethodInfo method = control.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m =>
-				m.Name == methodName && m.GetParameters().Length == arguments.Length && (m.DeclaringType.Assembly != typeof(Object).Assembly || typeName == "Animator"));
+				m.Name == methodName && m.GetParameters().Length == arguments.Length && m.DeclaringType.Assembly != typeof(Object).Assembly);
 
 			if (method == null)
 			{

@@ -36,6 +36,7 @@ namespace UnityEngine
 	// Without a controller graph, the game's transitions come from Resources/AnimatorTransitions.txt: each line
 	// "Parameter State" means that setting that trigger (or that bool to true, or that integer to a value other
 	// than 0) moves the animator into State at its next update (after Update and coroutines, before LateUpdate).
+	// A line holding a state alone names the state that an animator's clips end in when no parameter is set.
 	// Transitions take no time. The behaviours the game asks for with GetBehaviour are told of every state entered.
 	public class Animator : Behaviour
 	{
@@ -96,6 +97,9 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			// With no state entered and none requested, the blank clips run on into the file's end state, if any.
+			if (m_State == null && m_PendingState == null)
+				Request("", true);
 			return new AnimatorStateInfo(m_State);
 		}
 
@@ -182,8 +186,11 @@ namespace UnityEngine
 			foreach (string line in file.text.Split('\n'))
 			{
 				string[] parts = line.Trim().Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
-				if (parts.Length == 2 && !parts[0].StartsWith("#") && !s_Transitions.ContainsKey(parts[0]))
-					s_Transitions.Add(parts[0], parts[1]);
+				if (parts.Length == 0 || parts[0].StartsWith("#"))
+					continue;
+				string parameter = parts.Length == 2 ? parts[0] : "";
+				if (!s_Transitions.ContainsKey(parameter))
+					s_Transitions.Add(parameter, parts[parts.Length - 1]);
 			}
 			return s_Transitions;
 		}

@@ -244,34 +244,56 @@ namespace UnityEngine
 					fields[head] = entry;
 				}
 			}
-			SetValues(root, values, path);
 			entries = fields;
 			FillObject(root, new HashSet<Type>());
 			entries = null;
+			SetValues(root, values, path);
 			return root;
 		}
 
+		// A key is a field of a root component, or a path through the placeholders' fields (a.b.c); ".active" on a
+		// GameObject sets whether it starts active, and the value null empties a field.
 		static void SetValues(GameObject root, List<KeyValuePair<string, string>> values, string path)
 		{
 			foreach (KeyValuePair<string, string> value in values)
 			{
+				string[] names = value.Key.Split('.');
+				object target = null;
 				FieldInfo field = null;
-				Component owner = null;
 				foreach (Component c in root.components)
 				{
-					for (Type t = c.GetType(); field == null && t != null && !IsCoreType(t) && t != typeof(object); t = t.BaseType)
-						field = t.GetField(value.Key, Fields);
+					field = SerializedField(c, names[0]);
 					if (field != null)
 					{
-						owner = c;
+						target = c;
 						break;
 					}
 				}
-				if (field == null || !IsSerialized(field))
-					Debug.LogError("Prefab " + path + " sets an unknown field: " + value.Key);
+				bool active = names.Length > 1 && names[names.Length - 1] == "active";
+				for (int i = 1; field != null && i < names.Length - (active ? 1 : 0); i++)
+				{
+					target = field.GetValue(target);
+					field = target == null ? null : SerializedField(target, names[i]);
+				}
+				GameObject go = field != null && active ? field.GetValue(target) as GameObject : null;
+				if (go != null)
+					go.SetActive(bool.Parse(value.Value));
+				else if (field != null && !active)
+					field.SetValue(target, value.Value == "null" ? null : Convert.ChangeType(value.Value, field.FieldType, global::System.Globalization.CultureInfo.InvariantCulture));
 				else
-					field.SetValue(owner, Convert.ChangeType(value.Value, field.FieldType, global::System.Globalization.CultureInfo.InvariantCulture));
+					Debug.LogError("Prefab " + path + " sets an unknown field: " + value.Key);
 			}
+		}
+
+		static FieldInfo SerializedField(object target, string name)
+		{
+			for (Type t = target.GetType(); t != null && !IsCoreType(t) && t != typeof(object); t = t.BaseType)
+			{
+				FieldInfo field = t.GetField(name, Fields);
+				if (field != null)
+					return IsSerialized(field) ? field : null;
+			}
+			return null;
 		}
 
 		static List<Type> ResolveTypes(string names, string path)
@@ -387,7 +409,11 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
+				// A field of the game's own type refers to the one that the object or an ancestor carries, as a
+				// prefab's parts refer back to its control.
 				Component own = go.GetComponent(type);
+				for (Transform up = go.transform.parent; own == null && up != null && type.Assembly != typeof(Object).Assembly; up = up.parent)
+					own = up.gameObject.GetComponent(type);
 				if (own != null && !ReferenceEquals(own, owner) && entry == null)
 					return own;
 				Type concrete = Concrete(type);

@@ -175,9 +175,14 @@ public class MapTests
 
         EngineLoop.RunSeconds(4f);
 
-        TotemRewardPacket packet = Object.FindObjectOfType<PurchaseSuccessPopupControl>().GetPopup<PurchaseSuccessPopup>().TotemPacket;
+        PurchaseSuccessPopupControl popup = Object.FindObjectOfType<PurchaseSuccessPopupControl>();
+        TotemRewardPacket packet = popup.GetPopup<PurchaseSuccessPopup>().TotemPacket;
         Assert.True(packet.to > packet.from);
         Assert.Equal(packet.to, Held(packet.type));
+        // The popup shows the prize's icon, and closing it ends the spin.
+        Assert.True(((GameObject[])Get(Object.FindObjectOfType<PurchaseSuccessTotemReward>(), "_icons"))[(int)packet.type].activeSelf);
+        popup.Close();
+        Assert.False(TotemMachine.Instance.spinning);
     }
 
     [Fact]

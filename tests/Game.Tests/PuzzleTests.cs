@@ -245,10 +245,7 @@ public class PuzzleTests
 
         Object.FindObjectOfType<GameControl>().Back();
         QuitConfirmationPopupControl quit = Object.FindObjectOfType<QuitConfirmationPopupControl>();
-        EngineLoop.Run(3);
-        // The popup's open animation ends.
-        quit.GetComponentInChildren<Animator>().Play("PopupOnscreen");
-        EngineLoop.Run(2);
+        EngineLoop.Run(5);
         quit.ConfirmQuit();
         EngineLoop.RunSeconds(3);
 

@@ -29,11 +29,8 @@ public class StoryTests
         Object.FindObjectOfType<SplashControl>().PlayNow();
         EngineLoop.RunSeconds(2);
         Assert.IsType<StoryState>(StateMachine.State);
-        Assert.Null(Object.FindObjectOfType<IntroExitPopupControl>());
 
-        // Stands in for the story's clip reaching its last state.
-        Object.FindObjectOfType<StoryControl>().GetComponentInChildren<Animator>().Play("StoryOff");
-        EngineLoop.RunSeconds(1);
+        // The story's clips end and it asks to leave.
         Object.FindObjectOfType<IntroExitPopupControl>().TreeExit();
         for (int frame = 0; frame < 60 && StateMachine.State is StoryState; frame++)
         {
