@@ -11,7 +11,7 @@ using UserInterface.System;
 public static class AchievementTriggers
 {
 	[Serializable]
-	public class Achievements
+	private class Achievements
 	{
 		public List<string> unlocked = new List<string>();
 		public Dictionary<string, int> progress = new Dictionary<string, int>();
@@ -32,15 +32,12 @@ public static class AchievementTriggers
 
 	private static Achievements _data;
 
-	private static string _dataFolder;
-
-	public static Achievements Data
+	private static Achievements Data
 	{
 		get
 		{
-			if (_data == null || _dataFolder != Application.persistentDataPath)
+			if (_data == null)
 			{
-				_dataFolder = Application.persistentDataPath;
 				_data = FileIO.FileExists(_FILE_NAME)
 					? FileIO.Deserialize<Achievements>(FileIO.ReadFromDisk<string>(_FILE_NAME))
 					: new Achievements();

@@ -20,28 +20,28 @@ public class BestiaryMedal : MonoBehaviour
 
     private BestiaryMedalContainer _container;
 
-    public AnimalProduct Product { get; private set; }
+    private AnimalProduct _product;
 
     public int UniqueId
     {
-        get { return Product.UniqueId; }
+        get { return _product.UniqueId; }
     }
 
     public bool IsOwned
     {
-        get { return Product.IsConsumed(); }
+        get { return _product.IsConsumed(); }
     }
 
     public string Name
     {
-        get { return Product.Animal(); }
+        get { return _product.Animal(); }
     }
 
     public static BestiaryMedal Spawn(BestiaryMedal prefab, Transform parent, AnimalProduct product, BestiaryMedalContainer container)
     {
         BestiaryMedal medal = Instantiate(prefab);
         medal.transform.SetParent(parent, false);
-        medal.Product = product;
+        medal._product = product;
         medal._container = container;
 
         medal._head.sprite = product.AnimalHead();
@@ -56,7 +56,7 @@ public class BestiaryMedal : MonoBehaviour
     public void Refresh()
     {
         _locked.SetActive(!IsOwned);
-        _notification.SetActive(BestiaryMediator.ShowAnimalNotification(Product));
+        _notification.SetActive(BestiaryMediator.ShowAnimalNotification(_product));
     }
 
     public void SetSelected(bool selected)

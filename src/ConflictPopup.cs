@@ -17,29 +17,10 @@ public class ConflictPopup : Popup
 
     public bool isServer;
 
-    private readonly string _userId;
-
-    public ConflictPopup(Service service, string userId)
-    {
-        UsingService = service;
-        _userId = userId;
-    }
-
     public Service UsingService { get; private set; }
 
     protected override string UiToLoad
     {
         get { return "ConflictPopup"; }
-    }
-
-    public override void Begin()
-    {
-        base.Begin();
-        ConflictPopupControl control = GetControl<ConflictPopupControl>();
-        if (control == null)
-        {
-            return;
-        }
-        control.SetUserId(_userId);
     }
 }

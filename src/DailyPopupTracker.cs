@@ -13,7 +13,7 @@ public abstract class DailyPopupTracker
         return DateTime.Now - lastReveal >= TimeSpan.FromDays(1);
     }
 
-    public virtual bool CanShowFirstRun()
+    public bool CanShowFirstRun()
     {
         return CanShow();
     }

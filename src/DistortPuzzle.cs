@@ -15,29 +15,8 @@ public static class DistortPuzzle
 		if (size != puzzle.gridSize.y)
 			return;
 
-		int[] moved;
-		int[] blank = Matrix.BlankMatrix(size);
-		switch (Random.Range(0, 6))
-		{
-			case 1:
-				moved = Matrix.Rotate90(blank);
-				break;
-			case 2:
-				moved = Matrix.Rotate180(blank);
-				break;
-			case 3:
-				moved = Matrix.Rotate270(blank);
-				break;
-			case 4:
-				moved = Matrix.FlipHorizontally(blank);
-				break;
-			case 5:
-				moved = Matrix.FlipVertically(blank);
-				break;
-			default:
-				moved = blank;
-				break;
-		}
+		System.Func<int[], int[]>[] moves = { m => m, Matrix.Rotate90, Matrix.Rotate180, Matrix.Rotate270, Matrix.FlipHorizontally, Matrix.FlipVertically };
+		int[] moved = moves[Random.Range(0, moves.Length)](Matrix.BlankMatrix(size));
 
 		// Each cell of the transformed matrix names the cell it came from; this turns that round.
 		int[] target = new int[moved.Length];

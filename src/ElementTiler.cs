@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lays out rows of a list, one element per row, spawned from a resource.
+/// Lays out the rows of a friend list, one FriendPair element per row.
 /// </summary>
 public class ElementTiler : MonoBehaviour
 {
-    [SerializeField]
-    private string _elementResource = "FriendPair";
+    private const string _ELEMENT_RESOURCE = "FriendPair";
+
     [SerializeField]
     private Transform _content;
 
@@ -26,7 +26,7 @@ public class ElementTiler : MonoBehaviour
         }
         _elements.Clear();
 
-        GameObject prefab = Resources.Load<GameObject>(_elementResource);
+        GameObject prefab = Resources.Load<GameObject>(_ELEMENT_RESOURCE);
         for (int i = 0; i < count; i++)
         {
             GameObject element = Instantiate(prefab);

@@ -15,8 +15,6 @@ public class FriendContentTiler : MonoBehaviour
 
     private ISocialUser[] _friends;
     private FriendPanelData[] _data;
-    private InvitableFriendPair[] _panels;
-    private bool _selectionState = true;
 
     public void SetUp(ISocialUser[] friends, bool downloadImages, FriendEnabledCheck enabledCheck)
     {
@@ -24,18 +22,17 @@ public class FriendContentTiler : MonoBehaviour
         _data = new FriendPanelData[friends.Length];
         for (int i = 0; i < friends.Length; i++)
         {
-            _data[i] = new FriendPanelData(friends[i].Id, friends[i].Name, _selectionState, i);
+            _data[i] = new FriendPanelData(friends[i].Id, friends[i].Name, true, i);
             _data[i].disabled = enabledCheck != null && !enabledCheck(friends[i].Id);
             _data[i].profile = _defaultProfile;
         }
 
         GameObject[] rows = _tiler.SetUp(Mathf.CeilToInt(friends.Length / 2f), null);
-        _panels = new InvitableFriendPair[rows.Length];
         for (int i = 0; i < rows.Length; i++)
         {
-            _panels[i] = rows[i].GetComponent<InvitableFriendPair>();
-            FillPanel(_panels[i].panelLeft, i * 2, downloadImages);
-            FillPanel(_panels[i].panelRight, i * 2 + 1, downloadImages);
+            InvitableFriendPair pair = rows[i].GetComponent<InvitableFriendPair>();
+            FillPanel(pair.panelLeft, i * 2, downloadImages);
+            FillPanel(pair.panelRight, i * 2 + 1, downloadImages);
         }
     }
 
@@ -66,20 +63,6 @@ public class FriendContentTiler : MonoBehaviour
             _data[index].profileRetrievalStatus = 1;
             panel.UpdateProfilePicture();
         });
-    }
-
-    public void ToggleFriends()
-    {
-        _selectionState = !_selectionState;
-        for (int i = 0; i < _data.Length; i++)
-        {
-            _data[i].selected = _selectionState && !_data[i].disabled;
-        }
-        for (int i = 0; i < _panels.Length; i++)
-        {
-            _panels[i].panelLeft.UpdateSelectionStatus();
-            _panels[i].panelRight.UpdateSelectionStatus();
-        }
     }
 
     /// <summary>

@@ -14,8 +14,6 @@ public class GridBlockedElement : IGridElement
 
 	public List<GridElement> TileInputs { get; set; }
 
-	public List<GridElement> TileOutputs { get; set; }
-
 	public string BackgroundIdentifier { get; set; }
 
 	public int SpriteId { get; set; }
@@ -26,8 +24,6 @@ public class GridBlockedElement : IGridElement
 	{
 		TileInputs = new List<GridElement>();
 		TileInputs.Add(null);
-		TileOutputs = new List<GridElement>();
-		TileOutputs.Add(null);
 		LineIds = new List<int>();
 		LineIds.Add(-1);
 		BackgroundIdentifier = "Blocked";
@@ -49,17 +45,7 @@ public class GridBlockedElement : IGridElement
 		return true;
 	}
 
-	public bool AllowAlphaFade()
-	{
-		return false;
-	}
-
 	public bool CheckValidInput(GridElement element)
-	{
-		return false;
-	}
-
-	public bool ContinueMoveCompletion()
 	{
 		return false;
 	}
@@ -67,11 +53,6 @@ public class GridBlockedElement : IGridElement
 	public bool CheckContinuePolling(GridElement element)
 	{
 		return true;
-	}
-
-	public bool CheckSelfCollision(GridElement element)
-	{
-		return false;
 	}
 
 	public bool CheckOtherCollision(GridElement element)
@@ -87,24 +68,11 @@ public class GridBlockedElement : IGridElement
 	{
 	}
 
-	public bool CheckBacktrackContinuation()
-	{
-		return false;
-	}
-
 	public void EnterElement(GridElement element)
 	{
 	}
 
 	public void ExitElement(GridElement element, GridElement lastElement)
-	{
-	}
-
-	public void UpdateGraphic()
-	{
-	}
-
-	public void UpdateProgressGraphic()
 	{
 	}
 
@@ -115,18 +83,10 @@ public class GridBlockedElement : IGridElement
 
 	public GridElement GetTileOutput(GridElement element)
 	{
-		return TileOutputs[0];
+		return null;
 	}
 
 	public void SetInput(GridElement element)
-	{
-	}
-
-	public void ClearInputOutput(GridElement element)
-	{
-	}
-
-	public void ClearInput()
 	{
 	}
 

@@ -64,31 +64,15 @@ public class GridBridgeElement : IGridElement
 		return true;
 	}
 
-	public bool AllowAlphaFade()
-	{
-		return false;
-	}
-
 	public bool CheckValidInput(GridElement element)
 	{
 		return TileInputs[Slot(element)] == null;
-	}
-
-	public bool ContinueMoveCompletion()
-	{
-		return TileInputs[0] == null || TileInputs[1] == null;
 	}
 
 	// A line may not come onto the bridge along a side that already carries a line.
 	public bool CheckContinuePolling(GridElement element)
 	{
 		return TileInputs[Slot(element)] != null;
-	}
-
-	public bool CheckSelfCollision(GridElement element)
-	{
-		int slot = Slot(element);
-		return TileInputs[slot] != null && LineIds[slot] == element.node.GetCurrentLineID();
 	}
 
 	public bool CheckOtherCollision(GridElement element)
@@ -105,7 +89,6 @@ public class GridBridgeElement : IGridElement
 			TileOutputs[i] = null;
 			LineIds[i] = -1;
 		}
-		UpdateGraphic();
 	}
 
 	public void BacktrackElement(GridElement element)
@@ -114,11 +97,6 @@ public class GridBridgeElement : IGridElement
 		TileInputs[slot] = null;
 		TileOutputs[slot] = null;
 		LineIds[slot] = -1;
-	}
-
-	public bool CheckBacktrackContinuation()
-	{
-		return true;
 	}
 
 	public void EnterElement(GridElement element)
@@ -132,16 +110,6 @@ public class GridBridgeElement : IGridElement
 	{
 		TileOutputs[Slot(element)] = element;
 		element.node.SetInput(lastElement);
-		UpdateGraphic();
-	}
-
-	public void UpdateGraphic()
-	{
-		Sprite.sprite = GridSprites.Instance.GetGlobalSprite(1);
-	}
-
-	public void UpdateProgressGraphic()
-	{
 	}
 
 	public GridElement GetTileInput(GridElement element)
@@ -157,16 +125,6 @@ public class GridBridgeElement : IGridElement
 	public void SetInput(GridElement element)
 	{
 		TileInputs[Slot(element)] = element;
-	}
-
-	public void ClearInputOutput(GridElement element)
-	{
-		TileInputs[Slot(element)].node.ClearOutput(null);
-	}
-
-	public void ClearInput()
-	{
-		TileInputs[Slot(null)] = null;
 	}
 
 	public void ClearOutput(GridElement element)

@@ -13,12 +13,7 @@ public class GridEffects : MonoBehaviour
 
 	public static GridEffects Instance
 	{
-		get
-		{
-			if (_instance != null) return _instance;
-			_instance = FindObjectOfType(typeof(GridEffects)) as GridEffects;
-			return _instance;
-		}
+		get { return _instance != null ? _instance : (_instance = FindObjectOfType(typeof(GridEffects)) as GridEffects); }
 	}
 
 	public void SpawnTileEffect(Sprite sprite, Transform spritePos, SpriteRenderer renderer, IGridElement element = null)

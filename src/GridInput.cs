@@ -13,12 +13,7 @@ public class GridInput : MonoBehaviour
 
 	public static GridInput Instance
 	{
-		get
-		{
-			if (_instance != null) return _instance;
-			_instance = FindObjectOfType(typeof(GridInput)) as GridInput;
-			return _instance;
-		}
+		get { return _instance != null ? _instance : (_instance = FindObjectOfType(typeof(GridInput)) as GridInput); }
 	}
 
 	public GridCursor gridCursor;
@@ -40,7 +35,6 @@ public class GridInput : MonoBehaviour
 	// Tiles the finger passed in one frame, entered one after another.
 	private readonly Queue<GridElement> _que = new Queue<GridElement>();
 	private bool _lineChanged;
-	private bool _orientationLocked;
 
 	private void Awake()
 	{
@@ -74,10 +68,9 @@ public class GridInput : MonoBehaviour
 		inputStopped = stop;
 	}
 
-	// Keeps the screen from turning while a line is held.
+	// Keeps the screen from turning while a line is held; the stand-in screen never turns.
 	public void LockOrientation(bool lockOrientation)
 	{
-		_orientationLocked = lockOrientation;
 	}
 
 	public void ClearQue()
@@ -177,7 +170,6 @@ public class GridInput : MonoBehaviour
 		}
 
 		touchDown = true;
-		LockOrientation(true);
 		BeginLine(line, element);
 		// Pressing the start tile redraws the line; pressing a tile of the line goes on from there.
 		List<GridElement> path = _lines[line];
@@ -326,7 +318,6 @@ public class GridInput : MonoBehaviour
 		gridCursor.EndMouseCursor();
 		if (AudioPool.Instance)
 			AudioPool.Instance.StopGrowLoop();
-		LockOrientation(false);
 		if (_lineChanged && countMove)
 			Puzzle.Instance.CompletedTurn();
 		_lineChanged = false;

@@ -7,12 +7,7 @@ using UnityEngine;
 /// </summary>
 public class GridNodeInitialiser
 {
-	private static GridNodeInitialiser _instance;
-
-	public static GridNodeInitialiser Instance
-	{
-		get { return _instance ?? (_instance = new GridNodeInitialiser()); }
-	}
+	public static readonly GridNodeInitialiser Instance = new GridNodeInitialiser();
 
 	private static void TakeOver(GridElement element, IGridElement node, int spriteId)
 	{

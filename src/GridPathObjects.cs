@@ -11,12 +11,7 @@ public class GridPathObjects : MonoBehaviour
 
 	public static GridPathObjects Instance
 	{
-		get
-		{
-			if (_instance != null) return _instance;
-			_instance = FindObjectOfType(typeof(GridPathObjects)) as GridPathObjects;
-			return _instance;
-		}
+		get { return _instance != null ? _instance : (_instance = FindObjectOfType(typeof(GridPathObjects)) as GridPathObjects); }
 	}
 
 	private struct StartPoint

@@ -4,10 +4,6 @@
 /// </summary>
 public interface IBooster
 {
-	int Id { get; set; }
-	string Name { get; set; }
-	int GoldCost { get; }
-	void Init();
-	void Consume();
-	void Buy(int amount = 1);
+    void Consume();
+    void Buy(int amount = 1);
 }

@@ -12,37 +12,27 @@ public interface IGridElement
 	Transform SpritePos { get; set; }
 	IntVector2 GridPosition { get; set; }
 	List<GridElement> TileInputs { get; set; }
-	List<GridElement> TileOutputs { get; set; }
 	string BackgroundIdentifier { get; set; }
 	int SpriteId { get; set; }
 	List<int> LineIds { get; set; }
 
-	void Init();
 	// True when the line may not leave this tile towards element.
 	bool LeftTileLogic(GridElement element);
 	bool CheckSourcePointReset(GridElement element);
 	// True when this tile counts as done for a home that requires it.
 	bool VerifyPointCompletion();
-	bool AllowAlphaFade();
 	bool CheckValidInput(GridElement element);
-	bool ContinueMoveCompletion();
 	// True when a line coming from element may not move onto this tile.
 	bool CheckContinuePolling(GridElement element);
-	bool CheckSelfCollision(GridElement element);
 	// True when another line than element's holds this tile.
 	bool CheckOtherCollision(GridElement element);
 	void ResetElement();
 	void BacktrackElement(GridElement element);
-	bool CheckBacktrackContinuation();
 	void EnterElement(GridElement element);
 	void ExitElement(GridElement element, GridElement lastElement);
-	void UpdateGraphic();
-	void UpdateProgressGraphic();
 	GridElement GetTileInput(GridElement element);
 	GridElement GetTileOutput(GridElement element);
 	void SetInput(GridElement element);
-	void ClearInputOutput(GridElement element);
-	void ClearInput();
 	void ClearOutput(GridElement element);
 	int GetCurrentLineID();
 }

@@ -3,8 +3,6 @@
 /// </summary>
 public interface IGridPickup
 {
-	GridPickup Pickup { get; set; }
 	void Init(GridPickup pickup, float duration);
-	void TriggerPickup();
 	void DestroyPickup();
 }

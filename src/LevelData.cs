@@ -13,13 +13,8 @@ public struct LevelData : IComparable<LevelData>
 	public string challenger;
 	public bool isFreeplay;
 
-	public LevelData(int map, int quest, int level)
+	public LevelData(int map, int quest, int level) : this(map, quest, level, string.Empty)
 	{
-		this.map = map;
-		this.quest = quest;
-		this.level = level;
-		challenger = string.Empty;
-		isFreeplay = false;
 	}
 
 	public LevelData(int map, int quest, int level, string challenger)
@@ -31,12 +26,8 @@ public struct LevelData : IComparable<LevelData>
 		isFreeplay = false;
 	}
 
-	public LevelData(int map, int quest, int level, bool isFreeplay)
+	public LevelData(int map, int quest, int level, bool isFreeplay) : this(map, quest, level)
 	{
-		this.map = map;
-		this.quest = quest;
-		this.level = level;
-		challenger = string.Empty;
 		this.isFreeplay = isFreeplay;
 	}
 

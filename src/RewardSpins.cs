@@ -3,8 +3,7 @@
 /// </summary>
 public static class RewardSpins
 {
-    public delegate void SpinsUpdated(int spins);
-    public static event SpinsUpdated SpinsUpdatedEvent;
+    public static event System.Action<int> SpinsUpdatedEvent;
 
     public static void Give(int amount)
     {

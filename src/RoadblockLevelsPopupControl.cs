@@ -1,6 +1,5 @@
 using ParseModule;
 using UnityEngine;
-using UserInterface;
 using UserInterface.System;
 
 /// <summary>

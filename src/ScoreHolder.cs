@@ -5,10 +5,4 @@ public struct ScoreHolder
 {
 	public float score;
 	public int stars;
-
-	public ScoreHolder(float score, int stars)
-	{
-		this.score = score;
-		this.stars = stars;
-	}
 }

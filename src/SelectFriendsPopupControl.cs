@@ -45,11 +45,6 @@ public class SelectFriendsPopupControl : AnimatedPopupControl
         _friends.SetUp(data.friendPool, data.downloadImages, data.friendEnabledCheck);
     }
 
-    public void ToggleAll()
-    {
-        _friends.ToggleFriends();
-    }
-
     public void Send()
     {
         if (IsAnimating)

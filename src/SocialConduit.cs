@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
-using Newtonsoft.Json;
-using Parse;
 using ParseModule;
 using ParseModule.LocalData;
 using SocialModule;
@@ -108,15 +105,15 @@ public static class SocialConduit
         {
             { "sender", SocialNetwork.Service.UserId },
             { "recipients", ids },
-            { "message", JsonConvert.SerializeObject(message) }
+            { "message", FileIO.Serialize(message) }
         };
-        ParseCloud.CallFunctionAsync<object>("sendMessages", parameters).ContinueWith(task =>
+        Server.CloudCall("sendMessages", parameters, result =>
         {
             if (onSent != null)
             {
-                onSent(task.Status == TaskStatus.RanToCompletion);
+                onSent(result.isSuccessful);
             }
-        }, TaskContinuationOptions.ExecuteSynchronously);
+        });
     }
 
     /// <summary>
@@ -126,21 +123,18 @@ public static class SocialConduit
     {
         LastMessageCheck = (int)Time.realtimeSinceStartup;
         var parameters = new Dictionary<string, object> { { "recipient", SocialNetwork.Service.UserId } };
-        ParseCloud.CallFunctionAsync<IList<object>>("retrieveMessages", parameters).ContinueWith(task =>
+        Server.CloudCall<IList<object>>("retrieveMessages", parameters, (result, received) =>
         {
-            if (task.Status == TaskStatus.RanToCompletion)
+            if (result.isSuccessful)
             {
-                foreach (object received in task.Result)
+                foreach (object message in received)
                 {
-                    Messages.Add(JsonConvert.DeserializeObject<Message>((string)received));
+                    Messages.Add(FileIO.Deserialize<Message>((string)message));
                 }
                 SaveMessages();
             }
-            if (callback != null)
-            {
-                callback(MessageCount);
-            }
-        }, TaskContinuationOptions.ExecuteSynchronously);
+            callback(MessageCount);
+        });
     }
 
     public static void RemoveMessage(Message message)
@@ -174,18 +168,17 @@ public static class SocialConduit
         {
             { "friends", SocialNetwork.Service.Friends.Select(f => f.Id).ToList() }
         };
-        ParseCloud.CallFunctionAsync<string>("friendScores", parameters).ContinueWith(task =>
+        Server.CloudCall<string>("friendScores", parameters, (result, json) =>
         {
-            if (task.Status == TaskStatus.RanToCompletion)
+            if (result.isSuccessful)
             {
-                var scores = JsonConvert.DeserializeObject<Dictionary<string, List<List<List<float>>>>>(task.Result);
-                foreach (var pair in scores)
+                foreach (var pair in FileIO.Deserialize<Dictionary<string, List<List<List<float>>>>>(json))
                 {
                     _friendScores[pair.Key] = pair.Value;
                 }
             }
             callback(Friends);
-        }, TaskContinuationOptions.ExecuteSynchronously);
+        });
     }
 
     /// <summary>

@@ -39,7 +39,6 @@ public class SplashState : UiState
 
 	public override void Escape()
 	{
-		base.Escape();
 		PopupMachine.Spawn(new AppExitConfirmationPopup(), true);
 	}
 }

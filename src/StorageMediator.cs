@@ -1,3 +1,4 @@
+using System;
 using ParseModule;
 
 /// <summary>
@@ -59,24 +60,21 @@ public static class StorageMediator
 	/// </summary>
 	public static int GetStarsAvg(int map, int quest)
 	{
-		int amount = MapConstants.PuzzleAmount(map, quest);
-		if (amount == 0)
-			return 0;
-		int total = 0;
-		for (int i = 0; i < amount; i++)
-			total += GetStars(new LevelData(map, quest, i));
-		return total / amount;
+		return (int)Average(map, quest, level => GetStars(level));
 	}
 
 	public static float GetScoresAvg(int map, int quest)
 	{
+		return Average(map, quest, GameStateController.RetrieveUserScore);
+	}
+
+	private static float Average(int map, int quest, Func<LevelData, float> value)
+	{
 		int amount = MapConstants.PuzzleAmount(map, quest);
-		if (amount == 0)
-			return 0f;
 		float total = 0f;
 		for (int i = 0; i < amount; i++)
-			total += GetScore(map, quest, i).score;
-		return total / amount;
+			total += value(new LevelData(map, quest, i));
+		return amount == 0 ? 0f : total / amount;
 	}
 
 	private static bool QuestFinished(int map, int quest)

@@ -1,3 +1,4 @@
+using System;
 using ParseModule;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,8 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class TotemLever : MonoBehaviour
 {
-    public delegate void SpinsUpdated(int spins);
-    public static event SpinsUpdated SpinsUpdatedEvent;
+    public static event Action<int> SpinsUpdatedEvent;
 
     private const float _PULLED = 1f;
 

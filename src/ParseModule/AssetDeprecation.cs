@@ -20,9 +20,6 @@ namespace ParseModule
                 return;
             }
 
-            if (Log.Validate(Log.Type.Server, Log.Verbosity.Info))
-                Debug.Log("AssetDeprecation - CheckBundles: bundles of an earlier version dropped");
-
             AssetLibrary.ClearBundleMemoryPool();
             AssetLibrary.AssetCatalogue = new Dictionary<string, string>();
             AssetLibrary.BundleCatalogue = new Dictionary<string, List<string>>();

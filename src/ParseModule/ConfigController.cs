@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Threading.Tasks;
 using Newtonsoft.Json;
-using Parse;
 using UnityEngine;
 
 namespace ParseModule
@@ -63,25 +61,16 @@ namespace ParseModule
         /// </summary>
         public static void RetrieveConfig(Action callback)
         {
-            ParseCloud.CallFunctionAsync<Dictionary<string, object>>(_CONFIG_FUNCTION, new Dictionary<string, object>())
-                .ContinueWith(task =>
+            Server.CloudCall<Dictionary<string, object>>(_CONFIG_FUNCTION, new Dictionary<string, object>(), (result, config) =>
+            {
+                if (result.isSuccessful && config != null)
                 {
-                    if (task.Status == TaskStatus.RanToCompletion && task.Result != null)
-                    {
-                        PlayerPrefs.SetString(_CONFIG_KEY, JsonConvert.SerializeObject(task.Result));
-                        PlayerPrefs.SetString(_FETCH_TIME_KEY, DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
-                        PlayerPrefs.Save();
-                    }
-                    else if (Log.Validate(Log.Type.Server, Log.Verbosity.Warning))
-                    {
-                        Debug.LogWarning("ConfigController : RetrieveConfig() - " + (task.Exception != null ? task.Exception.GetBaseException().Message : "no config"));
-                    }
-
-                    if (callback != null)
-                    {
-                        callback();
-                    }
-                }, TaskContinuationOptions.ExecuteSynchronously);
+                    PlayerPrefs.SetString(_CONFIG_KEY, JsonConvert.SerializeObject(config));
+                    PlayerPrefs.SetString(_FETCH_TIME_KEY, DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
+                    PlayerPrefs.Save();
+                }
+                callback();
+            });
         }
 
         /// <summary>
@@ -89,10 +78,7 @@ namespace ParseModule
         /// </summary>
         public static bool VersionUpdateCheck()
         {
-            string version = Version.GetVersionInfo().version;
-            bool outdated = CompareVersions(version, Config.MinimumVersion) < 0;
-            Debug.Log(string.Format("ConfigController - VersionUpdateCheck() : build {0}, minimum {1}, update {2}.", version, Config.MinimumVersion, outdated ? "required" : "not required"));
-            return outdated;
+            return CompareVersions(Version.GetVersionInfo().version, Config.MinimumVersion) < 0;
         }
 
         /// <summary>

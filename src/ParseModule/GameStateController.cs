@@ -14,12 +14,10 @@ namespace ParseModule {
             SpinToken
         }
 
-        public delegate void TokensUpdateHandler(int tokens);
-
         /// <summary>
         /// Raised with the new spin token count whenever it changes.
         /// </summary>
-        public static event TokensUpdateHandler TokensUpdateEvent;
+        public static event Action<int> TokensUpdateEvent;
 
         public static LocalData.GameState GameState {
             get { return UserController.LocalUser.GameState; }

@@ -1,16 +1,16 @@
+using System;
 using Newtonsoft.Json;
+using ParseModule;
 using UnityEngine;
 
 namespace Purchasing
 {
     /// <summary>
     /// A product bought any number of times, each purchase granting an amount of one good:
-    /// "acorn", "hint", "life", "spinToken" or "reveal".
+    /// "acorn" or a GameStateController.VirtualGoodType ("hint", "life", "spinToken", "revealLocation").
     /// </summary>
     public class ConsumableProduct : Product
     {
-        private string _storePrice;
-
         [JsonProperty("unit")]
         public string Unit { get; private set; }
 
@@ -19,39 +19,20 @@ namespace Purchasing
 
         public override void Apply()
         {
-            switch (Unit)
+            if (Unit == "acorn")
             {
-                case "acorn":
-                    ParseModule.WalletController.Currency += Amount;
-                    break;
-                case "hint":
-                    ParseModule.GameStateController.UpdateVirtualGoods(ParseModule.GameStateController.VirtualGoodType.Hint, Amount);
-                    break;
-                case "life":
-                    ParseModule.GameStateController.UpdateVirtualGoods(ParseModule.GameStateController.VirtualGoodType.Life, Amount);
-                    break;
-                case "spinToken":
-                    ParseModule.GameStateController.UpdateVirtualGoods(ParseModule.GameStateController.VirtualGoodType.SpinToken, Amount);
-                    break;
-                case "reveal":
-                    ParseModule.GameStateController.UpdateVirtualGoods(ParseModule.GameStateController.VirtualGoodType.RevealLocation, Amount);
-                    break;
+                WalletController.Currency += Amount;
+                return;
             }
+            GameStateController.UpdateVirtualGoods((GameStateController.VirtualGoodType)Enum.Parse(typeof(GameStateController.VirtualGoodType), Unit, true), Amount);
         }
 
+        /// <summary>
+        /// Shown for the acorn price; a money price shows through Product.GetPrice(Currency).
+        /// </summary>
         public override string GetPrice()
         {
-            Currency currency = GetDefaultCurrency();
-            if (currency == Currency.Money && !string.IsNullOrEmpty(_storePrice))
-            {
-                return _storePrice;
-            }
-            return currency == Currency.None ? string.Empty : Price(currency).ToString();
-        }
-
-        public override void SetPrice(string price)
-        {
-            _storePrice = price;
+            return Price(Currency.Acorn).ToString();
         }
 
         public override GameObject SuccessPopupImage()

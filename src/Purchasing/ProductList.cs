@@ -93,51 +93,27 @@ public static class ProductList
     }
 
     /// <summary>
-    /// Up to max deals for adventure play: those holding no quickplay pack, not yet bought and not
-    /// expired.
+    /// Up to max deals for adventure play: those holding no quickplay pack.
     /// </summary>
     public static List<GroupedProduct> GetAdventureDeals(int max)
     {
-        List<GroupedProduct> deals = new List<GroupedProduct>();
-        for (int i = 0; i < _deals.Count && deals.Count < max; i++)
-        {
-            GroupedProduct deal = _deals[i];
-            if (deal.IsConsumed() || deal.IsExpired() || HoldsQuickPlayPack(deal))
-            {
-                continue;
-            }
-            deals.Add(deal);
-        }
-        return deals;
+        List<GroupedProduct> deals = OpenDeals(false);
+        return deals.GetRange(0, System.Math.Min(max, deals.Count));
     }
 
     /// <summary>
-    /// Quickplay deals: those holding a quickplay pack, not yet bought and not expired.
+    /// Quickplay deals: those holding a quickplay pack.
     /// </summary>
     public static List<GroupedProduct> GetQuickplayDeals()
     {
-        List<GroupedProduct> deals = new List<GroupedProduct>();
-        for (int i = 0; i < _deals.Count; i++)
-        {
-            GroupedProduct deal = _deals[i];
-            if (deal.IsConsumed() || deal.IsExpired() || !HoldsQuickPlayPack(deal))
-            {
-                continue;
-            }
-            deals.Add(deal);
-        }
-        return deals;
+        return OpenDeals(true);
     }
 
-    private static bool HoldsQuickPlayPack(GroupedProduct deal)
+    /// <summary>
+    /// The deals not yet bought and not expired that hold a quickplay pack, or that hold none.
+    /// </summary>
+    private static List<GroupedProduct> OpenDeals(bool quickplay)
     {
-        for (int i = 0; i < deal.Contents.Count; i++)
-        {
-            if (_allProducts[deal.Contents[i]] is QuickPlayPackProduct)
-            {
-                return true;
-            }
-        }
-        return false;
+        return _deals.FindAll(d => !d.IsConsumed() && !d.IsExpired() && d.Contents.Exists(id => _allProducts[id] is QuickPlayPackProduct) == quickplay);
     }
 }

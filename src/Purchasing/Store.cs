@@ -16,6 +16,15 @@ namespace Purchasing
 
         public static void Purchase(Product product, Currency currency, Action<PurchaseResult, string> callback)
         {
+            Action<bool, string> paid = (success, receipt) =>
+            {
+                if (success)
+                {
+                    product.Apply();
+                }
+                Finish(success ? PurchaseResult.Success : PurchaseResult.Failed, receipt, callback);
+            };
+
             switch (currency)
             {
                 case Currency.Acorn:
@@ -26,32 +35,13 @@ namespace Purchasing
                         return;
                     }
                     ParseModule.WalletController.Currency -= price;
-                    product.Apply();
-                    Finish(PurchaseResult.Success, null, callback);
+                    paid(true, null);
                     break;
                 case Currency.Money:
-                    Biller.Purchase(product, (paid, receipt) =>
-                    {
-                        if (!paid)
-                        {
-                            Finish(PurchaseResult.Failed, null, callback);
-                            return;
-                        }
-                        product.Apply();
-                        Finish(PurchaseResult.Success, receipt, callback);
-                    });
+                    Biller.Purchase(product, paid);
                     break;
                 case Currency.Advertisment:
-                    Ads.AdVendor.Video.Show(watched =>
-                    {
-                        if (!watched)
-                        {
-                            Finish(PurchaseResult.Failed, null, callback);
-                            return;
-                        }
-                        product.Apply();
-                        Finish(PurchaseResult.Success, null, callback);
-                    });
+                    Ads.AdVendor.Video.Show(watched => paid(watched, null));
                     break;
                 default:
                     Finish(PurchaseResult.Failed, null, callback);

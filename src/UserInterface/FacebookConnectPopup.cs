@@ -27,14 +27,7 @@ namespace UserInterface
 		{
 			SocialNetwork.Service.Login(result =>
 			{
-				if (SpawnedControl != null)
-				{
-					SpawnedControl.Close();
-				}
-				else
-				{
-					End();
-				}
+				SpawnedControl.Close();
 
 				if (result.Succeeded)
 				{

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Animator, AnimatorStateInfo, RuntimeAnimatorController and StateMachineBehaviour. The animator records the parameters and states set on it; nothing is drawn.
+// Part of the Unity engine stand-in: Animator, AnimatorStateInfo, RuntimeAnimatorController and StateMachineBehaviour. The animator keeps its bools and the state it is in; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,21 +15,20 @@ namespace UnityEngine
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 		{
 		}
-
 	}
 
 	public struct AnimatorStateInfo
 	{
-		string m_Name;
+		readonly string stateName;
 
-		internal AnimatorStateInfo(string name)
+		internal AnimatorStateInfo(string stateName)
 		{
-			m_Name = name;
+			this.stateName = stateName;
 		}
 
 		public bool IsName(string name)
 		{
-			return m_Name != null && m_Name == name;
+			return stateName == name;
 		}
 	}
 
@@ -40,17 +39,14 @@ namespace UnityEngine
 	// Transitions take no time. The behaviours the game asks for with GetBehaviour are told of every state entered.
 	public class Animator : Behaviour
 	{
-		static Dictionary<string, string> s_Transitions;
-		static readonly List<Animator> s_Pending = new List<Animator>();
+		static Dictionary<string, string> transitions;
+		static readonly List<Animator> pending = new List<Animator>();
 
-		Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-		Dictionary<string, int> m_Integers = new Dictionary<string, int>();
-		HashSet<string> m_Triggers = new HashSet<string>();
-		List<StateMachineBehaviour> m_Behaviours = new List<StateMachineBehaviour>();
-		string m_State;
-		string m_NextState;
-		string m_PendingState;
-		string m_PendingTrigger;
+		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+		string state;
+		string nextState;
+		string pendingState;
 
 		Animator()
 		{
@@ -60,53 +56,45 @@ namespace UnityEngine
 
 		public void SetTrigger(string name)
 		{
-			m_Triggers.Add(name);
 			Request(name, true);
 		}
 
 		public void SetBool(string name, bool value)
 		{
-			m_Bools[name] = value;
+			bools[name] = value;
 			Request(name, value);
 		}
 
 		public bool GetBool(string name)
 		{
 			bool value;
-			return m_Bools.TryGetValue(name, out value) && value;
+			return bools.TryGetValue(name, out value) && value;
 		}
 
 		public void SetInteger(string name, int value)
 		{
-			m_Integers[name] = value;
 			Request(name, value != 0);
-		}
-
-		// Whether a trigger has been set and not yet used by a transition.
-		public bool IsTriggerSet(string name)
-		{
-			return m_Triggers.Contains(name);
 		}
 
 		// Enters the named state at once, telling the behaviours.
 		public void Play(string stateName)
 		{
-			m_NextState = null;
+			nextState = null;
 			Enter(stateName);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			// With no state entered and none requested, the blank clips run on into the file's end state, if any.
-			if (m_State == null && m_PendingState == null)
+			if (state == null && pendingState == null)
 				Request("", true);
-			return new AnimatorStateInfo(m_State);
+			return new AnimatorStateInfo(state);
 		}
 
 		// The state the last transition led into.
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo(m_NextState);
+			return new AnimatorStateInfo(nextState);
 		}
 
 		public bool IsInTransition(int layerIndex)
@@ -116,83 +104,78 @@ namespace UnityEngine
 
 		public T GetBehaviour<T>() where T : StateMachineBehaviour
 		{
-			foreach (StateMachineBehaviour behaviour in m_Behaviours)
+			foreach (StateMachineBehaviour behaviour in behaviours)
 			{
 				if (behaviour is T)
 					return (T)behaviour;
 			}
-			if (typeof(T).IsAbstract)
-				return null;
 			T made = (T)System.Activator.CreateInstance(typeof(T), true);
-			m_Behaviours.Add(made);
+			behaviours.Add(made);
 			return made;
 		}
 
 		void Request(string parameter, bool set)
 		{
-			string state;
-			if (!set || !Transitions().TryGetValue(parameter, out state))
+			string target;
+			if (!set || !Transitions().TryGetValue(parameter, out target))
 				return;
-			m_PendingState = state;
-			m_PendingTrigger = parameter;
-			if (!s_Pending.Contains(this))
-				s_Pending.Add(this);
+			pendingState = target;
+			if (!pending.Contains(this))
+				pending.Add(this);
 		}
 
 		void Enter(string stateName)
 		{
-			m_State = stateName;
-			AnimatorStateInfo info = new AnimatorStateInfo(m_State);
-			foreach (StateMachineBehaviour behaviour in m_Behaviours.ToArray())
+			state = stateName;
+			AnimatorStateInfo info = new AnimatorStateInfo(state);
+			foreach (StateMachineBehaviour behaviour in behaviours.ToArray())
 				behaviour.OnStateEnter(this, info, 0);
 		}
 
 		// The animation update of a frame: animators that are active and enabled take their requested transition.
 		internal static void UpdateAll()
 		{
-			foreach (Animator animator in s_Pending.ToArray())
+			foreach (Animator animator in pending.ToArray())
 			{
 				if (!Alive(animator))
 				{
-					s_Pending.Remove(animator);
+					pending.Remove(animator);
 					continue;
 				}
 				if (!animator.isActiveAndEnabled)
 					continue;
-				s_Pending.Remove(animator);
-				string state = animator.m_PendingState;
-				animator.m_Triggers.Remove(animator.m_PendingTrigger);
-				animator.m_PendingState = null;
-				animator.m_PendingTrigger = null;
-				animator.m_NextState = state;
-				animator.Enter(state);
+				pending.Remove(animator);
+				string target = animator.pendingState;
+				animator.pendingState = null;
+				animator.nextState = target;
+				animator.Enter(target);
 			}
 		}
 
 		internal static void Reset()
 		{
-			s_Pending.Clear();
-			s_Transitions = null;
+			pending.Clear();
+			transitions = null;
 		}
 
 		static Dictionary<string, string> Transitions()
 		{
-			if (s_Transitions != null)
-				return s_Transitions;
-			s_Transitions = new Dictionary<string, string>();
+			if (transitions != null)
+				return transitions;
+			transitions = new Dictionary<string, string>();
 			TextAsset file = Resources.Load<TextAsset>("AnimatorTransitions");
 			if (file == null)
-				return s_Transitions;
+				return transitions;
 			foreach (string line in file.text.Split('\n'))
 			{
 				string[] parts = line.Trim().Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
 				if (parts.Length == 0 || parts[0].StartsWith("#"))
 					continue;
 				string parameter = parts.Length == 2 ? parts[0] : "";
-				if (!s_Transitions.ContainsKey(parameter))
-					s_Transitions.Add(parameter, parts[parts.Length - 1]);
+				if (!transitions.ContainsKey(parameter))
+					transitions.Add(parameter, parts[parts.Length - 1]);
 			}
-			return s_Transitions;
+			return transitions;
 		}
 	}
 }

@@ -20,22 +20,16 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		public readonly string header;
-
 		public HeaderAttribute(string header)
 		{
-			this.header = header;
 		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class TooltipAttribute : PropertyAttribute
 	{
-		public readonly string tooltip;
-
 		public TooltipAttribute(string tooltip)
 		{
-			this.tooltip = tooltip;
 		}
 	}
 
@@ -43,8 +37,6 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent)
 		{

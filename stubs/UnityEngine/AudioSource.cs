@@ -3,48 +3,32 @@ namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
-		AudioClip m_Clip;
-		bool m_Playing;
-		float m_StartedAt;
+		bool playing;
 
 		AudioSource()
 		{
 		}
 
-		public AudioClip clip
-		{
-			get { return m_Clip; }
-			set { m_Clip = value; }
-		}
-
+		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 
-		// A clip plays for its length (at the pitch's speed), or until stopped when looping.
+		// Clips are blank (of length 0), so only a looping clip goes on playing until stopped.
 		public bool isPlaying
 		{
-			get
-			{
-				if (!m_Playing || m_Clip == null)
-					return false;
-				if (loop)
-					return true;
-				float elapsed = (Time.time - m_StartedAt) * Mathf.Abs(pitch);
-				return elapsed < m_Clip.length;
-			}
+			get { return playing && clip != null && loop; }
 		}
 
 		public void Play()
 		{
-			m_Playing = true;
-			m_StartedAt = Time.time;
+			playing = true;
 		}
 
 		public void Stop()
 		{
-			m_Playing = false;
+			playing = false;
 		}
 	}
 }

@@ -5,54 +5,37 @@ namespace UnityEngine
 {
 	public class Component : Object
 	{
-		GameObject owner;
-
-		public GameObject gameObject
-		{
-			get { return owner; }
-			internal set { owner = value; }
-		}
+		public GameObject gameObject { get; internal set; }
 
 		public Transform transform
 		{
-			get { return owner != null ? owner.transform : null; }
+			get { return gameObject.transform; }
 		}
 
 		public override string name
 		{
-			get { return owner != null ? owner.name : base.name; }
-			set
-			{
-				if (owner != null)
-					owner.name = value;
-				else
-					base.name = value;
-			}
+			get { return gameObject.name; }
+			set { gameObject.name = value; }
 		}
 
 		public Component GetComponent(Type type)
 		{
-			return owner.GetComponent(type);
+			return gameObject.GetComponent(type);
 		}
 
 		public T GetComponent<T>()
 		{
-			return owner.GetComponent<T>();
+			return gameObject.GetComponent<T>();
 		}
 
 		public T GetComponentInChildren<T>()
 		{
-			return owner.GetComponentInChildren<T>();
+			return gameObject.GetComponentInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>()
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
-			return owner.GetComponentsInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return owner.GetComponentsInChildren<T>(includeInactive);
+			return gameObject.GetComponentsInChildren<T>(includeInactive);
 		}
 	}
 
@@ -79,7 +62,7 @@ namespace UnityEngine
 
 		public bool isActiveAndEnabled
 		{
-			get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; }
+			get { return isEnabled && gameObject.activeInHierarchy; }
 		}
 	}
 }

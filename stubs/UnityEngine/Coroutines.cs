@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator root;
-		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		object waitingFor;
@@ -22,11 +21,10 @@ namespace UnityEngine
 		bool atEndOfFrame;
 		int endOfFrameNumber;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			root = routine;
-			this.methodName = methodName;
 			stack.Push(routine);
 		}
 
@@ -34,11 +32,6 @@ namespace UnityEngine
 		{
 			done = true;
 			stack.Clear();
-		}
-
-		internal bool WaitsForEndOfFrame
-		{
-			get { return atEndOfFrame; }
 		}
 
 		// true when the coroutine may run again now (normal phase of a frame)

@@ -10,24 +10,14 @@ namespace UnityEngine
 			Console.WriteLine(message);
 		}
 
-		public static void LogWarning(object message)
+		public static void LogWarning(object message, Object context = null)
 		{
 			Console.WriteLine("Warning: " + message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
-		}
-
-		public static void LogError(object message)
+		public static void LogError(object message, Object context = null)
 		{
 			Console.WriteLine("Error: " + message);
-		}
-
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
 		}
 
 		public static void LogException(Exception exception)

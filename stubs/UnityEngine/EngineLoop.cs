@@ -23,11 +23,11 @@ namespace UnityEngine
 
 		public static void RunSeconds(float seconds)
 		{
-			Run((int)Math.Ceiling(seconds / Time.unscaledDeltaTime - 0.001));
+			Run((int)Math.Ceiling(seconds / Time.deltaTime - 0.001));
 		}
 
 		// Destroys every object (DontDestroyOnLoad ones too), stops coroutines and invokes,
-		// resets Time, Input and Screen, and reloads PlayerPrefs.
+		// resets Time and Input, and reloads PlayerPrefs.
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -44,17 +44,11 @@ namespace UnityEngine
 			public float rate;
 		}
 
-		sealed class DestroyEntry
-		{
-			public Object target;
-			public float time;
-		}
-
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-		static readonly List<DestroyEntry> destroyQueue = new List<DestroyEntry>();
+		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static bool inFrame;
 
@@ -122,11 +116,23 @@ namespace UnityEngine
 				behaviour.awoken = true;
 				Send(behaviour, "Awake");
 			}
-			if (Object.Alive(behaviour) && behaviour.enabled && !behaviour.enabledCalled && behaviour.gameObject.activeInHierarchy)
-			{
-				behaviour.enabledCalled = true;
-				Send(behaviour, "OnEnable");
-			}
+			Enable(behaviour);
+		}
+
+		static void Enable(MonoBehaviour b)
+		{
+			if (b.destroyed || !b.enabled || b.enabledCalled || !b.gameObject.activeInHierarchy)
+				return;
+			b.enabledCalled = true;
+			Send(b, "OnEnable");
+		}
+
+		static void Disable(MonoBehaviour b)
+		{
+			if (!b.enabledCalled)
+				return;
+			b.enabledCalled = false;
+			Send(b, "OnDisable");
 		}
 
 		internal static void ActiveChanged(GameObject go, bool nowActive)
@@ -147,9 +153,8 @@ namespace UnityEngine
 					}
 					else if (behaviour.enabledCalled)
 					{
-						behaviour.enabledCalled = false;
 						StopCoroutines(behaviour);
-						Send(behaviour, "OnDisable");
+						Disable(behaviour);
 					}
 				}
 			}
@@ -158,23 +163,18 @@ namespace UnityEngine
 		internal static void EnabledChanged(Behaviour b)
 		{
 			MonoBehaviour behaviour = b as MonoBehaviour;
-			if (behaviour == null || behaviour.destroyed || behaviour.gameObject == null || behaviour.gameObject.template)
+			if (behaviour == null || behaviour.destroyed || behaviour.gameObject.template)
 				return;
-			if (behaviour.enabled && behaviour.awoken && !behaviour.enabledCalled && behaviour.gameObject.activeInHierarchy)
-			{
-				behaviour.enabledCalled = true;
-				Send(behaviour, "OnEnable");
-			}
-			else if (!behaviour.enabled && behaviour.enabledCalled)
-			{
-				behaviour.enabledCalled = false;
-				Send(behaviour, "OnDisable");
-			}
+			if (!behaviour.enabled)
+				Disable(behaviour);
+			else if (behaviour.awoken)
+				Enable(behaviour);
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
+		// A parameterless method of that name, declared on the behaviour's own type or one of its bases.
+		static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name + ":" + parameterCount;
+			string key = type.AssemblyQualifiedName + ":" + name;
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found))
 				return found;
@@ -182,7 +182,7 @@ namespace UnityEngine
 			{
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (m.Name == name && m.GetParameters().Length == parameterCount && !m.IsGenericMethodDefinition)
+					if (m.Name == name && m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition)
 					{
 						found = m;
 						break;
@@ -197,7 +197,7 @@ namespace UnityEngine
 
 		static object Send(MonoBehaviour behaviour, string message)
 		{
-			MethodInfo method = FindMethod(behaviour.GetType(), message, 0);
+			MethodInfo method = FindMethod(behaviour.GetType(), message);
 			if (method == null)
 				return null;
 			try
@@ -281,70 +281,35 @@ namespace UnityEngine
 			invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, rate = rate });
 		}
 
-		internal static void CancelInvokes(MonoBehaviour owner, string method)
-		{
-			invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in invokes.ToArray())
 			{
-				if (!invokes.Contains(e))
+				if (!invokes.Contains(e) || Time.time + 0.00001f < e.time)
 					continue;
-				if (e.owner.destroyed)
-				{
-					invokes.Remove(e);
-					continue;
-				}
-				if (Time.time + 0.00001f < e.time)
-					continue;
-				if (e.rate > 0f)
-					e.time += e.rate;
-				else
-					invokes.Remove(e);
-				MethodInfo method = FindMethod(e.owner.GetType(), e.method, 0);
-				if (method == null)
-				{
-					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-					continue;
-				}
-				try
-				{
-					method.Invoke(e.owner, null);
-				}
-				catch (TargetInvocationException ex)
-				{
-					Debug.LogException(ex.InnerException ?? ex);
-				}
+				e.time += e.rate;
+				Send(e.owner, e.method);
 			}
 		}
 
 		// Destroy
 
-		internal static void ScheduleDestroy(Object target, float delay)
+		internal static void ScheduleDestroy(Object target)
 		{
-			destroyQueue.Add(new DestroyEntry { target = target, time = Time.time + delay });
+			destroyQueue.Add(target);
 		}
 
 		static void ProcessDestroys()
 		{
-			while (true)
+			while (destroyQueue.Count > 0)
 			{
-				DestroyEntry due = destroyQueue.Find(e => e.time <= Time.time + 0.00001f);
-				if (due == null)
-					return;
-				destroyQueue.Remove(due);
-				DestroyNow(due.target);
+				Object target = destroyQueue[0];
+				destroyQueue.RemoveAt(0);
+				DestroyNow(target);
 			}
 		}
 
-		internal static void DestroyNow(Object target)
+		static void DestroyNow(Object target)
 		{
 			if (!Object.Alive(target))
 				return;
@@ -357,11 +322,8 @@ namespace UnityEngine
 					foreach (Component c in g.components.ToArray())
 					{
 						MonoBehaviour b = c as MonoBehaviour;
-						if (b != null && b.enabledCalled)
-						{
-							b.enabledCalled = false;
-							Send(b, "OnDisable");
-						}
+						if (b != null)
+							Disable(b);
 					}
 				}
 				foreach (GameObject g in tree)
@@ -387,23 +349,14 @@ namespace UnityEngine
 			Component component = target as Component;
 			if (component != null)
 			{
-				if (component is Transform)
-				{
-					Debug.LogError("Destroying the transform component is not allowed.");
-					return;
-				}
 				MonoBehaviour b = component as MonoBehaviour;
-				if (b != null && b.enabledCalled)
+				if (b != null)
 				{
-					b.enabledCalled = false;
-					Send(b, "OnDisable");
+					Disable(b);
+					if (b.awoken)
+						Send(b, "OnDestroy");
 				}
-				if (b != null && b.awoken)
-					Send(b, "OnDestroy");
-				List<Component> list = component.gameObject.components;
-				int index = list.FindIndex(c => ReferenceEquals(c, component));
-				if (index >= 0)
-					list.RemoveAt(index);
+				RemoveSame(component.gameObject.components, component);
 				Forget(component);
 				return;
 			}
@@ -416,30 +369,32 @@ namespace UnityEngine
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b == null)
 				return;
-			int index = behaviours.FindIndex(x => ReferenceEquals(x, b));
-			if (index >= 0)
-				behaviours.RemoveAt(index);
+			RemoveSame(behaviours, b);
 			StopCoroutines(b);
-			CancelInvokes(b, null);
+			invokes.RemoveAll(e => ReferenceEquals(e.owner, b));
 		}
 
-		// Scene loads: every root not kept by DontDestroyOnLoad goes.
-		internal static void UnloadScene()
+		// By reference: a destroyed object equals every other destroyed one (and null).
+		static void RemoveSame<T>(List<T> list, T item) where T : class
+		{
+			int index = list.FindIndex(x => ReferenceEquals(x, item));
+			if (index >= 0)
+				list.RemoveAt(index);
+		}
+
+		// A scene load destroys every root not kept by DontDestroyOnLoad; a reset destroys the kept ones too.
+		internal static void DestroyRoots(bool kept)
 		{
 			foreach (GameObject go in objects.ToArray())
 			{
-				if (!go.destroyed && go.transform.parent == null && !go.keptOnLoad)
+				if (!go.destroyed && go.transform.parent == null && (kept || !go.keptOnLoad))
 					DestroyNow(go);
 			}
 		}
 
 		internal static void Reset()
 		{
-			foreach (GameObject go in objects.ToArray())
-			{
-				if (!go.destroyed && go.transform.parent == null)
-					DestroyNow(go);
-			}
+			DestroyRoots(true);
 			foreach (GameObject go in objects)
 			{
 				go.destroyed = true;
@@ -454,7 +409,6 @@ namespace UnityEngine
 			inFrame = false;
 			Time.Reset();
 			Input.Reset();
-			Screen.Reset();
 			PlayerPrefs.Reload();
 			Resources.ClearCache();
 			Animator.Reset();

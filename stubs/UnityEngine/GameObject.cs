@@ -16,10 +16,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name) : this(name, false)
-		{
-		}
-
 		public GameObject(string name, params Type[] components) : this(name, false)
 		{
 			foreach (Type type in components)
@@ -41,11 +37,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return transformValue; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool activeSelf
@@ -83,17 +74,12 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
-			if (componentType == typeof(Transform))
-				return transformValue;
 			if (componentType == typeof(RectTransform))
 				return MakeRectTransform();
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-				{
-					if (required != null && GetComponent(required) == null)
-						AddComponent(required);
-				}
+				if (GetComponent(require.m_Type0) == null)
+					AddComponent(require.m_Type0);
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
 			component.gameObject = this;
@@ -133,17 +119,6 @@ namespace UnityEngine
 			return found == null ? default(T) : (T)found;
 		}
 
-		internal Component[] GetComponents(Type type)
-		{
-			List<Component> found = new List<Component>();
-			foreach (Component c in components)
-			{
-				if (!c.destroyed && type.IsInstanceOfType(c))
-					found.Add(c);
-			}
-			return found.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			Component[] found = GetComponentsInChildren(typeof(T), false);
@@ -161,23 +136,18 @@ namespace UnityEngine
 		{
 			if (!includeInactive && !go.activeInHierarchy)
 				return;
-			found.AddRange(go.GetComponents(type));
+			foreach (Component c in go.components)
+			{
+				if (!c.destroyed && type.IsInstanceOfType(c))
+					found.Add(c);
+			}
 			foreach (Transform child in go.transform.children)
 				CollectInChildren(child.gameObject, type, includeInactive, found);
 		}
 
-		public T[] GetComponentsInChildren<T>()
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
-			return GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
-		}
-
-		static T[] Cast<T>(Component[] found)
-		{
+			Component[] found = GetComponentsInChildren(typeof(T), includeInactive);
 			T[] result = new T[found.Length];
 			for (int i = 0; i < found.Length; i++)
 				result[i] = (T)(object)found[i];
@@ -186,25 +156,9 @@ namespace UnityEngine
 
 		// Find
 
+		// The first active object of that name.
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
-			{
-				string path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				string rootName = slash < 0 ? path : path.Substring(0, slash);
-				foreach (GameObject go in Engine.SceneObjects())
-				{
-					if (go.transform.parent != null || go.name != rootName || !go.activeInHierarchy)
-						continue;
-					if (slash < 0)
-						return go;
-					Transform found = go.transform.Find(path.Substring(slash + 1));
-					if (found != null && found.gameObject.activeInHierarchy)
-						return found.gameObject;
-				}
-				return null;
-			}
 			foreach (GameObject go in Engine.SceneObjects())
 			{
 				if (go.name == name && go.activeInHierarchy)
@@ -212,6 +166,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		static readonly HashSet<int> buttonsDown = new HashSet<int>();
 		static readonly HashSet<int> buttonsUp = new HashSet<int>();
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; set; }
@@ -25,9 +24,9 @@ namespace UnityEngine
 
 		public static void SetKey(KeyCode key, bool down)
 		{
-			if (down && keys.Add(key))
-				keysDown.Add(key);
-			else if (!down && keys.Remove(key))
+			if (down)
+				keys.Add(key);
+			else if (keys.Remove(key))
 				keysUp.Add(key);
 		}
 
@@ -55,7 +54,6 @@ namespace UnityEngine
 		{
 			buttonsDown.Clear();
 			buttonsUp.Clear();
-			keysDown.Clear();
 			keysUp.Clear();
 		}
 
@@ -70,7 +68,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
 	}
 }

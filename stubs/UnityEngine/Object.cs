@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: UnityEngine.Object (names, instance ids, null-equality of destroyed objects, Destroy, Instantiate, Find).
+// Part of the Unity engine stand-in: UnityEngine.Object (names, null-equality of destroyed objects, Destroy, Instantiate, Find).
 using System;
 using System.Collections.Generic;
 
@@ -6,9 +6,6 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int nextInstanceId = 1;
-
-		int instanceId = nextInstanceId++;
 		string objectName = "";
 		internal bool destroyed;
 
@@ -16,11 +13,6 @@ namespace UnityEngine
 		{
 			get { return objectName; }
 			set { objectName = value; }
-		}
-
-		public int GetInstanceID()
-		{
-			return instanceId;
 		}
 
 		public override string ToString()
@@ -61,31 +53,14 @@ namespace UnityEngine
 
 		public override int GetHashCode()
 		{
-			return instanceId;
+			return base.GetHashCode();
 		}
 
+		// The object goes at the end of the frame.
 		public static void Destroy(Object obj)
 		{
-			Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			if (!Alive(obj))
-				return;
-			Engine.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!Alive(obj))
-				return;
-			Engine.DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			DestroyImmediate(obj);
+			if (Alive(obj))
+				Engine.ScheduleDestroy(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -100,62 +75,24 @@ namespace UnityEngine
 
 		// Instantiate
 
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, null, false, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Instantiate((Object)original);
+			return (T)Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return (T)Instantiate((Object)original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent);
+			return (T)Cloner.Instantiate(original, null, false, true, position, rotation);
 		}
 
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
 		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
+			return (T)Cloner.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
 		}
 
 		internal Object CloneAsset()
 		{
-			Object copy = (Object)MemberwiseClone();
-			copy.instanceId = nextInstanceId++;
-			copy.destroyed = false;
-			return copy;
+			return (Object)MemberwiseClone();
 		}
 
 		// Find
@@ -171,15 +108,13 @@ namespace UnityEngine
 			return (T)FindObjectOfType(typeof(T));
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
+		static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in Engine.SceneObjects())
 			{
 				if (!go.activeInHierarchy)
 					continue;
-				if (type.IsInstanceOfType(go))
-					found.Add(go);
 				foreach (Component c in go.components)
 				{
 					if (!c.destroyed && type.IsInstanceOfType(c))

@@ -7,27 +7,15 @@ namespace UnityEngine
 		{
 		}
 
-		public void Play()
+		public void Play(bool withChildren = true)
 		{
 		}
 
-		public void Play(bool withChildren)
+		public void Stop(bool withChildren = true)
 		{
 		}
 
-		public void Stop()
-		{
-		}
-
-		public void Stop(bool withChildren)
-		{
-		}
-
-		public void Clear()
-		{
-		}
-
-		public void Clear(bool withChildren)
+		public void Clear(bool withChildren = true)
 		{
 		}
 

@@ -31,53 +31,45 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value)
 		{
-			Values[key] = value;
-			Save();
+			Set(key, value);
 		}
 
-		public static int GetInt(string key)
+		public static int GetInt(string key, int defaultValue = 0)
 		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+			return Get(key, defaultValue);
 		}
 
 		public static void SetFloat(string key, float value)
 		{
-			Values[key] = value;
-			Save();
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
+			Set(key, value);
 		}
 
 		public static float GetFloat(string key, float defaultValue)
 		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
+			return Get(key, defaultValue);
 		}
 
 		public static void SetString(string key, string value)
+		{
+			Set(key, value);
+		}
+
+		public static string GetString(string key, string defaultValue = "")
+		{
+			return Get(key, defaultValue);
+		}
+
+		static void Set(string key, object value)
 		{
 			Values[key] = value;
 			Save();
 		}
 
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
+		// A value kept under another type answers with the default, as in Unity.
+		static T Get<T>(string key, T defaultValue)
 		{
 			object value;
-			return Values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
+			return Values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
 		}
 
 		public static bool HasKey(string key)

@@ -87,9 +87,9 @@ namespace UnityEngine
 				|| t == typeof(Transform) || t == typeof(RectTransform);
 		}
 
-		internal static bool IsSerialized(FieldInfo f)
+		static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+			if (f.IsInitOnly)
 				return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType))
 				return false;
@@ -103,7 +103,7 @@ namespace UnityEngine
 				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(Fields))
 				{
-					if (f.IsInitOnly || f.IsLiteral)
+					if (f.IsInitOnly)
 						continue;
 					if (!engineType && !IsSerialized(f))
 						continue;
@@ -173,8 +173,6 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(Fields))
 					{
-						if (f.IsLiteral)
-							continue;
 						object fieldValue = f.GetValue(value);
 						object fieldCopy;
 						if (IsSerialized(f) && TryCopyValue(fieldValue, f.FieldType, map, depth + 1, out fieldCopy))
@@ -205,7 +203,7 @@ namespace UnityEngine
 		sealed class FieldEntry
 		{
 			public int count;
-			public List<Type> types = new List<Type>();
+			public List<Type> types;
 		}
 
 		internal static GameObject BuildTemplate(string name, string[] lines, string path)
@@ -234,8 +232,7 @@ namespace UnityEngine
 					AddComponents(root, ResolveTypes(head, path));
 				else
 				{
-					FieldEntry entry = new FieldEntry();
-					entry.types = types;
+					FieldEntry entry = new FieldEntry { types = types };
 					if (bracket >= 0)
 					{
 						entry.count = int.Parse(head.Substring(bracket + 1, head.IndexOf(']') - bracket - 1));
@@ -367,14 +364,14 @@ namespace UnityEngine
 			{
 				Array array = Array.CreateInstance(type.GetElementType(), count);
 				for (int i = 0; i < count; i++)
-					array.SetValue(Blank(type.GetElementType(), name + "[" + i + "]", owner, go, Element(types), path), i);
+					array.SetValue(Blank(type.GetElementType(), name + "[" + i + "]", owner, go, new FieldEntry { types = types }, path), i);
 				return array;
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList list = (IList)Activator.CreateInstance(type);
 				for (int i = 0; i < count; i++)
-					list.Add(Blank(type.GetGenericArguments()[0], name + "[" + i + "]", owner, go, Element(types), path));
+					list.Add(Blank(type.GetGenericArguments()[0], name + "[" + i + "]", owner, go, new FieldEntry { types = types }, path));
 				return list;
 			}
 			if (typeof(Object).IsAssignableFrom(type))
@@ -387,13 +384,6 @@ namespace UnityEngine
 				return instance;
 			}
 			return null;
-		}
-
-		static FieldEntry Element(List<Type> types)
-		{
-			FieldEntry entry = new FieldEntry();
-			entry.types = types;
-			return entry;
 		}
 
 		// A field that the prefab file names (and each element of an array) always gets a child of its own.
@@ -456,31 +446,16 @@ namespace UnityEngine
 				return type;
 			Type found;
 			if (!concreteTypes.TryGetValue(type, out found))
-			{
-				found = FindConcrete(type);
-				concreteTypes[type] = found;
-			}
+				concreteTypes[type] = found = FindConcrete(type);
 			return found;
 		}
 
 		static Type FindConcrete(Type type)
 		{
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			foreach (Type t in LoadedTypes())
 			{
-				Type[] types;
-				try
-				{
-					types = assembly.GetTypes();
-				}
-				catch (ReflectionTypeLoadException e)
-				{
-					types = e.Types;
-				}
-				foreach (Type t in types)
-				{
-					if (t != null && !t.IsAbstract && type.IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-						return t;
-				}
+				if (!t.IsAbstract && type.IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					return t;
 			}
 			return null;
 		}
@@ -489,20 +464,31 @@ namespace UnityEngine
 		static readonly Dictionary<string, Type> resolved = new Dictionary<string, Type>();
 		static readonly Dictionary<Type, Type> concreteTypes = new Dictionary<Type, Type>();
 
-		internal static Type ResolveComponentType(string name)
+		static Type ResolveComponentType(string name)
 		{
 			Type found;
-			if (!resolved.TryGetValue(name, out found) || found == null)
-			{
-				found = FindComponentType(name);
-				resolved[name] = found;
-			}
+			if (!resolved.TryGetValue(name, out found))
+				resolved[name] = found = FindComponentType(name);
 			return found;
 		}
 
 		static Type FindComponentType(string name)
 		{
 			Type bySimpleName = null;
+			foreach (Type t in LoadedTypes())
+			{
+				if (!typeof(Component).IsAssignableFrom(t))
+					continue;
+				if (t.FullName == name)
+					return t;
+				if (bySimpleName == null && t.Name == name)
+					bySimpleName = t;
+			}
+			return bySimpleName;
+		}
+
+		static IEnumerable<Type> LoadedTypes()
+		{
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;
@@ -516,15 +502,10 @@ namespace UnityEngine
 				}
 				foreach (Type t in types)
 				{
-					if (t == null || !typeof(Component).IsAssignableFrom(t))
-						continue;
-					if (t.FullName == name)
-						return t;
-					if (bySimpleName == null && t.Name == name)
-						bySimpleName = t;
+					if (t != null)
+						yield return t;
 				}
 			}
-			return bySimpleName;
 		}
 	}
 }

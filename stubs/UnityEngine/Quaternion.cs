@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public struct Quaternion : IEquatable<Quaternion>
+	public struct Quaternion
 	{
 		public float x;
 		public float y;
@@ -17,7 +17,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return ToEuler(this); }
-			set { this = Euler(value); }
 		}
 
 		public Quaternion normalized
@@ -45,13 +44,11 @@ namespace UnityEngine
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		public static Quaternion LookRotation(Vector3 forward)
 		{
 			if (forward.sqrMagnitude < 1e-10f) return identity;
 			Vector3 f = forward.normalized;
-			Vector3 r = Vector3.Cross(upwards, f);
+			Vector3 r = Vector3.Cross(Vector3.up, f);
 			if (r.sqrMagnitude < 1e-10f) r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f);
 			r = r.normalized;
 			Vector3 u = Vector3.Cross(f, r);
@@ -88,24 +85,17 @@ namespace UnityEngine
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{
+			t = Mathf.Clamp01(t);
 			float dot = Dot(a, b);
 			if (dot < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); dot = -dot; }
-			if (dot > 0.9995f) return LerpUnclamped(a, b, t);
+			if (dot > 0.9995f) return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
 			float theta = (float)Math.Acos(dot);
 			float sinTheta = (float)Math.Sin(theta);
 			float wa = (float)Math.Sin((1f - t) * theta) / sinTheta;
 			float wb = (float)Math.Sin(t * theta) / sinTheta;
 			return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-		}
-
-		static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -129,8 +119,6 @@ namespace UnityEngine
 				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
 		// Euler angles in degrees (0..360), for rotation order Z, then X, then Y.
 		static Vector3 ToEuler(Quaternion q)
@@ -159,9 +147,6 @@ namespace UnityEngine
 			return degrees;
 		}
 
-		public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-		public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }

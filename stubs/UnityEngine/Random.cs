@@ -3,19 +3,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random generator = new System.Random();
-		static int seedValue;
-
-		// Setting the seed makes the sequence repeatable (for tests).
-		public static int seed
-		{
-			get { return seedValue; }
-			set
-			{
-				seedValue = value;
-				generator = new System.Random(value);
-			}
-		}
+		static readonly System.Random generator = new System.Random();
 
 		// Returns a float in [min, max] and an int in [min, max), as in Unity.
 		public static float Range(float min, float max)

@@ -1,29 +1,16 @@
 // Part of the Unity engine stand-in: Rect, an axis-aligned rectangle value.
-using System;
-
 namespace UnityEngine
 {
-	public struct Rect : IEquatable<Rect>
+	public struct Rect
 	{
-		float m_XMin;
-		float m_YMin;
-		float m_Width;
-		float m_Height;
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-		public Rect(float x, float y, float width, float height) { m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
+		public float x { get; }
+		public float y { get; }
+		public float width { get; }
+		public float height { get; }
+		public Vector2 size { get { return new Vector2(width, height); } }
 
-		public float x { get { return m_XMin; } set { m_XMin = value; } }
-		public float y { get { return m_YMin; } set { m_YMin = value; } }
-		public float width { get { return m_Width; } set { m_Width = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
-		public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
-
-		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
-		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
-
-		public bool Equals(Rect other) { return this == other; }
-		public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
 		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 }

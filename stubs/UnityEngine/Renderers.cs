@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		Material m_Material;
+		Material materialValue;
 
 		internal Renderer()
 		{
@@ -14,7 +14,7 @@ namespace UnityEngine
 		// Nothing is drawn, so an enabled renderer on an active object counts as seen by the camera.
 		public bool isVisible
 		{
-			get { return enabled && gameObject != null && gameObject.activeInHierarchy; }
+			get { return enabled && gameObject.activeInHierarchy; }
 		}
 
 		// A renderer without a material answers with a blank one, as Unity gives the default material.
@@ -22,14 +22,14 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Material == null)
+				if (materialValue == null)
 				{
-					m_Material = new Material();
-					m_Material.name = "Default-Material";
+					materialValue = new Material();
+					materialValue.name = "Default-Material";
 				}
-				return m_Material;
+				return materialValue;
 			}
-			set { m_Material = value; }
+			set { materialValue = value; }
 		}
 	}
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> art = new Dictionary<string, Object>();
 
 		// The folder that stands in for the Resources folders (src/Resources is copied to the output).
-		public static string RootPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+		static readonly string rootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static Object Load(string path)
 		{
@@ -97,15 +97,15 @@ namespace UnityEngine
 			return slash < 0 ? path : path.Substring(slash + 1);
 		}
 
-		// Finds <RootPath>/<path>.<any extension> (or <path> itself); names match without regard to case, as in Unity.
+		// Finds <rootPath>/<path>.<any extension>; names match without regard to case, as in Unity.
 		static string FindFile(string path, bool prefab)
 		{
-			string[] parts = path.Replace('\\', '/').Trim('/').Split('/');
-			string dir = RootPath;
+			string[] parts = path.Split('/');
+			string dir = rootPath;
+			if (!Directory.Exists(dir))
+				return null;
 			for (int i = 0; i < parts.Length - 1; i++)
 			{
-				if (!Directory.Exists(dir))
-					return null;
 				string next = null;
 				foreach (string d in Directory.GetDirectories(dir))
 				{
@@ -119,19 +119,13 @@ namespace UnityEngine
 					return null;
 				dir = next;
 			}
-			if (!Directory.Exists(dir))
-				return null;
 			string name = parts[parts.Length - 1];
 			string[] files = Directory.GetFiles(dir);
 			Array.Sort(files, StringComparer.Ordinal);
 			foreach (string f in files)
 			{
-				string extension = Path.GetExtension(f);
-				bool isPrefab = string.Equals(extension, ".prefab", StringComparison.OrdinalIgnoreCase);
-				if (isPrefab != prefab || string.Equals(extension, ".meta", StringComparison.OrdinalIgnoreCase))
-					continue;
-				if (string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)
-					|| (!prefab && string.Equals(Path.GetFileName(f), name, StringComparison.OrdinalIgnoreCase)))
+				bool isPrefab = string.Equals(Path.GetExtension(f), ".prefab", StringComparison.OrdinalIgnoreCase);
+				if (isPrefab == prefab && string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase))
 					return f;
 			}
 			return null;
@@ -142,7 +136,7 @@ namespace UnityEngine
 	{
 		readonly byte[] data;
 
-		public TextAsset() : this(new byte[0])
+		TextAsset() : this(new byte[0])
 		{
 		}
 

@@ -31,18 +31,12 @@ namespace UnityEngine.SceneManagement
 			return active;
 		}
 
-		// The load happens at the end of the current frame, as in Unity.
-		public static void LoadScene(string sceneName)
-		{
-			pending = sceneName;
-			pendingOperation = null;
-		}
-
 		public static void LoadScene(int sceneBuildIndex)
 		{
-			LoadScene(sceneBuildIndex >= 0 && sceneBuildIndex < names.Count ? names[sceneBuildIndex] : sceneBuildIndex.ToString());
+			LoadSceneAsync(sceneBuildIndex >= 0 && sceneBuildIndex < names.Count ? names[sceneBuildIndex] : sceneBuildIndex.ToString());
 		}
 
+		// The load happens at the end of the current frame, as in Unity.
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			pending = sceneName;
@@ -58,13 +52,12 @@ namespace UnityEngine.SceneManagement
 			AsyncOperation operation = pendingOperation;
 			pending = null;
 			pendingOperation = null;
-			Engine.UnloadScene();
+			Engine.DestroyRoots(false);
 			if (!names.Contains(sceneName))
 				names.Add(sceneName);
 			active.sceneName = sceneName;
 			active.index = names.IndexOf(sceneName);
-			if (operation != null)
-				operation.done = true;
+			operation.done = true;
 		}
 
 		internal static void Reset()

@@ -1,19 +1,16 @@
-// Part of the Unity engine stand-in: Screen, with a size that the host or a test sets.
+// Part of the Unity engine stand-in: Screen, a phone screen of fixed size.
 namespace UnityEngine
 {
 	public static class Screen
 	{
-		const int DefaultWidth = 1080;
-		const int DefaultHeight = 1920;
-
-		public static int width { get; set; } = DefaultWidth;
-
-		public static int height { get; set; } = DefaultHeight;
-
-		internal static void Reset()
+		public static int width
 		{
-			width = DefaultWidth;
-			height = DefaultHeight;
+			get { return 1080; }
+		}
+
+		public static int height
+		{
+			get { return 1920; }
 		}
 	}
 }

@@ -3,6 +3,5 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 	}
 }

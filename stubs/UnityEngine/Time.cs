@@ -3,18 +3,9 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		const float FrameLength = 1f / 30f;
-
-		public static float timeScale { get; set; } = 1f;
-
 		public static float deltaTime
 		{
-			get { return FrameLength * timeScale; }
-		}
-
-		internal static float unscaledDeltaTime
-		{
-			get { return FrameLength; }
+			get { return 1f / 30f; }
 		}
 
 		public static float time { get; private set; }
@@ -27,12 +18,11 @@ namespace UnityEngine
 		{
 			frameCount++;
 			time += deltaTime;
-			realtimeSinceStartup += FrameLength;
+			realtimeSinceStartup += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			timeScale = 1f;
 			time = 0f;
 			realtimeSinceStartup = 0f;
 			frameCount = 0;

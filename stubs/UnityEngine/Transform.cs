@@ -1,17 +1,14 @@
 // Part of the Unity engine stand-in: Transform hierarchy and RectTransform (plain local values; world values composed through the parents).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentValue;
 		internal readonly List<Transform> children = new List<Transform>();
 		Vector3 localPositionValue = Vector3.zero;
-		Quaternion localRotationValue = Quaternion.identity;
-		Vector3 localScaleValue = Vector3.one;
 
 		internal Transform()
 		{
@@ -27,20 +24,14 @@ namespace UnityEngine
 				child.parentValue = this;
 			old.children.Clear();
 			old.parentValue = null;
-			Vector3 oldPosition = old.localPosition;
-			localPosition = oldPosition;
-			localRotationValue = old.localRotationValue;
-			localScaleValue = old.localScaleValue;
+			localPosition = old.localPosition;
+			localRotation = old.localRotation;
+			localScale = old.localScale;
 		}
 
 		int IndexOf(Transform child)
 		{
-			for (int i = 0; i < children.Count; i++)
-			{
-				if (ReferenceEquals(children[i], child))
-					return i;
-			}
-			return -1;
+			return children.FindIndex(c => ReferenceEquals(c, child));
 		}
 
 		// Hierarchy
@@ -70,11 +61,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return children[index];
-		}
-
-		public void SetParent(Transform parent)
-		{
-			SetParent(parent, true);
 		}
 
 		public void SetParent(Transform parent, bool worldPositionStays)
@@ -108,25 +94,15 @@ namespace UnityEngine
 			parentValue = null;
 		}
 
+		// A direct child of that name.
 		public Transform Find(string name)
 		{
-			Transform current = this;
-			foreach (string part in name.Split('/'))
+			foreach (Transform child in children)
 			{
-				Transform next = null;
-				foreach (Transform child in current.children)
-				{
-					if (child.name == part)
-					{
-						next = child;
-						break;
-					}
-				}
-				if (next == null)
-					return null;
-				current = next;
+				if (child.name == name)
+					return child;
 			}
-			return current;
+			return null;
 		}
 
 		public void SetAsFirstSibling()
@@ -136,8 +112,7 @@ namespace UnityEngine
 
 		public void SetAsLastSibling()
 		{
-			if (parentValue != null)
-				SetSiblingIndex(parentValue.children.Count - 1);
+			SetSiblingIndex(int.MaxValue);
 		}
 
 		void SetSiblingIndex(int index)
@@ -146,12 +121,7 @@ namespace UnityEngine
 				return;
 			List<Transform> siblings = parentValue.children;
 			siblings.RemoveAt(parentValue.IndexOf(this));
-			siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
+			siblings.Insert(Math.Min(index, siblings.Count), this);
 		}
 
 		// Values
@@ -162,22 +132,14 @@ namespace UnityEngine
 			set { localPositionValue = value; }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return localRotationValue; }
-			set { localRotationValue = value; }
-		}
+		public Quaternion localRotation { get; set; } = Quaternion.identity;
 
-		public Vector3 localScale
-		{
-			get { return localScaleValue; }
-			set { localScaleValue = value; }
-		}
+		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Vector3 localEulerAngles
 		{
-			get { return localRotationValue.eulerAngles; }
-			set { localRotationValue = Quaternion.Euler(value); }
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 position
@@ -188,19 +150,13 @@ namespace UnityEngine
 
 		public Quaternion rotation
 		{
-			get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
-			set { localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
+			get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+			set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
 		}
 
 		internal Vector3 lossyScale
 		{
-			get { return parentValue == null ? localScaleValue : Multiply(parentValue.lossyScale, localScaleValue); }
+			get { return parentValue == null ? localScale : Multiply(parentValue.lossyScale, localScale); }
 		}
 
 		public Vector3 forward
@@ -220,14 +176,14 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulerAngles)
 		{
-			localRotationValue = localRotationValue * Quaternion.Euler(eulerAngles);
+			localRotation = localRotation * Quaternion.Euler(eulerAngles);
 		}
 
 		internal void CopyValuesFrom(Transform source)
 		{
 			localPositionValue = source.localPositionValue;
-			localRotationValue = source.localRotationValue;
-			localScaleValue = source.localScaleValue;
+			localRotation = source.localRotation;
+			localScale = source.localScale;
 		}
 
 		static Vector3 Multiply(Vector3 a, Vector3 b)
@@ -243,62 +199,33 @@ namespace UnityEngine
 
 	public sealed class RectTransform : Transform
 	{
-		Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
-		Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
-		Vector2 pivotValue = new Vector2(0.5f, 0.5f);
-		Vector2 sizeDeltaValue = new Vector2(100f, 100f);
-		Vector2 anchoredPositionValue = new Vector2(0f, 0f);
 		float z;
 
 		internal RectTransform()
 		{
 		}
 
-		public Vector2 anchorMin
-		{
-			get { return anchorMinValue; }
-			set { anchorMinValue = value; }
-		}
-
-		public Vector2 anchorMax
-		{
-			get { return anchorMaxValue; }
-			set { anchorMaxValue = value; }
-		}
-
-		public Vector2 pivot
-		{
-			get { return pivotValue; }
-			set { pivotValue = value; }
-		}
-
-		public Vector2 sizeDelta
-		{
-			get { return sizeDeltaValue; }
-			set { sizeDeltaValue = value; }
-		}
-
-		public Vector2 anchoredPosition
-		{
-			get { return anchoredPositionValue; }
-			set { anchoredPositionValue = value; }
-		}
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+		public Vector2 anchoredPosition { get; set; }
 
 		public Vector2 offsetMin
 		{
 			get
 			{
-				return new Vector2(anchoredPositionValue.x - sizeDeltaValue.x * pivotValue.x,
-					anchoredPositionValue.y - sizeDeltaValue.y * pivotValue.y);
+				return new Vector2(anchoredPosition.x - sizeDelta.x * pivot.x,
+					anchoredPosition.y - sizeDelta.y * pivot.y);
 			}
 			set
 			{
 				Vector2 current = offsetMin;
 				float dx = value.x - current.x;
 				float dy = value.y - current.y;
-				sizeDeltaValue = new Vector2(sizeDeltaValue.x - dx, sizeDeltaValue.y - dy);
-				anchoredPositionValue = new Vector2(anchoredPositionValue.x + dx * (1f - pivotValue.x),
-					anchoredPositionValue.y + dy * (1f - pivotValue.y));
+				sizeDelta = new Vector2(sizeDelta.x - dx, sizeDelta.y - dy);
+				anchoredPosition = new Vector2(anchoredPosition.x + dx * (1f - pivot.x),
+					anchoredPosition.y + dy * (1f - pivot.y));
 			}
 		}
 
@@ -306,17 +233,17 @@ namespace UnityEngine
 		{
 			get
 			{
-				return new Vector2(anchoredPositionValue.x + sizeDeltaValue.x * (1f - pivotValue.x),
-					anchoredPositionValue.y + sizeDeltaValue.y * (1f - pivotValue.y));
+				return new Vector2(anchoredPosition.x + sizeDelta.x * (1f - pivot.x),
+					anchoredPosition.y + sizeDelta.y * (1f - pivot.y));
 			}
 			set
 			{
 				Vector2 current = offsetMax;
 				float dx = value.x - current.x;
 				float dy = value.y - current.y;
-				sizeDeltaValue = new Vector2(sizeDeltaValue.x + dx, sizeDeltaValue.y + dy);
-				anchoredPositionValue = new Vector2(anchoredPositionValue.x + dx * pivotValue.x,
-					anchoredPositionValue.y + dy * pivotValue.y);
+				sizeDelta = new Vector2(sizeDelta.x + dx, sizeDelta.y + dy);
+				anchoredPosition = new Vector2(anchoredPosition.x + dx * pivot.x,
+					anchoredPosition.y + dy * pivot.y);
 			}
 		}
 
@@ -326,20 +253,20 @@ namespace UnityEngine
 			get
 			{
 				Vector2 size = Size();
-				return new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
+				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
 			}
 		}
 
 		Vector2 Size()
 		{
 			RectTransform parentRect = parent as RectTransform;
-			float width = sizeDeltaValue.x;
-			float height = sizeDeltaValue.y;
+			float width = sizeDelta.x;
+			float height = sizeDelta.y;
 			if (parentRect != null)
 			{
 				Rect p = parentRect.rect;
-				width += (anchorMaxValue.x - anchorMinValue.x) * p.width;
-				height += (anchorMaxValue.y - anchorMinValue.y) * p.height;
+				width += (anchorMax.x - anchorMin.x) * p.width;
+				height += (anchorMax.y - anchorMin.y) * p.height;
 			}
 			return new Vector2(width, height);
 		}
@@ -351,8 +278,8 @@ namespace UnityEngine
 			if (parentRect == null)
 				return new Vector2(0f, 0f);
 			Rect p = parentRect.rect;
-			float ax = anchorMinValue.x + (anchorMaxValue.x - anchorMinValue.x) * pivotValue.x;
-			float ay = anchorMinValue.y + (anchorMaxValue.y - anchorMinValue.y) * pivotValue.y;
+			float ax = anchorMin.x + (anchorMax.x - anchorMin.x) * pivot.x;
+			float ay = anchorMin.y + (anchorMax.y - anchorMin.y) * pivot.y;
 			return new Vector2(p.x + ax * p.width, p.y + ay * p.height);
 		}
 
@@ -361,23 +288,23 @@ namespace UnityEngine
 			get
 			{
 				Vector2 reference = AnchorReference();
-				return new Vector3(reference.x + anchoredPositionValue.x, reference.y + anchoredPositionValue.y, z);
+				return new Vector3(reference.x + anchoredPosition.x, reference.y + anchoredPosition.y, z);
 			}
 			set
 			{
 				Vector2 reference = AnchorReference();
-				anchoredPositionValue = new Vector2(value.x - reference.x, value.y - reference.y);
+				anchoredPosition = new Vector2(value.x - reference.x, value.y - reference.y);
 				z = value.z;
 			}
 		}
 
 		internal void CopyRectFrom(RectTransform source)
 		{
-			anchorMinValue = source.anchorMinValue;
-			anchorMaxValue = source.anchorMaxValue;
-			pivotValue = source.pivotValue;
-			sizeDeltaValue = source.sizeDeltaValue;
-			anchoredPositionValue = source.anchoredPositionValue;
+			anchorMin = source.anchorMin;
+			anchorMax = source.anchorMax;
+			pivot = source.pivot;
+			sizeDelta = source.sizeDelta;
+			anchoredPosition = source.anchoredPosition;
 			z = source.z;
 		}
 	}

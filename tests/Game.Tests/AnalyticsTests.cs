@@ -1,13 +1,4 @@
-using System;
-using System.IO;
-using ParseModule;
-using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using UserInterface.System;
-using Xunit;
-
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// The quest breakdown built from the shipped level bundle, the alpha lockout's hint, and the watch
@@ -15,32 +6,14 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class AnalyticsTests
 {
-    private static void Fresh()
-    {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "AnalyticsTests_" + Guid.NewGuid().ToString("N"));
-        EngineLoop.Reset();
-        new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
-        Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
-    }
-
-    private static void RunUntil(Func<bool> condition, float seconds)
-    {
-        for (int frame = 0; frame < seconds * 30 && !condition(); frame++)
-        {
-            EngineLoop.Step();
-        }
-    }
-
     [Fact]
     public void QuestBreakdownCountsTheShippedLevelsOfEachQuest()
     {
-        Fresh();
-        bool generated = false;
+        // The download state goes on to the splash once the breakdown is generated.
+        Scene.Fresh();
+        Scene.Launch();
 
-        // As the download state runs it: the library first, then the breakdown.
-        AssetLibrary.Initialize(() => QuestBreakdown.Generate(() => generated = true));
-
-        Assert.True(generated);
+        Assert.NotNull(Object.FindObjectOfType<SplashControl>());
         int bundles = QuestBreakdown.MapsDownloaded();
         Assert.True(bundles >= 1);
         // Each level bundle holds two maps; map 0 has one quest of five levels (its roadblock
@@ -55,7 +28,7 @@ public class AnalyticsTests
     [Fact]
     public void AlphaLockoutGivesAHintFromTheThirdFailure()
     {
-        Fresh();
+        Scene.Fresh();
         UserController.Login(null);
         AlphaLockout.ResetFail();
         int hints = UserController.LocalUser.GameState.Hints;
@@ -73,45 +46,46 @@ public class AnalyticsTests
     }
 
     [Fact]
-    public void TheWatchTutorialOpensTheViewerWithTheOwnedAnimalAndTheGoblin()
+    public void TheWatchTutorialOpensTheViewerWithTheOwnedAnimalsAndTheGoblin()
     {
-        Fresh();
-        // The bundles and an owned animal (the mouse), as the download state makes them ready.
-        AssetLibrary.Initialize(null);
-        PathMediator._allAnimals.Clear();
-        PathMediator.InitialiseAnimals(new System.Collections.Generic.List<int> { 0 });
+        // A new player owns the starter animals, the mouse first.
+        Scene.Fresh();
+        Scene.Launch();
 
         // As the bestiary's watch button does.
         PopupMachine.Spawn(new WatchTutorialPopup(), false);
         WatchTutorialPopupControl popup = Object.FindObjectOfType<WatchTutorialPopupControl>();
         EngineLoop.RunSeconds(0.5f);
         popup.OpenWatch();
-        RunUntil(() => SceneManager.GetActiveScene().name == "AppleWatch", 5f);
+        Scene.RunUntil(() => SceneManager.GetActiveScene().name == "AppleWatch", 5f);
         Assert.Equal("AppleWatch", SceneManager.GetActiveScene().name);
 
         // What the AppleWatch scene holds.
         GameObject scene = new GameObject("AppleWatch", typeof(AppleWatchDemo));
         AudioClip tap = new AudioClip();
-        scene.AddComponent<WatchAudioCache>().audioClips = new System.Collections.Generic.List<AudioClip> { tap };
+        scene.AddComponent<WatchAudioCache>().audioClips = new List<AudioClip> { tap };
         AnimalCycle cycle = scene.AddComponent<AnimalCycle>();
         cycle.animalParent = new GameObject("AnimalParent").transform;
         cycle.bases = new[] { new GameObject("Base0"), new GameObject("Base1") };
         cycle.baseMarkers = new[] { new GameObject("Marker0"), new GameObject("Marker1") };
         cycle.baseMarkers[1].transform.localPosition = new Vector3(0, 2, 0);
 
-        RunUntil(() => StateMachine.State is WatchState && Object.FindObjectOfType<WatchControl>() != null, 5f);
+        Scene.RunUntil(() => StateMachine.State is WatchState && Object.FindObjectOfType<WatchControl>() != null, 5f);
         WatchControl control = Object.FindObjectOfType<WatchControl>();
         Assert.NotNull(control);
-        // The mouse first, shown, then the goblin at a tenth of its size; one pip each.
-        Assert.Equal(2, cycle.animalParent.childCount);
+        // The owned animals, the mouse first and shown, then the goblin at a tenth of its size; one
+        // pip each.
+        int models = PathMediator._allAnimals.Count + 1;
+        Assert.Equal(models, cycle.animalParent.childCount);
         GameObject mouse = cycle.animalParent.GetChild(0).gameObject;
-        GameObject goblin = cycle.animalParent.GetChild(1).gameObject;
+        GameObject goblin = cycle.animalParent.GetChild(models - 1).gameObject;
         Assert.StartsWith("mouse", mouse.name, StringComparison.OrdinalIgnoreCase);
         Assert.StartsWith("watchgoblin", goblin.name, StringComparison.OrdinalIgnoreCase);
         Assert.True(mouse.activeSelf);
         Assert.False(goblin.activeSelf);
         Assert.Equal(0.1f, goblin.transform.localScale.x, 4);
-        Image[] pips = { control.pip.GetComponent<Image>(), control.pip.transform.parent.Find("pip(Clone)").GetComponent<Image>() };
+        Transform pipRow = control.pip.transform.parent;
+        Image[] pips = { control.pip.GetComponent<Image>(), pipRow.GetChild(pipRow.childCount - 1).GetComponent<Image>() };
         Assert.Same(control.selectedPip, pips[0].sprite);
 
         // Stepping back from the first wraps round to the goblin.

@@ -1,66 +1,68 @@
-using System;
-using System.IO;
-using System.Reflection;
-using UnityEngine;
-using UnityEngine.UI;
-using UserInterface;
-using UserInterface.System;
-using Xunit;
-
-using Object = UnityEngine.Object;
-
 /// <summary>
-/// The options menu, the back key and the version display, driven through the game's own classes.
+/// The options menu, the language switch, the back key and the version display, driven through the
+/// game's own classes.
 /// </summary>
 public class MenuTests
 {
     /// <summary>
-    /// A fresh engine in a new data folder, with the splash screen up as the launch leaves it.
+    /// The menu opened from the splash screen.
     /// </summary>
-    private static void Fresh()
+    private static MenuPopupControl ShowMenu()
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MenuTests_" + Guid.NewGuid().ToString("N"));
-        Launch();
-    }
-
-    /// <summary>
-    /// Starts the game again on the same data: the first scene's objects, then the splash state.
-    /// </summary>
-    private static void Launch()
-    {
-        EngineLoop.Reset();
-        new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
-        Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
-        StateMachine.LoadNewState(new SplashState());
+        Object.FindObjectOfType<SplashControl>().ShowMenu();
         EngineLoop.RunSeconds(1f);
+        return Object.FindObjectOfType<MenuPopupControl>();
     }
 
     [Fact]
     public void MusicTurnedOffInTheMenuStaysOffAfterARestart()
     {
-        Fresh();
-        Object.FindObjectOfType<SplashControl>().ShowMenu();
-        EngineLoop.RunSeconds(1f);
-        MenuPopupControl menu = Object.FindObjectOfType<MenuPopupControl>();
-        Assert.False(Get<Toggle>(menu, "_musicToggle").isOn);
+        Scene.Fresh();
+        Scene.Launch();
+        MenuPopupControl menu = ShowMenu();
+        Assert.False(Scene.Get<Toggle>(menu, "_musicToggle").isOn);
 
         menu.DisableMusic(true);
         menu.Close();
         EngineLoop.RunSeconds(1f);
         Assert.True(menu == null);
 
-        Launch();
+        Scene.Restart();
+        Scene.Launch();
         Assert.Equal(0f, AudioPool.Instance.MusicVolume);
-        Object.FindObjectOfType<SplashControl>().ShowMenu();
-        EngineLoop.RunSeconds(1f);
-        Assert.True(Get<Toggle>(Object.FindObjectOfType<MenuPopupControl>(), "_musicToggle").isOn);
+        Assert.True(Scene.Get<Toggle>(ShowMenu(), "_musicToggle").isOn);
+    }
+
+    [Fact]
+    public void LanguageGlobalSwitchesTheLanguageAndTheFont()
+    {
+        Scene.Fresh();
+        GameObject label = new GameObject("Label");
+        Text text = label.AddComponent<Text>();
+        label.AddComponent<LocalizedFont>();
+        EngineLoop.Step();
+        int announced = -1;
+        LanguageGlobal.LanguageUpdate listener = id => announced = id;
+        LanguageGlobal.LanguageUpdatedEvent += listener;
+
+        LanguageGlobal.Change(LanguageGlobal.CHINESE_I);
+
+        Assert.Equal(LanguageGlobal.CHINESE_I, announced);
+        Assert.Equal(LanguageGlobal.CHINESE_I, LanguageGlobal.GetCurrentId());
+        Assert.Equal("Regular", text.font.name);
+
+        // Any id outside the list is English.
+        LanguageGlobal.Change(42);
+        Assert.Equal(LanguageGlobal.ENGLISH_I, announced);
+        Assert.Equal(LanguageGlobal.ENGLISH_I, LanguageGlobal.GetCurrentId());
+        LanguageGlobal.LanguageUpdatedEvent -= listener;
     }
 
     [Fact]
     public void BackKeyOnTheSplashAsksToLeaveAndThenClosesThatPopup()
     {
-        Fresh();
-        EscapeCatcher.Spawn();
+        Scene.Fresh();
+        Scene.Launch();
 
         PressBack();
         AppExitConfirmationPopupControl confirm = Object.FindObjectOfType<AppExitConfirmationPopupControl>();
@@ -78,15 +80,12 @@ public class MenuTests
     [Fact]
     public void VersionDisplayShowsTheBuildsVersionInItsLocalisedText()
     {
-        Fresh();
-        // The display as the menu's prefab holds it.
-        GameObject label = new GameObject("Version");
-        VersionDisplay display = label.AddComponent<VersionDisplay>();
-        Set(display, "_displayText", label.AddComponent<Text>());
-        Set(display, "_localizedTag", "OPTP_Version");
-        EngineLoop.Step();
+        Scene.Fresh();
+        Scene.Launch();
 
-        Assert.Equal("Version D1.0b1", label.GetComponent<Text>().text);
+        VersionDisplay display = Scene.Get<VersionDisplay>(ShowMenu(), "_versionDisplay");
+
+        Assert.Equal("Version D1.0b1", Scene.Get<Text>(display, "_displayText").text);
     }
 
     private static void PressBack()
@@ -95,15 +94,5 @@ public class MenuTests
         EngineLoop.Step();
         Input.SetKey(KeyCode.Escape, false);
         EngineLoop.Step();
-    }
-
-    private static T Get<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-    }
-
-    private static void Set(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

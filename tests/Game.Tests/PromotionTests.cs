@@ -1,39 +1,13 @@
-using System;
-using System.IO;
-using System.Reflection;
-using ParseModule;
 using ParseModule.LocalData;
-using UnityEngine;
-using UserInterface.System;
-using Xunit;
-
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// Daily popups, cross promotions and announcements, driven through the game's own classes.
 /// </summary>
 public class PromotionTests
 {
-    private static void Fresh()
-    {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "PromotionTests_" + Guid.NewGuid().ToString("N"));
-        Restart();
-    }
-
     /// <summary>
-    /// The game starting again on the same data: the daily popups are read back from disk.
-    /// </summary>
-    private static void Restart()
-    {
-        EngineLoop.Reset();
-        typeof(DailyPopupVendor).GetField("_dailyPopups", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
-        Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
-        EngineLoop.Step();
-    }
-
-    /// <summary>
-    /// What the map's DailyPopupSpawner does with the vendor's answer.
+    /// What the map's DailyPopupSpawner does with the vendor's answer (the spawner itself asks only
+    /// for a player signed in to Facebook, and nobody is).
     /// </summary>
     private static Popup ShowDailyPopup()
     {
@@ -54,14 +28,14 @@ public class PromotionTests
     [Fact]
     public void DailyPopupIsChosenOnceADayEvenAcrossARestart()
     {
-        Fresh();
+        Scene.Fresh();
 
         // Without Facebook friends there is nobody to send lives to, so the invite is the one shown.
         Popup shown = ShowDailyPopup();
         Assert.IsType<InviteFriendsPopup>(shown);
         Assert.NotNull(shown.GetControl<PopupControl>());
 
-        Restart();
+        Scene.Restart();
         Assert.Null(ShowDailyPopup());
         Assert.False(PopupMachine.IsPopupActive);
     }
@@ -69,7 +43,7 @@ public class PromotionTests
     [Fact]
     public void CrossPromotionPopupShowsThePromotionAndClosesWhenItDoes()
     {
-        Fresh();
+        Scene.Fresh();
         // The promotion as its bundle holds it.
         GameObject promotion = new GameObject("Promotion", typeof(CrossPromotionSpawn));
 
@@ -92,7 +66,7 @@ public class PromotionTests
     [Fact]
     public void AnnouncementGrantsItsRewardOnOpeningAndOffersItsLink()
     {
-        Fresh();
+        Scene.Fresh();
         AnnouncementPopupControl popup = Object.Instantiate(Resources.Load<AnnouncementPopupControl>("AnnouncementPopup"));
         int acorns = WalletController.Currency;
 

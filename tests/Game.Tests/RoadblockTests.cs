@@ -1,23 +1,15 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
-using UnityEngine;
-using UserInterface;
-using UserInterface.System;
-using Xunit;
-
-using Object = UnityEngine.Object;
-
 /// <summary>
-/// A goblin level of a roadblock, played on GoblinTimer's clock through the game's own classes.
+/// Roadblocks: a goblin level played on GoblinTimer's clock, its win counted towards the roadblock,
+/// and the road opened once every goblin level is won, through the game's own classes.
 /// </summary>
 public class RoadblockTests
 {
     [Fact]
     public void GoblinLevelLostWhenItsClockRunsOutOpensTheRoadblockLosePopup()
     {
-        Play(new LevelData(0, -1, 0));
+        Scene.Fresh();
+        Scene.Launch();
+        Scene.Play(new LevelData(0, -1, 0));
 
         // Two goblin attacks of seven seconds each, one for each line.
         Assert.Equal(14, Puzzle.Instance.TimeLimit);
@@ -35,47 +27,50 @@ public class RoadblockTests
         Assert.Null(Object.FindObjectOfType<RoadblockWinPopupControl>());
     }
 
-    /// <summary>
-    /// A new player's launch up to the splash, then the objects that the game scene holds and a
-    /// GameState of the level made current, run until the level is ready.
-    /// </summary>
-    internal static void Play(LevelData level)
+    [Fact]
+    public void AGoblinLevelWinCountsOnceAndItsReplayCountsNothing()
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "RoadblockTests_" + Guid.NewGuid().ToString("N"));
-        EngineLoop.Reset();
-        PathMediator._allAnimals.Clear();
-        new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
-        StateMachine.State = new FirstLoadState();
-        for (int frame = 0; frame < 300 && !(StateMachine.State is SplashState); frame++)
-        {
-            EngineLoop.Step();
-        }
+        Scene.Fresh();
+        UserController.Login(null);
 
-        GameObject camera = new GameObject("Main Camera");
-        camera.AddComponent<Camera>();
-        camera.transform.position = new Vector3(0, 0, -10);
-        new GameObject("BG_Loader");
-        GameObject scene = new GameObject("Game");
-        Puzzle puzzle = scene.AddComponent<Puzzle>();
-        puzzle.introductionHandler = scene.AddComponent<AnimalIntroduction>();
-        puzzle.startedRoadblockLines = new List<GridElement>();
-        Grid grid = scene.AddComponent<Grid>();
-        scene.AddComponent<GridLoader>().gridCreator = grid;
-        scene.AddComponent<GridInput>();
-        scene.AddComponent<GridSprites>();
-        scene.AddComponent<GridEffects>();
-        scene.AddComponent<GridPathObjects>();
-        BackgroundBuilder background = scene.AddComponent<BackgroundBuilder>();
-        Set(background, "NormalDarkPoints", new[] { new GameObject("Dark") });
-        Set(background, "NormalLightPoints", new[] { new GameObject("Light") });
-        Object.Instantiate(Resources.Load<AudioPool>("AudioPool"));
+        new GameState(new LevelData(0, -1, 0)).Win(new CompletionData());
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(1, GameStateController.GameState.RbQuestsCompleted);
+        Assert.NotNull(Object.FindObjectOfType<RoadblockWinPopupControl>());
 
-        StateMachine.State = new GameState(level);
-        EngineLoop.RunSeconds(2);
+        new GameState(new LevelData(0, -1, 0)).Win(new CompletionData());
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(1, GameStateController.GameState.RbQuestsCompleted);
     }
 
-    private static void Set(object target, string field, object value)
+    [Fact]
+    public void RoadblockBlocksTheNextMapUntilItsLevelsAreWon()
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        Scene.Fresh();
+        Scene.Launch();
+        Scene.WinQuest(3, 3, 3, 3, 3);
+
+        RoadBlockIcon roadblock = Object.Instantiate(Resources.Load<RoadBlockIcon>("Roadblock"));
+        roadblock.Init(new LevelData(0, -1, 0));
+        Icon nextMap = Object.Instantiate(Resources.Load<Icon>("Node"));
+        nextMap.Init(new LevelData(1, 0, -1));
+
+        Assert.True(roadblock.IsCurrent());
+        Assert.True(Scene.Get<GameObject>(nextMap, "_locked").activeSelf);
+
+        // Opening the road is refused until every goblin level is won.
+        PopupMachine.Spawn(new RoadblockLevelsPopup(new LevelData(0, -1, 0)));
+        RoadblockLevelsPopupControl levels = Object.FindObjectOfType<RoadblockLevelsPopupControl>();
+        levels.Unblock();
+        Assert.True(roadblock.IsCurrent());
+
+        GameStateController.GameState.RbQuestsCompleted = StorageMediator.LevelsPerRoadblock;
+        levels.SetData(new LevelData(0, -1, 0));
+        levels.Unblock();
+
+        Assert.False(roadblock.IsCurrent());
+        Assert.Equal(new LevelData(1, 0, 0), StorageMediator.UnlockedProgress);
+        nextMap.Refresh();
+        Assert.False(Scene.Get<GameObject>(nextMap, "_locked").activeSelf);
     }
 }

@@ -1,12 +1,7 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using GameAnalyticsSDK;
 using Generator;
 using MatrixManipulation;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 /// <summary>
 /// The developer tools: the level generator's panels, the matrix transforms and the GameAnalytics
@@ -14,16 +9,10 @@ using Xunit;
 /// </summary>
 public class ToolsTests
 {
-    private static void Fresh()
-    {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ToolsTests_" + Guid.NewGuid().ToString("N"));
-        EngineLoop.Reset();
-    }
-
     [Fact]
     public void GeneratorUiShowsOnlyTheChosenPanelUnderItsTitle()
     {
-        Fresh();
+        Scene.Fresh();
         // What the generator scene holds: the menu with its panels, woken once they are set.
         GameObject menu = new GameObject("Generator");
         menu.SetActive(false);
@@ -50,7 +39,7 @@ public class ToolsTests
     [Fact]
     public void MatrixTestLogsTheGridAndItsRowsReversed()
     {
-        Fresh();
+        Scene.Fresh();
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);

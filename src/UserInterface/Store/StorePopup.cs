@@ -11,7 +11,7 @@ namespace UserInterface.Store
 	{
 		private readonly StoreData _data;
 
-		public StorePopup(StoreData data)
+		private StorePopup(StoreData data)
 		{
 			_data = data;
 		}
@@ -42,7 +42,7 @@ namespace UserInterface.Store
 
 		public static void SpawnBoosterStore()
 		{
-			Spawn(Consumables("hint", "life", "reveal"), Currency.Acorn, StoreType.Booster, false, false);
+			Spawn(Consumables("hint", "life", "revealLocation"), Currency.Acorn, StoreType.Booster, false, false);
 		}
 
 		public static void SpawnHintStore(bool showNow)

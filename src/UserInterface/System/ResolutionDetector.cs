@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace UserInterface.System
@@ -8,16 +9,14 @@ namespace UserInterface.System
 	/// </summary>
 	public class ResolutionDetector : MonoBehaviour
 	{
-		public delegate void ResolutionDelegate(IntVector2 newResolution, bool isPortrait);
-
 		private static ResolutionDetector _instance;
 
-		private static ResolutionDelegate _resolutionChanged;
+		private static Action<IntVector2, bool> _resolutionChanged;
 
 		/// <summary>
 		/// Adding a listener creates the detector, so that it runs.
 		/// </summary>
-		public static event ResolutionDelegate ResolutionChanged
+		public static event Action<IntVector2, bool> ResolutionChanged
 		{
 			add
 			{

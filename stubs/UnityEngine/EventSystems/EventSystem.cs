@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: UnityEngine.EventSystems (UIBehaviour, EventSystem with the current selection).
+// Part of the Unity engine stand-in: UnityEngine.EventSystems (UIBehaviour, EventSystem).
 namespace UnityEngine.EventSystems
 {
 	public class UIBehaviour : MonoBehaviour
@@ -15,23 +15,17 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : UIBehaviour
 	{
-		GameObject m_Selected;
-
 		protected EventSystem()
 		{
 		}
 
 		// The most recently enabled event system.
-		public static EventSystem current { get; set; }
+		public static EventSystem current { get; private set; }
 
+		// Nothing is ever selected: there are no pointer events.
 		public GameObject currentSelectedGameObject
 		{
-			get { return m_Selected; }
-		}
-
-		public void SetSelectedGameObject(GameObject selected)
-		{
-			m_Selected = selected;
+			get { return null; }
 		}
 
 		void OnEnable()

@@ -1,63 +1,38 @@
-// Part of the Unity engine stand-in: UnityEngine.UI graphics (Graphic, MaskableGraphic, Text, Image, RawImage). They hold their values; nothing is drawn.
+// Part of the Unity engine stand-in: UnityEngine.UI graphics (Graphic, Text, Image, RawImage). They hold their values; nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
 	public abstract class Graphic : UIBehaviour
 	{
-		static Material s_DefaultMaterial;
-		Material m_Material;
-
 		protected Graphic()
 		{
 		}
 
-		public virtual Color color { get; set; } = Color.white;
+		public Color color { get; set; } = Color.white;
 
-		// Without a material of its own a graphic uses the shared default UI material.
-		public virtual Material material
-		{
-			get
-			{
-				if (m_Material != null)
-					return m_Material;
-				if (s_DefaultMaterial == null)
-				{
-					s_DefaultMaterial = new Material();
-					s_DefaultMaterial.name = "Default UI Material";
-				}
-				return s_DefaultMaterial;
-			}
-			set { m_Material = value; }
-		}
+		public Material material { get; set; }
 
 		// Asks for the material to be applied again at the next draw; nothing is drawn.
-		public virtual void SetMaterialDirty()
+		public void SetMaterialDirty()
 		{
 		}
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-		protected MaskableGraphic()
-		{
-		}
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		protected Text()
 		{
 		}
 
-		public virtual string text { get; set; } = "";
+		public string text { get; set; } = "";
 
 		public Font font { get; set; }
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
-		float m_FillAmount = 1f;
+		float fillAmountValue = 1f;
 
 		protected Image()
 		{
@@ -67,8 +42,8 @@ namespace UnityEngine.UI
 
 		public float fillAmount
 		{
-			get { return m_FillAmount; }
-			set { m_FillAmount = Mathf.Clamp01(value); }
+			get { return fillAmountValue; }
+			set { fillAmountValue = Mathf.Clamp01(value); }
 		}
 
 		// Sizes the rect to the sprite's pixel size (at 100 reference pixels per unit).
@@ -83,7 +58,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		protected RawImage()
 		{

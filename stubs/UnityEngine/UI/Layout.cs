@@ -1,16 +1,12 @@
-// Part of the Unity engine stand-in: UnityEngine.UI layout (ILayoutController, ILayoutSelfController, LayoutElement, AspectRatioFitter). They hold their values; no layout pass is run.
+// Part of the Unity engine stand-in: UnityEngine.UI layout (ILayoutSelfController, LayoutElement, AspectRatioFitter). They hold their values; no layout pass is run.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public interface ILayoutController
+	public interface ILayoutSelfController
 	{
 		void SetLayoutHorizontal();
 		void SetLayoutVertical();
-	}
-
-	public interface ILayoutSelfController : ILayoutController
-	{
 	}
 
 	public class LayoutElement : UIBehaviour
@@ -19,10 +15,10 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public virtual float minWidth { get; set; } = -1f;
-		public virtual float minHeight { get; set; } = -1f;
-		public virtual float preferredWidth { get; set; } = -1f;
-		public virtual float preferredHeight { get; set; } = -1f;
+		public float minWidth { get; set; } = -1f;
+		public float minHeight { get; set; } = -1f;
+		public float preferredWidth { get; set; } = -1f;
+		public float preferredHeight { get; set; } = -1f;
 
 		public virtual void CalculateLayoutInputHorizontal()
 		{

@@ -27,10 +27,9 @@ namespace UnityEngine.UI
 
 		public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
 		public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
-		public bool useGraphicAlpha { get; set; } = true;
 
-		// Appends a copy of verts[start..end) and moves the originals by (x, y) in the effect colour,
-		// so the offset copies lie under the appended ones.
+		// Appends a copy of verts[start..end) and moves the originals by (x, y) in the effect colour (times the
+		// graphic's alpha), so the offset copies lie under the appended ones.
 		protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
 		{
 			for (int i = start; i < end; i++)
@@ -40,8 +39,7 @@ namespace UnityEngine.UI
 
 				vt.position = new Vector3(vt.position.x + x, vt.position.y + y, vt.position.z);
 				Color32 newColor = color;
-				if (useGraphicAlpha)
-					newColor.a = (byte)(newColor.a * verts[i].color.a / 255);
+				newColor.a = (byte)(newColor.a * verts[i].color.a / 255);
 				vt.color = newColor;
 				verts[i] = vt;
 			}

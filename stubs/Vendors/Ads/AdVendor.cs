@@ -73,10 +73,7 @@ namespace Ads
 			/// </summary>
 			public static void Show(Action<bool> onFinished)
 			{
-				if (onFinished != null)
-				{
-					onFinished(false);
-				}
+				onFinished(false);
 			}
 
 			/// <summary>

@@ -1,4 +1,4 @@
-// Stands in for the billing SDK (Purchasing.Biller, BillerState, Restore): billing is ready, nothing is paid unless a test pays, restore finds nothing.
+// Stands in for the billing SDK (Purchasing.Biller, BillerState, Restore): billing is ready, nothing is ever paid, restore finds nothing.
 using System;
 using System.Collections.Generic;
 
@@ -12,8 +12,6 @@ namespace Purchasing
 
 	public static class Biller
 	{
-		private static readonly List<string> _paid = new List<string>();
-
 		public static BillerState State { get; private set; }
 
 		/// <summary>
@@ -22,30 +20,15 @@ namespace Purchasing
 		public static void Init(IEnumerable<Product> definitions, Action<BillerState, Dictionary<string, string>> onInit)
 		{
 			State = BillerState.Ready;
-			if (onInit != null)
-			{
-				onInit(State, new Dictionary<string, string>());
-			}
+			onInit(State, new Dictionary<string, string>());
 		}
 
 		/// <summary>
-		/// Answers unpaid, unless a test has paid for this product first with SetPaid.
+		/// No store takes payment here, so every purchase answers unpaid.
 		/// </summary>
 		public static void Purchase(Product product, Action<bool, string> callback)
 		{
-			bool paid = _paid.Remove(product.storeId);
-			if (callback != null)
-			{
-				callback(paid, paid ? "test-receipt-" + product.storeId : null);
-			}
-		}
-
-		/// <summary>
-		/// For tests only, nothing in the game calls it: the next purchase of this store id is paid.
-		/// </summary>
-		public static void SetPaid(string storeId)
-		{
-			_paid.Add(storeId);
+			callback(false, null);
 		}
 	}
 
@@ -56,10 +39,7 @@ namespace Purchasing
 		/// </summary>
 		public static void RestorePurchases(Action onRestored)
 		{
-			if (onRestored != null)
-			{
-				onRestored();
-			}
+			onRestored();
 		}
 	}
 }

@@ -32,10 +32,7 @@ public static class FB
 	public static void Init(Action onInitComplete)
 	{
 		IsInitialized = true;
-		if (onInitComplete != null)
-		{
-			onInitComplete();
-		}
+		onInitComplete();
 	}
 
 	/// <summary>
@@ -43,10 +40,7 @@ public static class FB
 	/// </summary>
 	public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 	{
-		if (callback != null)
-		{
-			callback(new FBResult(null, true));
-		}
+		callback(new FBResult(null, true));
 	}
 
 	public static void LogOut()
@@ -55,19 +49,13 @@ public static class FB
 
 	public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
 	{
-		if (callback != null)
-		{
-			callback(new FBResult(_NOT_LOGGED_IN, false));
-		}
+		callback(new FBResult(_NOT_LOGGED_IN, false));
 	}
 
 	public static void Feed(string toId, string link, string linkName, string linkCaption, string linkDescription,
 		string picture, string mediaSource, string actionName, string actionLink, string reference,
 		Dictionary<string, string[]> properties, FacebookDelegate<IShareResult> callback)
 	{
-		if (callback != null)
-		{
-			callback(new FBResult(_NOT_LOGGED_IN, false));
-		}
+		callback(new FBResult(_NOT_LOGGED_IN, false));
 	}
 }

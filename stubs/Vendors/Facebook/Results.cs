@@ -7,9 +7,7 @@ namespace Facebook.Unity
 
 	public enum HttpMethod
 	{
-		GET,
-		POST,
-		DELETE
+		GET
 	}
 
 	public interface IResult
@@ -38,12 +36,15 @@ namespace Facebook.Unity
 		{
 			Error = error;
 			Cancelled = cancelled;
-			RawResult = cancelled ? "{\"cancelled\":true}" : string.Empty;
 		}
 
 		public string Error { get; private set; }
 		public bool Cancelled { get; private set; }
-		public string RawResult { get; private set; }
+
+		public string RawResult
+		{
+			get { return string.Empty; }
+		}
 
 		public Texture2D Texture
 		{

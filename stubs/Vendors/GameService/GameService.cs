@@ -23,10 +23,7 @@ namespace SocialModule
 
 		public void Init(Action<Result> callback)
 		{
-			if (callback != null)
-			{
-				callback(new Result());
-			}
+			callback(new Result());
 		}
 
 		/// <summary>
@@ -34,10 +31,7 @@ namespace SocialModule
 		/// </summary>
 		public void Login(Action<Result, ISocialUser> callback)
 		{
-			if (callback != null)
-			{
-				callback(new Result { error = "No game service signed in" }, null);
-			}
+			callback(new Result { error = "No game service signed in" }, null);
 		}
 
 		public void ShowAchievements()

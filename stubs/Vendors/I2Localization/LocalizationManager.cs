@@ -34,7 +34,7 @@ namespace I2.Loc
 			set
 			{
 				Load();
-				if (value == null || !_languages.Contains(value))
+				if (!_languages.Contains(value))
 				{
 					return;
 				}

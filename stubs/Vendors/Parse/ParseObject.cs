@@ -8,18 +8,15 @@ namespace Parse
 	public class ParseObject
 	{
 		private static readonly Dictionary<string, List<ParseObject>> _saved = new Dictionary<string, List<ParseObject>>();
-		private static int _nextId;
+
+		private readonly string _className;
 
 		private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
 		public ParseObject(string className)
 		{
-			ClassName = className;
+			_className = className;
 		}
-
-		public string ClassName { get; private set; }
-
-		public string ObjectId { get; private set; }
 
 		public object this[string key]
 		{
@@ -40,43 +37,23 @@ namespace Parse
 
 		public Task SaveAsync()
 		{
-			lock (_saved)
+			List<ParseObject> list = Saved(_className);
+			if (!list.Contains(this))
 			{
-				if (ObjectId == null)
-				{
-					ObjectId = (++_nextId).ToString("x8");
-					List<ParseObject> list;
-					if (!_saved.TryGetValue(ClassName, out list))
-					{
-						list = new List<ParseObject>();
-						_saved[ClassName] = list;
-					}
-					list.Add(this);
-				}
-			}
-			return Task.CompletedTask;
-		}
-
-		public Task DeleteAsync()
-		{
-			lock (_saved)
-			{
-				List<ParseObject> list;
-				if (_saved.TryGetValue(ClassName, out list))
-				{
-					list.Remove(this);
-				}
+				list.Add(this);
 			}
 			return Task.CompletedTask;
 		}
 
 		internal static List<ParseObject> Saved(string className)
 		{
-			lock (_saved)
+			List<ParseObject> list;
+			if (!_saved.TryGetValue(className, out list))
 			{
-				List<ParseObject> list;
-				return _saved.TryGetValue(className, out list) ? new List<ParseObject>(list) : new List<ParseObject>();
+				list = new List<ParseObject>();
+				_saved[className] = list;
 			}
+			return list;
 		}
 	}
 }

@@ -8,23 +8,17 @@ namespace Parse
 	public class ParseQuery<T> where T : ParseObject
 	{
 		private readonly string _className;
-		private readonly List<KeyValuePair<string, object>> _equalTo;
+		private readonly Dictionary<string, object> _equalTo = new Dictionary<string, object>();
 
-		public ParseQuery(string className) : this(className, new List<KeyValuePair<string, object>>())
-		{
-		}
-
-		private ParseQuery(string className, List<KeyValuePair<string, object>> equalTo)
+		public ParseQuery(string className)
 		{
 			_className = className;
-			_equalTo = equalTo;
 		}
 
 		public ParseQuery<T> WhereEqualTo(string key, object value)
 		{
-			var equalTo = new List<KeyValuePair<string, object>>(_equalTo);
-			equalTo.Add(new KeyValuePair<string, object>(key, value));
-			return new ParseQuery<T>(_className, equalTo);
+			_equalTo[key] = value;
+			return this;
 		}
 
 		public Task<IEnumerable<T>> FindAsync()
@@ -33,21 +27,9 @@ namespace Parse
 			return Task.FromResult(found);
 		}
 
-		public Task<T> FirstOrDefaultAsync()
-		{
-			return Task.FromResult(ParseObject.Saved(_className).Where(Matches).Cast<T>().FirstOrDefault());
-		}
-
 		private bool Matches(ParseObject o)
 		{
-			foreach (var pair in _equalTo)
-			{
-				if (!o.ContainsKey(pair.Key) || !Equals(o[pair.Key], pair.Value))
-				{
-					return false;
-				}
-			}
-			return true;
+			return _equalTo.All(pair => o.ContainsKey(pair.Key) && Equals(o[pair.Key], pair.Value));
 		}
 	}
 }
