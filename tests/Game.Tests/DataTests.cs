@@ -1,3 +1,5 @@
+using ParseModule.LocalData;
+
 /// <summary>
 /// The player's data, through the game's own classes.
 /// </summary>
@@ -27,5 +29,40 @@ public class DataTests
         Assert.Equal(2, GameStateController.GameState.SpinTokens);
         // A new player starts with three hints.
         Assert.Equal(3, GameStateController.GameState.Hints);
+    }
+
+    [Fact]
+    public void AMessageIsReadBackAfterARestartAsItWasWritten()
+    {
+        Scene.Fresh();
+        Message written = new Message("Challenge", "{\"map\":0,\"quest\":1,\"level\":2}") { senderId = "friend" };
+        SocialConduit.ReturnRetainedMessages(new List<Message> { written });
+
+        Scene.Restart();
+        Message read = Assert.Single(SocialConduit.LinkedMessages).message;
+
+        Assert.NotSame(written, read);
+        Assert.Equal((written.type, written.data, written.senderId), (read.type, read.data, read.senderId));
+    }
+
+    [Fact]
+    public void AnAnalyticsEventIsRecordedWithItsArguments()
+    {
+        Scene.Fresh();
+        PopupMachine.Spawn(new RateAppPopup(), true);
+        EngineLoop.Run(5);
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Object.FindObjectOfType<RateAppPopupControl>().RateNo();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.Contains("Analytics: Rate App (No)", log.ToString());
     }
 }

@@ -44,6 +44,7 @@ internal static class Scene
         PathMediator._allAnimals.Clear();
         OldVersionPopup.active = false;
         typeof(DailyPopupVendor).GetField("_dailyPopups", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(SocialConduit).GetField("_messages", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
         Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
     }
