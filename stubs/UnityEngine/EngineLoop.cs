@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
-		// Runs one frame: Start for new behaviours, Update, Invokes, coroutines, animator transitions, LateUpdate,
+		// Runs one frame: Start for new behaviours, Update, Invokes, coroutines, animator transitions, LateUpdate and OnGUI,
 		// end-of-frame coroutines, destroys and a pending scene load. Time advances by Time.deltaTime.
 		public static void Step()
 		{
@@ -246,7 +246,10 @@ namespace UnityEngine
 				foreach (MonoBehaviour b in current)
 				{
 					if (!b.destroyed && b.enabledCalled && b.started)
+					{
 						Send(b, "LateUpdate");
+						Send(b, "OnGUI");
+					}
 				}
 				foreach (Coroutine c in coroutines.ToArray())
 				{
