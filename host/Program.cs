@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -7,9 +8,11 @@ using UserInterface.System;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Does Unity's part: sets up the first scene's objects, runs frames and presses buttons. Each line
-/// on standard input names a public method of an active control ("PlayNow", "SplashControl.PlayNow",
-/// "Select 2"), which is called as its button would, and then the frames run again.
+/// Does Unity's part: sets up the first scene's objects and those of each scene that loads, runs
+/// frames and presses buttons. Each line on standard input names a public method of an active control
+/// ("PlayNow", "SplashControl.PlayNow", "Select 2"), which is called as its button would, or moves the
+/// pointer: "Tap NAME" presses and lets go over the named object, "Drag NAME NAME ..." presses over
+/// the first, moves over each next one a frame each and lets go. Then the frames run again.
 /// </summary>
 public static class Program
 {
@@ -17,6 +20,7 @@ public static class Program
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
 
+		Scenes.Register();
 		// The first scene holds the server check, the audio pool and the launch object.
 		new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
 		Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
@@ -32,7 +36,24 @@ public static class Program
 				continue;
 			}
 
-			Press(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words[0] == "Tap" || words[0] == "Drag")
+			{
+				GameObject[] targets = words.Skip(1).Select(GameObject.Find).ToArray();
+				if (targets.Length == 0 || targets.Contains(null))
+				{
+					Console.WriteLine("Host: no active object for " + line.Trim());
+				}
+				else
+				{
+					Console.WriteLine("Host: " + line.Trim());
+					Drag(targets);
+				}
+			}
+			else
+			{
+				Press(words);
+			}
 			EngineLoop.Run(frames);
 		}
 	}
@@ -41,7 +62,7 @@ public static class Program
 	/// Calls the named method on the front-most active control that has it, with the words after the
 	/// name as its arguments.
 	/// </summary>
-	private static void Press(string[] words)
+	public static void Press(string[] words)
 	{
 		string[] name = words[0].Split('.');
 		string typeName = name.Length > 1 ? name[0] : null;
@@ -50,7 +71,7 @@ public static class Program
 
 		foreach (MonoBehaviour control in Object.FindObjectsOfType<MonoBehaviour>().Reverse())
 		{
-			if (!control.isActiveAndEnabled || (typeName != null && control.GetType().Name != typeName))
+			if (!control.isActiveAndEnabled || !Interactable(control.transform) || (typeName != null && control.GetType().Name != typeName))
 			{
 				continue;
 			}
@@ -81,5 +102,37 @@ public static class Program
 		}
 
 		Console.WriteLine("Host: no active control has " + string.Join(" ", words));
+	}
+
+	// A control under a canvas group that takes no input can't be pressed.
+	private static bool Interactable(Transform transform)
+	{
+		for (; transform != null; transform = transform.parent)
+		{
+			CanvasGroup group = transform.GetComponent<CanvasGroup>();
+			if (group != null && !group.interactable)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Presses the pointer over the first object, moves it over each next one a frame each, and lets
+	/// go; one object is a tap.
+	/// </summary>
+	public static void Drag(IList<GameObject> path)
+	{
+		Input.mousePosition = Camera.main.WorldToScreenPoint(path[0].transform.position);
+		Input.SetMouseButton(0, true);
+		EngineLoop.Step();
+		for (int i = 1; i < path.Count; i++)
+		{
+			Input.mousePosition = Camera.main.WorldToScreenPoint(path[i].transform.position);
+			EngineLoop.Step();
+		}
+		Input.SetMouseButton(0, false);
+		EngineLoop.Step();
 	}
 }

@@ -47,6 +47,8 @@ public class WorldChunk : MonoBehaviour
 
             bool isRoadblock = i == quests;
             GameObject node = Instantiate(isRoadblock ? roadblockPrefab : questPrefab);
+            // Named so that a tap can find it: Quest_0-1, Roadblock_0.
+            node.name = isRoadblock ? "Roadblock_" + map : "Quest_" + map + "-" + i;
             node.transform.SetParent(marker, false);
 
             Icon icon = node.GetComponent<Icon>();

@@ -51,8 +51,10 @@ namespace UnityEngine
 			return SceneManager.LoadSceneAsync(name);
 		}
 
+		// Nothing is opened here: the address is logged.
 		public static void OpenURL(string url)
 		{
+			Debug.Log("OpenURL: " + url);
 		}
 
 		public static void Quit()

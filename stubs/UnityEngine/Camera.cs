@@ -33,5 +33,16 @@ namespace UnityEngine
 			float y = pixelHeight > 0f ? ((position.y - Screen.height * rect.y) / pixelHeight * 2f - 1f) * halfHeight : 0f;
 			return transform.position + transform.rotation * new Vector3(x, y, position.z);
 		}
+
+		// The inverse of ScreenToWorldPoint: z is the distance in front of the camera.
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			float pixelWidth = Screen.width * rect.width;
+			float pixelHeight = Screen.height * rect.height;
+			float halfWidth = orthographicSize * pixelWidth / pixelHeight;
+			return new Vector3((local.x / halfWidth + 1f) / 2f * pixelWidth + Screen.width * rect.x,
+				(local.y / orthographicSize + 1f) / 2f * pixelHeight + Screen.height * rect.y, local.z);
+		}
 	}
 }

@@ -230,6 +230,7 @@ namespace UnityEngine
 							b.StartCoroutine(routine);
 					}
 				}
+				SendMouseEvents();
 				current = behaviours.ToArray();
 				foreach (MonoBehaviour b in current)
 				{
@@ -265,6 +266,36 @@ namespace UnityEngine
 			{
 				inFrame = false;
 				Input.EndFrame();
+			}
+		}
+
+		static GameObject pressed;
+
+		// Unity sends OnMouseDown to the collider under the pointer as the button goes down, and OnMouseUp to the same
+		// one as it goes up.
+		static void SendMouseEvents()
+		{
+			GameObject target = null;
+			string message = null;
+			if (Input.GetMouseButtonDown(0))
+			{
+				target = pressed = Collider.UnderPointer();
+				message = "OnMouseDown";
+			}
+			else if (Input.GetMouseButtonUp(0))
+			{
+				target = pressed;
+				pressed = null;
+				message = "OnMouseUp";
+			}
+			if (Object.Alive(target))
+			{
+				foreach (Component c in target.components.ToArray())
+				{
+					MonoBehaviour b = c as MonoBehaviour;
+					if (b != null && !b.destroyed && b.enabledCalled)
+						Send(b, message);
+				}
 			}
 		}
 
@@ -409,6 +440,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			destroyQueue.Clear();
+			pressed = null;
 			inFrame = false;
 			Time.Reset();
 			Input.Reset();

@@ -195,6 +195,7 @@ namespace UnityEngine
 		//   field[N], field[N]: A   an array or List field gets N placeholders (each also carrying those components)
 		//   /ChildName: TypeA       a named child of the root carrying these components (/ChildName alone: an empty child)
 		//   field = value           the value of a plain serialized field (text, number, true/false) of a root component
+		//   field = /ChildName      the field points at that named child (its component of the field's type) instead of a placeholder
 
 		// The field entries of the prefab file being built. They apply to the fields of that name in placeholders
 		// too (e.g. _levelIcons[30] gives each page placeholder of _pages[2] its 30 icons).
@@ -210,6 +211,7 @@ namespace UnityEngine
 		{
 			GameObject root = new GameObject(name, true, true);
 			Dictionary<string, FieldEntry> fields = new Dictionary<string, FieldEntry>();
+			List<GameObject> children = new List<GameObject>();
 			List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>>();
 			foreach (string raw in lines)
 			{
@@ -227,7 +229,10 @@ namespace UnityEngine
 				List<Type> types = ResolveTypes(colon < 0 ? "" : line.Substring(colon + 1), path);
 				int bracket = head.IndexOf('[');
 				if (head.StartsWith("/"))
-					AddComponents(NewChild(root, head.Substring(1).Trim()), types);
+				{
+					children.Add(NewChild(root, head.Substring(1).Trim()));
+					AddComponents(children[children.Count - 1], types);
+				}
 				else if (colon < 0 && bracket < 0)
 					AddComponents(root, ResolveTypes(head, path));
 				else
@@ -243,6 +248,8 @@ namespace UnityEngine
 			}
 			entries = fields;
 			FillObject(root, new HashSet<Type>());
+			foreach (GameObject child in children)
+				FillObject(child, new HashSet<Type>());
 			entries = null;
 			SetValues(root, values, path);
 			return root;
@@ -275,11 +282,24 @@ namespace UnityEngine
 				GameObject go = field != null && active ? field.GetValue(target) as GameObject : null;
 				if (go != null)
 					go.SetActive(bool.Parse(value.Value));
+				else if (field != null && !active && value.Value.StartsWith("/"))
+					field.SetValue(target, ChildReference(root, value.Value.Substring(1), field, target));
 				else if (field != null && !active)
 					field.SetValue(target, value.Value == "null" ? null : Convert.ChangeType(value.Value, field.FieldType, global::System.Globalization.CultureInfo.InvariantCulture));
 				else
 					Debug.LogError("Prefab " + path + " sets an unknown field: " + value.Key);
 			}
+		}
+
+		// The named child, or its component of the field's type; the placeholder that the field had is dropped.
+		static object ChildReference(GameObject root, string name, FieldInfo field, object target)
+		{
+			GameObject child = root.transform.Find(name).gameObject;
+			Object old = field.GetValue(target) as Object;
+			GameObject placeholder = old as GameObject ?? (old as Component)?.gameObject;
+			if (placeholder != null && placeholder != child && placeholder.name == field.Name)
+				placeholder.transform.DetachFromParent();
+			return field.FieldType == typeof(GameObject) ? child : (object)child.GetComponent(field.FieldType);
 		}
 
 		static FieldInfo SerializedField(object target, string name)

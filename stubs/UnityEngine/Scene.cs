@@ -1,4 +1,5 @@
 // Part of the Unity engine stand-in: scene loads. Scenes are not written: a loaded scene starts empty, and every root object not kept by DontDestroyOnLoad is destroyed.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
@@ -19,12 +20,21 @@ namespace UnityEngine.SceneManagement
 		}
 	}
 
+	public enum LoadSceneMode
+	{
+		Single,
+		Additive
+	}
+
 	public static class SceneManager
 	{
 		static readonly List<string> names = new List<string> { "" };
 		static Scene active = new Scene { sceneName = "" };
 		static string pending;
 		static AsyncOperation pendingOperation;
+
+		// Raised once a loaded scene's roots are gone, so that the host can create what the scene holds.
+		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
 		public static Scene GetActiveScene()
 		{
@@ -57,6 +67,7 @@ namespace UnityEngine.SceneManagement
 				names.Add(sceneName);
 			active.sceneName = sceneName;
 			active.index = names.IndexOf(sceneName);
+			sceneLoaded?.Invoke(active, LoadSceneMode.Single);
 			operation.done = true;
 		}
 

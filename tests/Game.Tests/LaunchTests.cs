@@ -30,6 +30,31 @@ public class LaunchTests
         Assert.IsType<MapState>(StateMachine.State);
         EngineLoop.RunSeconds(1f);
         Assert.NotNull(Object.FindObjectOfType<MapControl>());
+
+        // The host filled the map scene: a tap on the first quest's icon opens its popup.
+        Program.Drag(new[] { GameObject.Find("Quest_0-0") });
+        EngineLoop.RunSeconds(1f);
+        Assert.Equal(new LevelData(0, 0, -1), Scene.Get<LevelData>(Scene.Shown<QuestPopup>(), "_questData"));
+    }
+
+    [Fact]
+    public void TheStoryLeadsIntoTheFirstLevelWhoseSceneTheHostFillsAndAHiddenPopupCantBePressed()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        Object.FindObjectOfType<SplashControl>().PlayNow();
+        EngineLoop.RunSeconds(2);
+        Object.FindObjectOfType<IntroExitPopupControl>().TreeExit();
+        Scene.ArriveInGameScene();
+
+        Assert.Equal(0, GridLoader.levelLoaded);
+        Assert.NotNull(GameObject.Find("Tile_4-4"));
+
+        // The win popup waits, preloaded and hidden, and its buttons take no press.
+        Program.Press(new[] { "ExitGame" });
+        EngineLoop.RunSeconds(2);
+        Assert.IsType<GameState>(StateMachine.State);
+        Assert.Equal(0, GridLoader.levelLoaded);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 /// <summary>
@@ -41,6 +42,7 @@ internal static class Scene
     public static void Restart()
     {
         EngineLoop.Reset();
+        Scenes.Register();
         PathMediator._allAnimals.Clear();
         OldVersionPopup.active = false;
         typeof(DailyPopupVendor).GetField("_dailyPopups", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -83,36 +85,11 @@ internal static class Scene
     }
 
     /// <summary>
-    /// What the game scene holds.
-    /// </summary>
-    public static void GameScene()
-    {
-        GameObject camera = new GameObject("Main Camera");
-        camera.AddComponent<Camera>();
-        camera.transform.position = new Vector3(0, 0, -10);
-        new GameObject("BG_Loader");
-
-        GameObject scene = new GameObject("Game");
-        Puzzle puzzle = scene.AddComponent<Puzzle>();
-        puzzle.introductionHandler = scene.AddComponent<AnimalIntroduction>();
-        puzzle.startedRoadblockLines = new List<GridElement>();
-        Grid grid = scene.AddComponent<Grid>();
-        scene.AddComponent<GridLoader>().gridCreator = grid;
-        scene.AddComponent<GridInput>();
-        scene.AddComponent<GridSprites>();
-        scene.AddComponent<GridEffects>();
-        scene.AddComponent<GridPathObjects>();
-        BackgroundBuilder background = scene.AddComponent<BackgroundBuilder>();
-        Set(background, "NormalDarkPoints", new[] { new GameObject("Dark") });
-        Set(background, "NormalLightPoints", new[] { new GameObject("Light") });
-    }
-
-    /// <summary>
     /// The game scene with a GameState of the level made current, run until the level is ready.
     /// </summary>
     public static GameState Play(LevelData level)
     {
-        GameScene();
+        Scenes.Game();
         GameState state = new GameState(level);
         StateMachine.State = state;
         EngineLoop.RunSeconds(4);
@@ -120,13 +97,12 @@ internal static class Scene
     }
 
     /// <summary>
-    /// Runs frames until the game scene is loaded anew, fills it as the scene would be, and lets
-    /// the level that the new state names load.
+    /// Runs frames until the game scene is loaded anew, and lets the level that the new state names
+    /// load.
     /// </summary>
     public static GameState ArriveInGameScene()
     {
         RunUntil(() => Object.FindObjectOfType<Puzzle>() == null, 10f);
-        GameScene();
         EngineLoop.RunSeconds(4);
         return Assert.IsType<GameState>(StateMachine.State);
     }
@@ -136,16 +112,7 @@ internal static class Scene
     /// </summary>
     public static void Drag(IList<GridElement> path)
     {
-        Input.mousePosition = OnScreen(path[0]);
-        Input.SetMouseButton(0, true);
-        EngineLoop.Step();
-        for (int i = 1; i < path.Count; i++)
-        {
-            Input.mousePosition = OnScreen(path[i]);
-            EngineLoop.Step();
-        }
-        Input.SetMouseButton(0, false);
-        EngineLoop.Step();
+        Program.Drag(path.Select(tile => tile.gameObject).ToList());
     }
 
     /// <summary>
@@ -155,15 +122,6 @@ internal static class Scene
     {
         List<GridElement> line = HintVendor.GetTutorialLine();
         Drag(new[] { line[0], line[1] });
-    }
-
-    // The screen point over the tile's centre, by the main camera's own mapping.
-    private static Vector3 OnScreen(GridElement tile)
-    {
-        Vector3 low = Camera.main.ScreenToWorldPoint(Vector3.zero);
-        Vector3 high = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
-        Vector3 world = tile.transform.position;
-        return new Vector3((world.x - low.x) / (high.x - low.x) * Screen.width, (world.y - low.y) / (high.y - low.y) * Screen.height, 0);
     }
 
     /// <summary>
@@ -186,7 +144,7 @@ internal static class Scene
     /// </summary>
     public static T Get<T>(object target, string name)
     {
-        return (T)Field(target, name).GetValue(target);
+        return (T)Scenes.Field(target, name).GetValue(target);
     }
 
     /// <summary>
@@ -194,19 +152,6 @@ internal static class Scene
     /// </summary>
     public static void Set(object target, string name, object value)
     {
-        Field(target, name).SetValue(target, value);
-    }
-
-    private static FieldInfo Field(object target, string name)
-    {
-        for (Type type = target.GetType(); type != null; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field != null)
-            {
-                return field;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
+        Scenes.Set(target, name, value);
     }
 }
