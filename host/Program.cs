@@ -6,6 +6,7 @@ using UnityEngine;
 using UserInterface.System;
 
 using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 /// <summary>
 /// Does Unity's part: sets up the first scene's objects and those of each scene that loads, runs
@@ -21,6 +22,8 @@ public static class Program
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
 
 		Scenes.Register();
+		// A fixed seed, so that a run with the same input replays the same (levels are turned at random).
+		Random.InitState(0);
 		// The first scene holds the server check, the audio pool and the launch object.
 		new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
 		Object.Instantiate(Resources.Load<GameObject>("AudioPool"));

@@ -3,7 +3,12 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random generator = new System.Random();
+		static System.Random generator = new System.Random();
+
+		public static void InitState(int seed)
+		{
+			generator = new System.Random(seed);
+		}
 
 		// Returns a float in [min, max] and an int in [min, max), as in Unity.
 		public static float Range(float min, float max)
