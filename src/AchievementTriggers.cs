@@ -78,9 +78,7 @@ public static class AchievementTriggers
 		{
 			for (int quest = 0; quest < scores[map].Count; quest++)
 			{
-				int amount = MapConstants.PuzzleAmount(map, quest);
-				int finished = scores[map][quest].FindAll(score => score > 0f).Count;
-				if (amount > 0 && finished >= amount)
+				if (UserInterface.Win.LevelScores.QuestComplete(new LevelData(map, quest, 0)))
 					completed++;
 			}
 		}

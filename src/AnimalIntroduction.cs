@@ -52,6 +52,8 @@ public class AnimalIntroduction : MonoBehaviour
 		if (control != null)
 			control.AnimalNameText(string.Empty, false);
 		GridInput.Instance.StopInput(false);
+		// As the puzzle does when no animal is introduced.
+		Puzzle.Instance.CheckTutorialMisc();
 	}
 
 	private static GameControl Control()

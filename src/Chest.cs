@@ -211,11 +211,13 @@ public class Chest : MonoBehaviour
 				PopupMachine.Spawn(new DownloadPopup(() =>
 				                                     {
 					product.Apply();
+					PathMediator.AddAvailableAnimal(product.UniqueId);
 					PopupMachine.Spawn(new UnlockAnimalPopup(product));
 				}));
 			}
 			else
 			{
+				PathMediator.AddAvailableAnimal(product.UniqueId);
 				PopupMachine.Spawn(new UnlockAnimalPopup(product));
 			}
 		}

@@ -19,8 +19,44 @@ public class ConflictPopup : Popup
 
     public Service UsingService { get; private set; }
 
+    private readonly string _userId;
+
+    private readonly System.Action _onChosen;
+
+    /// <summary>
+    /// service is the one the player signed in with, userId the account whose saves disagree;
+    /// onChosen runs once the choice is acted on and the popup ends.
+    /// </summary>
+    public ConflictPopup(Service service, string userId, System.Action onChosen)
+    {
+        UsingService = service;
+        _userId = userId;
+        _onChosen = onChosen;
+    }
+
     protected override string UiToLoad
     {
         get { return "ConflictPopup"; }
+    }
+
+    public override void Begin()
+    {
+        base.Begin();
+
+        ConflictPopupControl control = GetControl<ConflictPopupControl>();
+        if (control != null)
+        {
+            control.SetUserId(_userId);
+        }
+    }
+
+    public override void End()
+    {
+        base.End();
+
+        if (_onChosen != null)
+        {
+            _onChosen();
+        }
     }
 }

@@ -73,6 +73,8 @@ public class GameState : UiState
             Object.Destroy(_winPreload.gameObject);
             _winPreload = null;
         }
+        // A tutorial level's pointer ends with it.
+        TutorialSequencer.IsActive = false;
         base.EndState();
     }
 

@@ -120,7 +120,7 @@ public class GridInput : MonoBehaviour
 	}
 
 	// Draws a hint: the whole line from its start tile to its home, clearing other lines off its
-	// tiles, as one move.
+	// tiles (a bridge or a shared home takes both), as one move.
 	public void DrawHintPath(List<GridElement> hintPath)
 	{
 		GridElement start = hintPath[0];
@@ -128,7 +128,7 @@ public class GridInput : MonoBehaviour
 
 		for (int i = 1; i < hintPath.Count; i++)
 		{
-			if (hintPath[i].node is GridBridgeElement)
+			if (hintPath[i].node is GridBridgeElement || hintPath[i].node is GridMultiEndElement)
 				continue;
 			foreach (KeyValuePair<int, List<GridElement>> other in _lines)
 			{
@@ -144,12 +144,18 @@ public class GridInput : MonoBehaviour
 		BeginLine(line, start);
 		CutBack(line, 0);
 		_head = start;
+		// The hint holds its line as a finger would, so a hint that completes the puzzle has its
+		// move counted there, before the result is taken.
+		touchDown = true;
 		for (int i = 1; i < hintPath.Count; i++)
 		{
 			Advance(hintPath[i]);
 		}
 		Puzzle.Instance.TriggerEmptyChanged();
-		Puzzle.Instance.SimulateTurnHelp();
+		if (Puzzle.Instance.GameFinished)
+			SimulateEndMouse();
+		else
+			Puzzle.Instance.SimulateTurnHelp();
 	}
 
 	private void Press(Vector3 world)
@@ -322,6 +328,9 @@ public class GridInput : MonoBehaviour
 			Puzzle.Instance.CompletedTurn();
 		_lineChanged = false;
 		backTrackId = -1;
+		// A tutorial's pointer moves on to the line that a hint would show next.
+		if (!Puzzle.Instance.GameFinished)
+			TutorialSequencer.NewPointer();
 	}
 
 	// The line a pressed tile belongs to: a start tile's own line, or the line drawn over it.

@@ -503,6 +503,7 @@ public class Puzzle : MonoBehaviour
         {
             animalIntro = HighestSpriteLineId;
             ParseModule.GameStateController.GameState.IntroducedAnimals++;
+            ParseModule.UserController.Save(null, false, false);
             LegendStorage.TriggerSeen();
         }
 
@@ -716,6 +717,7 @@ public class Puzzle : MonoBehaviour
                 }
             }
         }
+        LevelAnalytics.SaveLevelComplete(GridLoader.levelLoaded + 1, _tempData.timeTaken, _tempData.score, _tempData.usedMoves, _tempData.stars);
         _gameState.Win(_tempData);
     }
 

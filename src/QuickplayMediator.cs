@@ -186,7 +186,7 @@ public static class QuickplayMediator
 
     public static string GetPackName(int pack)
     {
-        return GetProduct(pack, 0).name;
+        return GetProduct(pack, 0).GetDisplayName();
     }
 
     public static string GetPackDescription(int pack)

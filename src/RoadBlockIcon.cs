@@ -1,16 +1,29 @@
 using ParseModule;
+using UnityEngine;
 using UserInterface;
 using UserInterface.System;
 
 /// <summary>
 /// The roadblock at the end of a map. It blocks the way to the next map until it is cleared, and
-/// while the player stands before it a tap opens the roadblock popup.
+/// while the player stands before it a tap opens the roadblock popup and its goblin jeers.
 /// </summary>
 public class RoadBlockIcon : Icon
 {
+    [SerializeField]
+    private Goblin _goblin;
+
     public override void Refresh()
     {
         _locked.SetActive(!IsCurrent());
+        _goblin.initialised = IsCurrent();
+    }
+
+    /// <summary>
+    /// The road is opened: the goblin falls off the roadblock and runs on to the next map.
+    /// </summary>
+    public void Clear()
+    {
+        _goblin.Fall();
     }
 
     /// <summary>

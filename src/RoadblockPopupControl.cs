@@ -72,15 +72,24 @@ public class RoadblockPopupControl : AnimatedPopupControl
 
     /// <summary>
     /// Opens the next map: the roadblock counts as completed, its tickets and levels start afresh
-    /// for the next one, and the map is built again.
+    /// for the next one. On the map the roadblock's goblin falls and the nodes open; elsewhere the
+    /// map is built again.
     /// </summary>
     public static void ClearRoadblock(int map)
     {
+        RoadBlockIcon roadblock = WorldMapTiler.Instance != null ? WorldMapTiler.Instance.FindActiveRoadblock() : null;
+
         GameStateController.GameState.RoadblocksCompleted = map + 1;
         GameStateController.GameState.RbFriendIDs = new List<string>();
         GameStateController.GameState.RbQuestsCompleted = 0;
         UserController.Save(null, true, false);
 
+        if (roadblock != null)
+        {
+            roadblock.Clear();
+            WorldMapTiler.Instance.RefreshQuests();
+            return;
+        }
         StateMachine.LoadNewState(new MapState(false));
     }
 }

@@ -6,6 +6,8 @@ public class RoadblockWinPopupControl : AnimatedPopupControl
 {
     public void Continue()
     {
+        if (IsAnimating) return;
+
         RoadblockWinPopup popup = GetPopup<RoadblockWinPopup>();
         Close();
         popup.CallCallback();

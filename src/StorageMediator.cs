@@ -31,7 +31,7 @@ public static class StorageMediator
 			LevelData progress = Progress;
 			if (progress.level < 0)
 				return new LevelData(0, 0, 0);
-			if (!QuestFinished(progress.map, progress.quest))
+			if (!UserInterface.Win.LevelScores.QuestComplete(progress))
 				return new LevelData(progress.map, progress.quest, progress.level);
 			if (progress.quest + 1 < MapConstants.QuestAmount(progress.map))
 				return new LevelData(progress.map, progress.quest + 1, 0);
@@ -75,16 +75,5 @@ public static class StorageMediator
 		for (int i = 0; i < amount; i++)
 			total += value(new LevelData(map, quest, i));
 		return amount == 0 ? 0f : total / amount;
-	}
-
-	private static bool QuestFinished(int map, int quest)
-	{
-		int amount = MapConstants.PuzzleAmount(map, quest);
-		for (int i = 0; i < amount; i++)
-		{
-			if (GetScore(map, quest, i).score <= 0f)
-				return false;
-		}
-		return amount > 0;
 	}
 }

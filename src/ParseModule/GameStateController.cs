@@ -89,12 +89,7 @@ namespace ParseModule {
         /// </summary>
         public static bool CompletedLevelSet() {
             var progress = GameState.Progress;
-            if (progress.level < 0) return false;
-            int amount = MapConstants.PuzzleAmount(progress.map, progress.quest);
-            for (int i = 0; i < amount; i++) {
-                if (Get(GameState.Scores, progress.map, progress.quest, i) <= 0f) return false;
-            }
-            return amount > 0;
+            return progress.level >= 0 && UserInterface.Win.LevelScores.QuestComplete(progress);
         }
 
         /// <summary>

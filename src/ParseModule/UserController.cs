@@ -32,8 +32,8 @@ namespace ParseModule {
         }
 
         /// <summary>
-        /// Reads the user from disk, then logs in to the server when one is reached; the server copy
-        /// replaces the local one when it has seen more changes.
+        /// Reads the user from disk, then logs in to the server when one is reached; when the server copy
+        /// has seen more changes, ConflictPopup asks which to keep, and the callback waits for the choice.
         /// </summary>
         public static void Login(Action callback) {
             Load();
@@ -50,11 +50,20 @@ namespace ParseModule {
                 }
                 Server.FetchGameState(AccountKey(), (fetch, serverState) => {
                     if (fetch.isSuccessful && serverState != null && serverState.Changes > LocalUser.GameState.Changes) {
-                        UsePopulated(serverState);
+                        UserInterface.System.PopupMachine.Spawn(new ConflictPopup(SignedInService(), LocalUser.AccountId, callback), true);
+                        return;
                     }
                     if (callback != null) callback();
                 });
             });
+        }
+
+        /// <summary>
+        /// Facebook, else the game service (Google Play on this Android game), else none (Mock).
+        /// </summary>
+        private static ConflictPopup.Service SignedInService() {
+            if (SocialNetwork.Service.IsLoggedIn) return ConflictPopup.Service.Facebook;
+            return GameService.Service.IsLoggedIn ? ConflictPopup.Service.GooglePlay : ConflictPopup.Service.Mock;
         }
 
         private static void Load() {

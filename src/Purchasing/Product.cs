@@ -20,6 +20,11 @@ namespace Purchasing
         public Dictionary<Currency, int> prices;
 
         /// <summary>
+        /// Percent off the listed prices on these days of the week; null when never discounted.
+        /// </summary>
+        public Dictionary<System.DayOfWeek, int> dailyDiscounts;
+
+        /// <summary>
         /// Leaves prices null; the price methods treat null as "no currencies".
         /// </summary>
         public Product()

@@ -26,7 +26,7 @@ namespace UnityEngine
 			this.keys = keys;
 		}
 
-		// Serialized curve fields are made with this: an empty curve evaluates to 0.
+		// Serialized curve fields are made with this: a blank curve runs linearly from 0 to 1.
 		public AnimationCurve() : this(new Keyframe[0])
 		{
 		}
@@ -35,7 +35,7 @@ namespace UnityEngine
 		public float Evaluate(float time)
 		{
 			if (keys.Length == 0)
-				return 0f;
+				return Mathf.Clamp01(time);
 			if (time <= keys[0].time)
 				return keys[0].value;
 			Keyframe last = keys[keys.Length - 1];

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Animator, AnimatorStateInfo, RuntimeAnimatorController and StateMachineBehaviour. The animator keeps its bools and the state it is in; nothing is drawn.
+// Part of the Unity engine stand-in: Animator, AnimatorStateInfo, RuntimeAnimatorController and StateMachineBehaviour. The animator keeps its bools, integers and the state it is in; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -43,6 +43,7 @@ namespace UnityEngine
 		static readonly List<Animator> pending = new List<Animator>();
 
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		Dictionary<string, int> integers = new Dictionary<string, int>();
 		List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 		string state;
 		string nextState;
@@ -73,7 +74,14 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value)
 		{
+			integers[name] = value;
 			Request(name, value != 0);
+		}
+
+		public int GetInteger(string name)
+		{
+			int value;
+			return integers.TryGetValue(name, out value) ? value : 0;
 		}
 
 		// Enters the named state at once, telling the behaviours.

@@ -196,6 +196,7 @@ namespace UnityEngine
 		//   /ChildName: TypeA       a named child of the root carrying these components (/ChildName alone: an empty child)
 		//   field = value           the value of a plain serialized field (text, number, true/false) of a root component
 		//   field = /ChildName      the field points at that named child (its component of the field's type) instead of a placeholder
+		//   /ChildName.field = value  the same, for a field of a component of that named child
 
 		// The field entries of the prefab file being built. They apply to the fields of that name in placeholders
 		// too (e.g. _levelIcons[30] gives each page placeholder of _pages[2] its 30 icons).
@@ -255,16 +256,22 @@ namespace UnityEngine
 			return root;
 		}
 
-		// A key is a field of a root component, or a path through the placeholders' fields (a.b.c); ".active" on a
+		// A key is a field of a root component (or of a named child: /Child.field), or a path through the placeholders' fields (a.b.c); ".active" on a
 		// GameObject sets whether it starts active, and the value null empties a field.
 		static void SetValues(GameObject root, List<KeyValuePair<string, string>> values, string path)
 		{
 			foreach (KeyValuePair<string, string> value in values)
 			{
 				string[] names = value.Key.Split('.');
+				GameObject owner = root;
+				if (names[0].StartsWith("/"))
+				{
+					owner = root.transform.Find(names[0].Substring(1)).gameObject;
+					names = value.Key.Substring(names[0].Length + 1).Split('.');
+				}
 				object target = null;
 				FieldInfo field = null;
-				foreach (Component c in root.components)
+				foreach (Component c in owner.components)
 				{
 					field = SerializedField(c, names[0]);
 					if (field != null)

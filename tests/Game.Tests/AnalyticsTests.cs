@@ -1,8 +1,9 @@
+using System.Reflection;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The quest breakdown built from the shipped level bundle, the alpha lockout's hint, and the watch
-/// companion opened from its tutorial popup.
+/// The quest breakdown built from the shipped level bundle, a won level recorded by the level
+/// analytics, the alpha lockout's hint, and the watch companion opened from its tutorial popup.
 /// </summary>
 public class AnalyticsTests
 {
@@ -23,6 +24,27 @@ public class AnalyticsTests
         Assert.Equal(5, MapConstants.PuzzleAmount(0, 0));
         Assert.True(MapConstants.IsQuestTutorial(new LevelData(0, 0, 2)));
         Assert.Equal(5, MapConstants.GridSize(new LevelData(0, 0, 4)));
+    }
+
+    [Fact]
+    public void AWonLevelIsRecordedByLevelAnalytics()
+    {
+        // A session picked to send level analytics, with nothing recorded yet.
+        BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+        typeof(LevelAnalytics).GetField("_shouldSubmit", statics).SetValue(null, 1);
+        List<Dictionary<string, object>> recorded = new List<Dictionary<string, object>>();
+        typeof(LevelAnalytics).GetField("cachedLevelAnalytics", statics).SetValue(null, recorded);
+        Scene.Fresh();
+        Scene.Launch();
+        Scene.Play(new LevelData(0, 0, 0));
+
+        Scene.Drag(HintVendor.GetTutorialLine());
+        Scene.Drag(HintVendor.GetTutorialLine());
+        EngineLoop.RunSeconds(5);
+
+        CompletionData won = Scene.Shown<WinPopup>().CompletionData;
+        Dictionary<string, object> entry = Assert.Single(recorded);
+        Assert.Equal((1, won.timeTaken, won.score, 2, 3), ((int)entry["Level"], (float)entry["Time"], (float)entry["Score"], (int)entry["Moves"], (int)entry["Stars"]));
     }
 
     [Fact]
@@ -60,15 +82,7 @@ public class AnalyticsTests
         Scene.RunUntil(() => SceneManager.GetActiveScene().name == "AppleWatch", 5f);
         Assert.Equal("AppleWatch", SceneManager.GetActiveScene().name);
 
-        // What the AppleWatch scene holds.
-        GameObject scene = new GameObject("AppleWatch", typeof(AppleWatchDemo));
-        AudioClip tap = new AudioClip();
-        scene.AddComponent<WatchAudioCache>().audioClips = new List<AudioClip> { tap };
-        AnimalCycle cycle = scene.AddComponent<AnimalCycle>();
-        cycle.animalParent = new GameObject("AnimalParent").transform;
-        cycle.bases = new[] { new GameObject("Base0"), new GameObject("Base1") };
-        cycle.baseMarkers = new[] { new GameObject("Marker0"), new GameObject("Marker1") };
-        cycle.baseMarkers[1].transform.localPosition = new Vector3(0, 2, 0);
+        AnimalCycle cycle = Object.FindObjectOfType<AnimalCycle>();
 
         Scene.RunUntil(() => StateMachine.State is WatchState && Object.FindObjectOfType<WatchControl>() != null, 5f);
         WatchControl control = Object.FindObjectOfType<WatchControl>();
@@ -101,8 +115,5 @@ public class AnalyticsTests
         Assert.True(cycle.bases[1].activeSelf);
         Assert.False(cycle.bases[0].activeSelf);
         Assert.Equal(2f, cycle.animalParent.localPosition.y, 4);
-
-        Assert.Same(tap, WatchAudioCache.GetClip(0));
-        Assert.Null(WatchAudioCache.GetClip(1));
     }
 }

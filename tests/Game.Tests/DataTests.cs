@@ -46,23 +46,19 @@ public class DataTests
     }
 
     [Fact]
-    public void AnAnalyticsEventIsRecordedWithItsArguments()
+    public void AnAnimalMetInALevelLeftAtOnceStaysCountedInTheLegendAfterARestart()
     {
+        // The first level introduces its animal, the legend is looked at, and the game is closed.
         Scene.Fresh();
-        PopupMachine.Spawn(new RateAppPopup(), true);
-        EngineLoop.Run(5);
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Object.FindObjectOfType<RateAppPopupControl>().RateNo();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        Scene.Launch();
+        Scene.Play(new LevelData(0, 0, 0));
+        Object.FindObjectOfType<GameControl>().ShowLegend();
 
-        Assert.Contains("Analytics: Rate App (No)", log.ToString());
+        Scene.Restart();
+        Scene.Launch();
+        // The next level introduces one more.
+        Scene.Play(new LevelData(0, 0, 1));
+
+        Assert.Equal("1", Object.FindObjectOfType<LegendDisplay>()._legendLabel.text);
     }
 }

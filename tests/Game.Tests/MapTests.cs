@@ -12,19 +12,13 @@ public class MapTests
         Scene.Launch();
         Scene.WinQuest(3, 2, 2, 2, 1);
 
-        // What the map scene holds.
-        Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
-        new GameObject("Scroller").AddComponent<WorldScroller>();
-        CloudBox clouds = new GameObject("Clouds").AddComponent<CloudBox>();
-        clouds.cloudPrefabs = new[] { new GameObject("Cloud", typeof(Cloud)) };
-        clouds.cam = camera.transform;
-        new GameObject("Cloud Wall").AddComponent<CloudWall>();
-        WorldMapTiler tiler = new GameObject("World").AddComponent<WorldMapTiler>();
-        tiler.decorator = tiler.gameObject.AddComponent<WorldMapDecorator>();
+        StateMachine.LoadNewState(new MapState(true));
+        EngineLoop.RunSeconds(3f);
+        WorldMapTiler tiler = Object.FindObjectOfType<WorldMapTiler>();
+        Camera camera = Camera.main;
 
-        StateMachine.State = new MapState(true);
-        EngineLoop.RunSeconds(1f);
-
+        // The acorns held show on the map.
+        Assert.Equal(WalletController.Currency.ToString(), Object.FindObjectOfType<GoldDisplay>()._goldLabel.text);
         // Maps 0 to 2 are loaded around the player, who stands at map 0's roadblock.
         Assert.Equal(new[] { 0, 1, 2 }, tiler.MapsLoaded);
         Assert.Equal(2, ActiveStars(Scene.Get<object>(tiler.GetIcon(0, 0), "_stars")));
@@ -33,10 +27,7 @@ public class MapTests
         Assert.Equal(tiler.GetIconPosition(0, 1).z, camera.transform.position.z);
 
         // Scrolled far off, the quick scroll arrow brings the view back.
-        CenterMapToPosition center = new GameObject("Quick Scroll").AddComponent<CenterMapToPosition>();
-        Scene.Set(center, "_quickScrollUp", new GameObject("Up"));
-        Scene.Set(center, "_quickScrollDown", new GameObject("Down"));
-        EngineLoop.Step();
+        CenterMapToPosition center = Object.FindObjectOfType<CenterMapToPosition>();
         camera.transform.position = new Vector3(0f, 0f, 90f);
         EngineLoop.RunSeconds(1f);
         Assert.True(center.ShowScrollDown);
@@ -69,6 +60,10 @@ public class MapTests
         EngineLoop.RunSeconds(0.5f);
         int path1 = ProductList.AnimalProducts.Count(animal => animal.Path == 1);
         Assert.Equal(path1, Object.FindObjectsOfType<BestiaryMedal>().Length);
+        // Each terrain shows its own animal.
+        book.SelectBookTab(5);
+        EngineLoop.RunSeconds(0.5f);
+        Assert.Equal(I2.Loc.ScriptLocalization.Get("ANIMAL_5"), Scene.Get<Text>(Object.FindObjectOfType<BestiaryAnimalDisplay>(), "_name").text);
 
         // The diary: 15 stars open the second page of the first category.
         book.SelectDiaryTab();
@@ -80,8 +75,12 @@ public class MapTests
         // Back on the map the page is announced, and after a restart it is not announced again.
         book.BackToMenu();
         EngineLoop.RunSeconds(2f);
-        UnlockPopup popup = Object.FindObjectOfType<UnlockPopupControl>().GetPopup<UnlockPopup>();
-        Assert.Equal(15, popup.GetEntry().starRequirement);
+        UnlockPopupControl chest = Object.FindObjectOfType<UnlockPopupControl>();
+        Assert.Equal(15, chest.GetPopup<UnlockPopup>().GetEntry().starRequirement);
+        // The first tap opens the chest; the popup stays.
+        chest.TapChest();
+        EngineLoop.RunSeconds(1f);
+        Assert.NotNull(Object.FindObjectOfType<UnlockPopupControl>());
 
         Scene.Restart();
         UserController.Login(null);
@@ -93,6 +92,31 @@ public class MapTests
     }
 
     [Fact]
+    public void AnAnimalFromAChestIsChosenThroughTheBestiaryTutorialAndPlayedInTheNextLevel()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        StateMachine.LoadNewState(new MapState(true));
+        EngineLoop.RunSeconds(3f);
+
+        // The first map's chest holds the tutorial's animal.
+        Program.Drag(new[] { GameObject.Find("Chest") });
+        EngineLoop.RunSeconds(1f);
+        Object.FindObjectOfType<UnlockAnimalPopupControl>().TapTryNow();
+        EngineLoop.RunSeconds(2f);
+        // The intro's callback starts the tutorial, whose cover taps the animal's medal.
+        Object.FindObjectOfType<AnimalStoreIntroPopupControl>().ButtonOkay();
+        EngineLoop.RunSeconds(0.5f);
+        Object.FindObjectOfType<BestiaryTutorialCover>().Tapped();
+
+        Assert.Equal(I2.Loc.ScriptLocalization.Get("ANIMAL_21"), Scene.Get<Text>(Object.FindObjectOfType<BestiaryAnimalDisplay>(), "_name").text);
+        Object.FindObjectOfType<BestiaryControl>().BackToMenu();
+        EngineLoop.RunSeconds(2f);
+        Scene.Play(new LevelData(0, 0, 0));
+        Assert.NotNull(GameObject.Find("Animal_21(Clone)"));
+    }
+
+    [Fact]
     public void TotemSpinPutsItsRewardInThePlayersData()
     {
         Scene.Fresh();
@@ -101,12 +125,15 @@ public class MapTests
         int held = Held();
         StateMachine.State = new TotemState();
         EngineLoop.Step();
+        Text spins = Object.FindObjectOfType<TotemSpinDisplay>()._spinsLabel;
+        Assert.Equal("1", spins.text);
 
         // The lever pulled all the way down.
         Scene.Get<Slider>(Object.FindObjectOfType<TotemControl>(), "_totemSlider").value = 1f;
         EngineLoop.Step();
 
         Assert.Equal(0, GameStateController.GameState.SpinTokens);
+        Assert.Equal("0", spins.text);
         Assert.True(TotemMachine.Instance.spinning);
 
         EngineLoop.RunSeconds(4f);

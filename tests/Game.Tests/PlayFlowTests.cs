@@ -1,4 +1,7 @@
 using System.Globalization;
+using System.Linq;
+using UserInterface.ProductSlide;
+using UserInterface.Store;
 
 /// <summary>
 /// Leaving, retrying or going on from a level, and the lives that starting one costs.
@@ -18,6 +21,8 @@ public class PlayFlowTests
 
         Object.FindObjectOfType<WinPopupControl>().ExitGame();
         GameState next = Scene.ArriveInGameScene();
+        // The level opens with its bridge tutorial, each time it is played.
+        Scene.Shown<TutorialBridgePopup>().GetControl<AnimatedPopupControl>().Close();
 
         Assert.Equal((0, 0, 1), Numbers(next.LevelData));
         Assert.Equal(1, GridLoader.levelLoaded);
@@ -29,6 +34,7 @@ public class PlayFlowTests
         EngineLoop.RunSeconds(1);
         Object.FindObjectOfType<QuitConfirmationPopupControl>().ConfirmQuit();
         GameState again = Scene.ArriveInGameScene();
+        Scene.Shown<TutorialBridgePopup>().GetControl<AnimatedPopupControl>().Close();
 
         Assert.NotSame(next, again);
         Assert.Equal((0, 0, 1), Numbers(again.LevelData));
@@ -68,6 +74,8 @@ public class PlayFlowTests
         Scene.WinQuest(3, 3, 3, 3);
         int tokens = GameStateController.GameState.SpinTokens;
         Scene.Play(new LevelData(0, 0, 4, string.Empty));
+        // The level opens with its tutorial.
+        Scene.Shown<TutorialMultiHomePopup>().GetControl<AnimatedPopupControl>().Close();
         for (int line = 0; line < 10 && !Puzzle.Instance.GameFinished; line++)
         {
             Scene.Drag(HintVendor.GetTutorialLine());
@@ -78,7 +86,9 @@ public class PlayFlowTests
         EngineLoop.RunSeconds(2);
 
         Assert.Equal(tokens + 1, GameStateController.GameState.SpinTokens);
-        Object.FindObjectOfType<QuestPopupControl>().Close();
+        QuestPopupControl complete = Object.FindObjectOfType<QuestPopupControl>();
+        Assert.Equal(3, Scene.Get<Animator>(Scene.Get<QuestCompleteStars>(complete, "_starDisp"), "_starAnimator").GetInteger("Stars"));
+        complete.Close();
         EngineLoop.RunSeconds(3);
 
         Assert.IsType<TotemState>(StateMachine.State);
@@ -97,11 +107,19 @@ public class PlayFlowTests
         quest.PlayLevel();
         EngineLoop.RunSeconds(1);
 
-        Assert.NotNull(Scene.Shown<LifePopup>());
         Assert.Null(StateMachine.State as GameState);
+        LifePopupControl life = Scene.Shown<LifePopup>().GetControl<LifePopupControl>();
+        Assert.Equal("0/5", Scene.Get<Text>(life, "_livesText").text);
+        Assert.StartsWith("29:", Scene.Get<Text>(life, "_timeText").text);
+
+        // Its buy opens the store on the lives pack.
+        life.BuyLives();
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(new[] { "5 Lives" }, Object.FindObjectsOfType<ProductSlideControl>().Select(slide => Scene.Get<Text>(slide, "_nameText").text));
 
         // Half an hour later a life is back, and the popup's play button says so.
-        Scene.Shown<LifePopup>().GetControl<AnimatedPopupControl>().Close();
+        Object.FindObjectOfType<StorePopupControl>().Close();
+        life.Close();
         PassMinutes(30);
         EngineLoop.RunSeconds(2);
 

@@ -41,13 +41,22 @@ public class PromotionTests
     }
 
     [Fact]
-    public void CrossPromotionPopupShowsThePromotionAndClosesWhenItDoes()
+    public void SplashShowsASavedPromotionsOrbThatOpensItsPopup()
     {
         Scene.Fresh();
-        // The promotion as its bundle holds it.
-        GameObject promotion = new GameObject("Promotion", typeof(CrossPromotionSpawn));
+        Scene.Launch();
+        // A promotion as a session's downloads save it: named in the server's config, with its bundle and its icon's.
+        PlayerPrefs.SetString("Config", "{\"CrossPromotionList\":[\"PromotionSample\"]}");
+        AssetDownloader.RecordAssets("PromotionSample", new[] { "PromotionSample" });
+        AssetDownloader.RecordAssets("preview_PromotionSample", new[] { "preview_PromotionSample" });
+        Scene.Restart();
+        Scene.Launch();
 
-        PopupMachine.Spawn(new CrossPromotionPopup(promotion));
+        CrossPromotionOrb orb = Object.FindObjectOfType<CrossPromotionOrb>();
+        Assert.True(orb.gameObject.activeInHierarchy);
+        Assert.Equal("preview_promotionsample", Scene.Get<Image>(orb, "_icon").sprite.name);
+
+        orb.Tap();
         CrossPromotionPopupControl control = Object.FindObjectOfType<CrossPromotionPopupControl>();
         CrossPromotionSpawn shown = control.GetComponentInChildren<CrossPromotionSpawn>();
         Assert.NotNull(shown);
@@ -64,18 +73,25 @@ public class PromotionTests
     }
 
     [Fact]
-    public void AnnouncementGrantsItsRewardOnOpeningAndOffersItsLink()
+    public void AnnouncementHandedToTheDownloaderOpensGrantsItsRewardAndClosesOnOkay()
     {
         Scene.Fresh();
-        AnnouncementPopupControl popup = Object.Instantiate(Resources.Load<AnnouncementPopupControl>("AnnouncementPopup"));
         int acorns = WalletController.Currency;
 
-        popup.Init(new Announcement { textInfo = "ANNOUNCE_Default", url = "https://news.example", unit = "acorn", amount = 5 });
+        AnnouncementDownloader.Show(new List<Announcement> { new Announcement { textInfo = "ANNOUNCE_Default", url = "https://news.example", unit = "acorn", amount = 5 } });
+        AnnouncementPopupControl popup = Object.FindObjectOfType<AnnouncementPopupControl>();
 
         Assert.Equal(acorns + 5, WalletController.Currency);
         Assert.Equal("Announcement", popup.headerText.text);
         Assert.Equal("Take me there", popup.buttonText.text);
         Assert.True(popup.rightButton.gameObject.activeSelf);
         Assert.False(popup.imageButton.gameObject.activeSelf);
+
+        // The extra button is its Okay.
+        EngineLoop.RunSeconds(1f);
+        popup.HandleBottomButtonTwo();
+        EngineLoop.RunSeconds(1f);
+        Assert.True(popup == null);
+        Assert.False(PopupMachine.IsPopupActive);
     }
 }

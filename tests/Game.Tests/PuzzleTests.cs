@@ -59,14 +59,25 @@ public class PuzzleTests
     public void FirstLevelSolvedByDraggingEachAnimalHomeIsWonWithStarsAndTheScoreStored()
     {
         Play(new LevelData(0, 0, 0, string.Empty));
+        GridFillBar bar = Object.FindObjectOfType<GridFillBar>();
+        Animator[] markers = Scene.Get<Animator[]>(bar, "_starAnimators");
 
+        // The fill bar follows the puzzle's fill; its three star markers are not reached yet.
         Scene.Drag(HintVendor.GetTutorialLine());
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(Puzzle.Instance.GetEmptyAmount(), Scene.Get<Image>(bar, "_imageTarget").fillAmount, 2);
+        Assert.Equal(3, markers.Length);
+        Assert.DoesNotContain(markers, marker => marker.GetBool("Show"));
+
         Scene.Drag(HintVendor.GetTutorialLine());
         // The win shows once the animals have walked home.
         EngineLoop.RunSeconds(5);
 
         Assert.True(Puzzle.Instance.GameFinished);
+        Assert.All(markers, marker => Assert.True(marker.GetBool("Show")));
         Assert.Equal(3, Scene.Shown<WinPopup>().CompletionData.stars);
+        StarDisplay stars = Scene.Get<StarDisplay>(Object.FindObjectOfType<WinPopupControl>(), "_starDisplay");
+        Assert.Equal(3, Array.FindAll(Scene.Get<GameObject[]>(stars, "_stars"), star => star.activeSelf).Length);
         Assert.Equal(3, StorageMediator.GetStars(new LevelData(0, 0, 0)));
         Assert.True(StorageMediator.GetScore(0, 0, 0).score > 0);
         Assert.Equal(2, Puzzle.Instance.GetMovesUsed());
@@ -120,9 +131,36 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void HintSpendsOneHeldHintAndDrawsALineAndWithNoneHeldOpensTheStore()
+    public void RunningOutOfMovesOpensTheLosePopupWhoseRetryReplaysTheLevelAndMapButtonLeavesForTheMap()
     {
         Play(new LevelData(0, 0, 0, string.Empty));
+        for (int move = 0; move < 6; move++)
+        {
+            Scene.FirstStep();
+        }
+        EngineLoop.RunSeconds(1);
+
+        Object.FindObjectOfType<LosePopupControl>().RestartLevel();
+        GameState again = Scene.ArriveInGameScene();
+        Assert.Equal(new LevelData(0, 0, 0), again.LevelData);
+        Assert.Equal(6, Puzzle.Instance.AllowedTurns);
+
+        for (int move = 0; move < 6; move++)
+        {
+            Scene.FirstStep();
+        }
+        EngineLoop.RunSeconds(1);
+        Object.FindObjectOfType<LosePopupControl>().MapReturn();
+        EngineLoop.RunSeconds(2);
+
+        Assert.IsType<MapState>(StateMachine.State);
+    }
+
+    [Fact]
+    public void HintSpendsOneHeldHintAndDrawsALineWithNoneHeldOpensTheStoreAndHintsAloneWin()
+    {
+        // Two animals that share one home.
+        Play(new LevelData(0, 0, 4, string.Empty));
         int hints = GameStateController.GameState.Hints;
         GameControl control = Object.FindObjectOfType<GameControl>();
 
@@ -138,5 +176,13 @@ public class PuzzleTests
         Assert.Equal(0, GameStateController.GameState.Hints);
         Assert.Equal(1, Puzzle.Instance.CompletedPoints);
         Assert.NotNull(Object.FindObjectOfType<StorePopupControl>());
+
+        // The next hint takes the other animal into the shared home and wins, its move counted.
+        GameStateController.GameState.Hints = 1;
+        control.Hint();
+        EngineLoop.RunSeconds(5);
+
+        Assert.Equal(2, Scene.Shown<WinPopup>().CompletionData.usedMoves);
+        Assert.Equal("2", Scene.Get<Text>(Object.FindObjectOfType<WinPopupControl>(), "_movesText").text);
     }
 }

@@ -79,11 +79,12 @@ public class QuickplayTests
     }
 
     [Fact]
-    public void RightArrowMovesThroughThePackAndStopsAtItsLastLevel()
+    public void QuickplayLevelIsTitledWithItsPackAndItsRightArrowStopsAtThePacksLastLevel()
     {
         Scene.Fresh();
         Play(0);
         GameControl control = Object.FindObjectOfType<GameControl>();
+        Assert.Equal("Garden", Scene.Get<Text>(control, "_quickplayTitle").text);
         Assert.True(Scene.Get<GameObject>(control, "_rightArrow").activeSelf);
 
         control.QuickplayRightArrow();

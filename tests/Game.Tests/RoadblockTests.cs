@@ -1,3 +1,5 @@
+using System.Linq;
+
 /// <summary>
 /// Roadblocks: a goblin level played on GoblinTimer's clock, its win counted towards the roadblock,
 /// and the road opened once every goblin level is won, through the game's own classes.
@@ -44,33 +46,51 @@ public class RoadblockTests
     }
 
     [Fact]
-    public void RoadblockBlocksTheNextMapUntilItsLevelsAreWon()
+    public void GoblinLevelsWonOneByOneAreMarkedAndOpenTheRoadAsTheGoblinFalls()
     {
         Scene.Fresh();
         Scene.Launch();
-        Scene.WinQuest(3, 3, 3, 3, 3);
-
-        RoadBlockIcon roadblock = Object.Instantiate(Resources.Load<RoadBlockIcon>("Roadblock"));
-        roadblock.Init(new LevelData(0, -1, 0));
-        Icon nextMap = Object.Instantiate(Resources.Load<Icon>("Node"));
-        nextMap.Init(new LevelData(1, 0, -1));
-
-        Assert.True(roadblock.IsCurrent());
-        Assert.True(Scene.Get<GameObject>(nextMap, "_locked").activeSelf);
-
-        // Opening the road is refused until every goblin level is won.
+        Scene.WinQuest(1, 1, 1, 1, 1);
+        StateMachine.LoadNewState(new MapState(false));
+        EngineLoop.RunSeconds(3);
+        RoadBlockIcon roadblock = WorldMapTiler.Instance.FindActiveRoadblock();
         PopupMachine.Spawn(new RoadblockLevelsPopup(new LevelData(0, -1, 0)));
-        RoadblockLevelsPopupControl levels = Object.FindObjectOfType<RoadblockLevelsPopupControl>();
-        levels.Unblock();
+        EngineLoop.RunSeconds(1);
+
+        // Opening the road is refused until every goblin level is won; each is then won by drawing.
+        Object.FindObjectOfType<RoadblockLevelsPopupControl>().Unblock();
         Assert.True(roadblock.IsCurrent());
 
-        GameStateController.GameState.RbQuestsCompleted = StorageMediator.LevelsPerRoadblock;
-        levels.SetData(new LevelData(0, -1, 0));
-        levels.Unblock();
+        for (int level = 0; level < StorageMediator.LevelsPerRoadblock; level++)
+        {
+            Object.FindObjectOfType<RoadblockLevelsPopupControl>().PlayLevel();
+            GameState game = Scene.ArriveInGameScene();
+            Assert.Equal(level, game.LevelData.level);
+            for (int line = 0; line < 5 && !Puzzle.Instance.GameFinished; line++)
+            {
+                Scene.Drag(HintVendor.GetTutorialLine());
+            }
 
-        Assert.False(roadblock.IsCurrent());
-        Assert.Equal(new LevelData(1, 0, 0), StorageMediator.UnlockedProgress);
-        nextMap.Refresh();
-        Assert.False(Scene.Get<GameObject>(nextMap, "_locked").activeSelf);
+            // Going on is ignored while the win popup still opens.
+            Scene.RunUntil(() => Object.FindObjectOfType<RoadblockWinPopupControl>() != null, 5);
+            RoadblockWinPopupControl win = Object.FindObjectOfType<RoadblockWinPopupControl>();
+            win.Continue();
+            EngineLoop.RunSeconds(2);
+            Assert.Same(game, StateMachine.State);
+
+            win.Continue();
+            EngineLoop.RunSeconds(4);
+            GameObject[] marks = Scene.Get<GameObject[]>(Object.FindObjectOfType<RoadblockLevelsPopupControl>(), "_wonMarks");
+            Assert.Equal(level + 1, marks.Count(mark => mark.activeSelf));
+        }
+
+        roadblock = WorldMapTiler.Instance.FindActiveRoadblock();
+        Transform goblin = Scene.Get<Goblin>(roadblock, "_goblin").transform;
+        Vector3 standing = goblin.position;
+        Object.FindObjectOfType<RoadblockLevelsPopupControl>().Unblock();
+        EngineLoop.RunSeconds(2);
+
+        Assert.NotEqual(standing, goblin.position);
+        Assert.False(Scene.Get<GameObject>(WorldMapTiler.Instance.GetIcon(1, 0), "_locked").activeSelf);
     }
 }

@@ -47,6 +47,9 @@ internal static class Scene
         OldVersionPopup.active = false;
         typeof(DailyPopupVendor).GetField("_dailyPopups", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(SocialConduit).GetField("_messages", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // Popups that a failed test left open or queued.
+        ((List<Popup>)typeof(PopupMachine).GetField("_active", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        ((Queue<Popup>)typeof(PopupMachine).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         new GameObject("Reachability", typeof(Reachability), typeof(DontDestroyOnLoad));
         Object.Instantiate(Resources.Load<GameObject>("AudioPool"));
     }

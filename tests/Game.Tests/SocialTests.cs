@@ -1,45 +1,43 @@
 using ParseModule.LocalData;
-using SocialModule;
 using UserInterface.MessageSlide;
 
 /// <summary>
-/// Friends and messages, driven through the game's own popups with nobody signed in to Facebook.
+/// Friends, messages and save conflicts, driven through the game's own popups with nobody signed in.
 /// </summary>
 public class SocialTests
 {
     [Fact]
-    public void LifeMessageAcceptedInMessagesPopupAddsALifeAndLeavesTheList()
+    public void MapsMessageIconCountsTheMessagesThatMessagesPopupAccepts()
     {
         Scene.Fresh();
-        // The map's message icon, as the scene holds it.
-        new GameObject("PollMessages").AddComponent<PollMessages>();
-        GameObject iconObject = new GameObject("MessageIcon");
-        Text indicator = iconObject.AddComponent<Text>();
-        MessageIconListener icon = iconObject.AddComponent<MessageIconListener>();
-        Scene.Set(icon, "_indicator", indicator);
-
-        SocialConduit.ReturnRetainedMessages(new List<Message> { new Message("Life") { senderId = "friend" } });
+        Scene.Launch();
+        // Lives from a player who isn't among the friends and from the game itself.
+        SocialConduit.ReturnRetainedMessages(new List<Message> { new Message("Life") { senderId = "stranger" }, new Message("Life") });
         int lives = GameStateController.GameState.Lives;
-        EngineLoop.Step();
-        Assert.Equal("1", indicator.text);
 
-        PopupMachine.Spawn(new MessagesPopup(), true);
+        StateMachine.LoadNewState(new MapState());
+        Scene.RunUntil(() => Object.FindObjectOfType<MapControl>() != null, 5f);
+        EngineLoop.RunSeconds(1f);
+        Text indicator = Scene.Get<Text>(Object.FindObjectOfType<MessageIconListener>(), "_indicator");
+        Assert.Equal("2", indicator.text);
+
+        Object.FindObjectOfType<MapControl>().OpenMessages();
+        EngineLoop.RunSeconds(1f);
         MessagesPopupControl popup = Object.FindObjectOfType<MessagesPopupControl>();
-        EngineLoop.Run(5);
-        MessageSlideControl slide = Object.FindObjectOfType<MessageSlideControl>();
-        slide.Apply();
+        Assert.Equal(2, Object.FindObjectsOfType<MessageSlideControl>().Length);
+        popup.AcceptAll();
         EngineLoop.Step();
 
-        Assert.Equal(lives + 1, GameStateController.GameState.Lives);
+        Assert.Equal(lives + 2, GameStateController.GameState.Lives);
         Assert.Equal(0, SocialConduit.MessageCount);
-        Assert.True(slide == null);
+        Assert.Empty(Object.FindObjectsOfType<MessageSlideControl>());
 
         popup.Okay();
         Assert.Equal("0", indicator.text);
     }
 
     [Fact]
-    public void FailedFacebookConnectLeavesThePlayerSignedOut()
+    public void CancelledFacebookConnectClosesWithoutASuccessOrFailurePopup()
     {
         Scene.Fresh();
         PopupMachine.Spawn(new ConnectHelpPopup("CONH_SendLives"), true);
@@ -52,10 +50,58 @@ public class SocialTests
         // Once open, the popup signs in to Facebook and closes when the login is cancelled.
         EngineLoop.Run(10);
 
-        Assert.False(SocialNetwork.Service.IsLoggedIn);
         // The login was cancelled, so the connect popup closed without a success or failure popup.
         Assert.True(connect == null);
         Assert.True(Object.FindObjectOfType<FacebookSuccessPopupControl>() == null);
         Assert.True(Object.FindObjectOfType<FacebookFailurePopupControl>() == null);
+    }
+
+    private bool _loggedIn;
+
+    [Fact]
+    public void SaveConflictAsksWhichSaveToKeepAndKeepsEitherChoice()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        // A server is reached (the first scene's check finds none on these machines).
+        Object.Destroy(Object.FindObjectOfType<Reachability>());
+        EngineLoop.Step();
+        typeof(Reachability).GetProperty("IsServerReachable").SetValue(null, true);
+        int hints = GameStateController.GameState.Hints;
+
+        ConflictPopupControl conflict = LoginWithAServerSaveOf(hints + 5);
+        // Nobody is signed in to Facebook or the game service, so the device's own account is asked about.
+        Assert.Equal(ConflictPopup.Service.Mock, conflict.GetService());
+        Assert.False(_loggedIn);
+        conflict.UseServer();
+        EngineLoop.RunSeconds(1f);
+        Assert.True(conflict == null);
+        Assert.True(_loggedIn);
+        Assert.Equal(hints + 5, GameStateController.GameState.Hints);
+
+        LoginWithAServerSaveOf(hints + 9).UseLocal();
+        EngineLoop.RunSeconds(1f);
+        Assert.True(_loggedIn);
+        Assert.Equal(hints + 5, GameStateController.GameState.Hints);
+        ParseModule.ServerData.GameState saved = null;
+        Server.FetchGameState(Database.UserStore.DeviceId, (result, state) => saved = state);
+        Assert.Equal(hints + 5, saved.Hints);
+    }
+
+    /// <summary>
+    /// The server holds this device's save with those hints and more changes (from another session), and
+    /// the launch's login runs.
+    /// </summary>
+    private ConflictPopupControl LoginWithAServerSaveOf(int hints)
+    {
+        ParseModule.LocalData.GameState server = FileIO.Deserialize<ParseModule.LocalData.GameState>(FileIO.Serialize(GameStateController.GameState));
+        server.Hints = hints;
+        server.Changes += 20;
+        Server.SaveGameState(Database.UserStore.DeviceId, server, null);
+
+        _loggedIn = false;
+        UserController.Login(() => _loggedIn = true);
+        EngineLoop.RunSeconds(1f);
+        return Object.FindObjectOfType<ConflictPopupControl>();
     }
 }

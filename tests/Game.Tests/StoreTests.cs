@@ -25,36 +25,41 @@ public class StoreTests
     }
 
     [Fact]
-    public void HintPackBoughtWithGoldAddsHintsAndTakesTheGold()
+    public void HintPackBoughtWithGoldAtTheDaysPriceAddsHintsAndTakesTheGold()
     {
         Scene.Fresh();
         Scene.Launch();
         WalletController.Currency = 500;
         int hints = GameStateController.GameState.Hints;
+        // The data sets today's discount on the first hint pack.
+        ProductList.AllProducts["rennenia.acorn.hints3"].dailyDiscounts = new Dictionary<DayOfWeek, int> { { DateTime.Now.DayOfWeek, 40 } };
         ProductSlideControl slide = FirstSlide(() => StorePopup.SpawnHintStore(true), Currency.Acorn);
         ConsumableProduct product = (ConsumableProduct)SlideProduct(slide);
+        Text gold = Object.FindObjectOfType<StorePopupControl>().GetComponentInChildren<GoldDisplay>()._goldLabel;
+        Assert.Equal("500", gold.text);
+        Assert.Equal("30", Scene.Get<Text>(slide, "_priceText").text);
 
         slide.Purchase();
         EngineLoop.RunSeconds(1);
 
         Assert.Equal("hint", product.Unit);
         Assert.Equal(hints + product.Amount, GameStateController.GameState.Hints);
-        Assert.Equal(500 - product.Price(Currency.Acorn), WalletController.Currency);
+        Assert.Equal(470, WalletController.Currency);
+        Assert.Equal("470", gold.text);
         Assert.NotNull(Object.FindObjectOfType<PurchaseSuccessPopupControl>());
     }
 
     [Fact]
-    public void MoneyPurchaseStaysUnpaid()
+    public void AMoneyPurchaseAnsweredUnpaidFailsAndAppliesNothing()
     {
         Scene.Fresh();
         Scene.Launch();
         WalletController.Currency = 0;
-        ProductSlideControl slide = FirstSlide(() => StorePopup.SpawnGoldStore(true), Currency.Money);
+        PurchaseResult? result = null;
 
-        slide.Purchase();
-        EngineLoop.RunSeconds(1);
+        Store.Purchase(ProductList.AllProducts["rennenia.fiat.acorns100"], (answer, receipt) => result = answer);
 
+        Assert.Equal(PurchaseResult.Failed, result);
         Assert.Equal(0, WalletController.Currency);
-        Assert.Null(Object.FindObjectOfType<StoreSuccessPopupControl>());
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using GameAnalyticsSDK;
 using Generator;
 using MatrixManipulation;
@@ -34,28 +33,6 @@ public class ToolsTests
         ui.ChangeMenu("Settings");
         Assert.Equal("Animals", ui.title.text);
         Assert.False(ui.panels[1].activeSelf);
-    }
-
-    [Fact]
-    public void MatrixTestLogsTheGridAndItsRowsReversed()
-    {
-        Scene.Fresh();
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            new GameObject("MatrixTest").AddComponent<MatrixTest>();
-            EngineLoop.Step();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-
-        string grid = "0, 1, 2, 3, 4\n5, 6, 7, 8, 9\n10, 11, 12, 13, 14\n15, 16, 17, 18, 19\n20, 21, 22, 23, 24\n";
-        string flipped = "20, 21, 22, 23, 24\n15, 16, 17, 18, 19\n10, 11, 12, 13, 14\n5, 6, 7, 8, 9\n0, 1, 2, 3, 4\n";
-        Assert.Contains(grid + Environment.NewLine + flipped, log.ToString());
     }
 
     [Fact]

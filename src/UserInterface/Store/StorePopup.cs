@@ -5,7 +5,7 @@ using UserInterface.System;
 namespace UserInterface.Store
 {
 	/// <summary>
-	/// The store popup, opened on one of its stores: gold (acorns), boosters, hints or totem spins.
+	/// The store popup, opened on one of its stores: gold (acorns), boosters, hints, lives or totem spins.
 	/// </summary>
 	public class StorePopup : Popup
 	{
@@ -48,6 +48,11 @@ namespace UserInterface.Store
 		public static void SpawnHintStore(bool showNow)
 		{
 			Spawn(Consumables("hint"), Currency.Acorn, StoreType.Hint, false, showNow);
+		}
+
+		public static void SpawnLifeStore(bool showNow)
+		{
+			Spawn(Consumables("life"), Currency.Acorn, StoreType.Booster, false, showNow);
 		}
 
 		public static void SpawnTotemStore()
