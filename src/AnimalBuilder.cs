@@ -66,7 +66,7 @@ public class AnimalBuilder : MonoBehaviour
 		// set it as child of animal
 		mesh.transform.parent = gameObject.transform;
 		mesh.transform.localPosition = Vector3.zero;
-		mesh.transform.localRotation = new Quaternion(0, customYRotation, 0, 0);
+		mesh.transform.localRotation = Quaternion.Euler(0, customYRotation, 0);
 		mesh.transform.localScale = new Vector3(1, 1, 1);
 
 		// Setup materials
@@ -126,13 +126,13 @@ public class AnimalBuilder : MonoBehaviour
 				{
 					// The bestiary prefab shares its index with animalExtras, so both arrays must
 					// stay the same length and order.
-					GameObject extra = GameObject.Instantiate(animalBestiaryExtras[j], Vector3.zero, new Quaternion(0, 0, 0, 0)) as GameObject;
+					GameObject extra = GameObject.Instantiate(animalBestiaryExtras[j], Vector3.zero, Quaternion.identity) as GameObject;
 
 					if (extra)
 					{
 						extra.transform.parent = target;
 						extra.transform.localPosition = Vector3.zero;
-						extra.transform.localRotation = new Quaternion(0, 0, 0, 0);
+						extra.transform.localRotation = Quaternion.identity;
 						extra.transform.localScale = new Vector3(1, 1, 1);
 
 						// The extra's special behaviour is hooked to the animal's events so it
@@ -165,13 +165,13 @@ public class AnimalBuilder : MonoBehaviour
 				}
 				if(target != null)
 				{
-					GameObject extra = GameObject.Instantiate(animalExtras[j], Vector3.zero, new Quaternion(0, 0, 0, 0)) as GameObject;
+					GameObject extra = GameObject.Instantiate(animalExtras[j], Vector3.zero, Quaternion.identity) as GameObject;
 
 					if (extra)
 					{
 						extra.transform.parent = target;
 						extra.transform.localPosition = Vector3.zero;
-						extra.transform.localRotation = new Quaternion(0, 0, 0, 0);
+						extra.transform.localRotation = Quaternion.identity;
 						extra.transform.localScale = new Vector3(1, 1, 1);
 
 						AnimalSpecialBehaviour behaviour = extra.GetComponent<AnimalSpecialBehaviour>();

@@ -46,6 +46,8 @@ public class AnimalCycle : MonoBehaviour
             GameObject button = abuilder == null ? animal : abuilder.SpawnAnimal(false);
             Debug.Log("watch model to load is: " + models[i]);
             button.transform.parent = animalParent;
+            if (abuilder != null)
+                Destroy(animal);
             button.transform.localPosition = Vector3.zero;
             button.transform.localEulerAngles = Vector3.zero;
             Animation anim = button.GetComponentInChildren<Animation>();

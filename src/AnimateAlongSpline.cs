@@ -58,7 +58,7 @@ public class AnimateAlongSpline : MonoBehaviour
 
         yield return null;
         mesh = spawn.GetComponentInChildren<SkinnedMeshRenderer>();
-        if (_cubeMap != null)
+        if (_cubeMap != null && mesh != null)
         {
             mesh.material.SetTexture("_ToonShade", _cubeMap);
             mesh.material.color = new Color(0.62f, 0.62f, 0.62f, 1f);

@@ -50,7 +50,7 @@ public class BackgroundBuilder : MonoBehaviour
 		// The parent is created lazily on the first tile and reused for all later tiles.
 		if (!_parentObject)
 		{
-			_parentObject = GameObject.Instantiate(new GameObject("BackgroundGrid"));
+			_parentObject = new GameObject("BackgroundGrid");
 		}
 
 		// Pushed 0.5 along z so the tile sits behind the grid element it marks.

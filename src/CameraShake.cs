@@ -15,9 +15,8 @@ public class CameraShake : MonoBehaviour {
     public Vector3 originalPos;
 
     public  void StartShake(float time, float amount){
-        // Takes the world position, but Update offsets localPosition from it. The two match only
-        // when the camera has no parent offset.
-        originalPos = camTransform.position;
+        // Update offsets localPosition from it, so it is the local position too.
+        originalPos = camTransform.localPosition;
         StartCoroutine(StartShakeCycle(time,amount));
         shake = true;
     }

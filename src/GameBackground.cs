@@ -74,7 +74,7 @@ public class GameBackground : MonoBehaviour {
         float xPos = -width * centering + width / 2;
 
         //scale of the new crop
-        float newScale = (width - croppedWidth) / 2;
+        float newScale = Mathf.Max(0f, (width - croppedWidth) / 2);
         //clamps it so the background wont be erroneous. the background will always cover the entire screen
         xPos = Mathf.Clamp(xPos, -newScale, newScale);
 

@@ -611,12 +611,11 @@ public class GridEmptyElement : IGridElement {
 				Sprite.sprite =  GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.ProgressBelow);
 				break;
 			case TilePosition.Right:
-				// The progress sprite names the side the line is drawn toward, so an input on the
-				// right uses the left progress sprite, and the reverse.
-				Sprite.sprite =  GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.ProgressLeft);
+				// The progress sprite names the side the line comes in from, as above and below.
+				Sprite.sprite =  GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.ProgressRight);
 				break;
 			case TilePosition.Left:
-				Sprite.sprite =  GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.ProgressRight);
+				Sprite.sprite =  GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.ProgressLeft);
 				break;
 			}
 		}

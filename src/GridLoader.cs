@@ -154,7 +154,7 @@ public class GridLoader : MonoBehaviour
  			// needs at least one point.
  			GridNodeInitialiser.Instance.AddPoint(
 				i, 
-				grid[TranslateIndex(puzzle.lineData[i][0], puzzle.gridSize.y)], 
+				grid[TranslateIndex(puzzle.lineData[i][0], puzzle.gridSize.x)], 
 				new GridStartElement(), 
 				currentSprite);
 	
@@ -176,11 +176,11 @@ public class GridLoader : MonoBehaviour
 
 			GridNodeInitialiser.Instance.AddEndElement(
 				i, 
-				grid[TranslateIndex(puzzle.lineData[i][puzzle.lineData[i].Count - 1], puzzle.gridSize.y)], 
+				grid[TranslateIndex(puzzle.lineData[i][puzzle.lineData[i].Count - 1], puzzle.gridSize.x)], 
 				new GridEndElement(), 
 				cPoints, 
 				currentSprite);
-			AddToEndPointList(i, grid[TranslateIndex(puzzle.lineData[i][puzzle.lineData[i].Count - 1], puzzle.gridSize.y)]);
+			AddToEndPointList(i, grid[TranslateIndex(puzzle.lineData[i][puzzle.lineData[i].Count - 1], puzzle.gridSize.x)]);
 		}
 		// Shared homes are placed after the single homes, so they replace the end elements already
 		// put on the same tile.
@@ -233,7 +233,7 @@ public class GridLoader : MonoBehaviour
 			for (int j = 0; j < puzzle.lineData[i].Count; j++)
 			{
 				// Marks every tile on every line path; the rest become blank tiles.
-				occupiedCheck[TranslateIndex(puzzle.lineData[i][j], puzzle.gridSize.y)] = 1;
+				occupiedCheck[TranslateIndex(puzzle.lineData[i][j], puzzle.gridSize.x)] = 1;
 			}
 		}
 
@@ -263,12 +263,12 @@ public class GridLoader : MonoBehaviour
 			else
 			{
 				GridNodeInitialiser.Instance.AddMultiEndPoint(
-					grid[TranslateIndex(temp, puzzle.gridSize.y)], 
+					grid[TranslateIndex(temp, puzzle.gridSize.x)], 
 					multiEndCheck[temp], 
 					i,
 					puzzle.spriteIds[i]);
-				AddToEndPointList(i, grid[TranslateIndex(temp, puzzle.gridSize.y)]);
-				AddToEndPointList(multiEndCheck[temp], grid[TranslateIndex(temp, puzzle.gridSize.y)]);
+				AddToEndPointList(i, grid[TranslateIndex(temp, puzzle.gridSize.x)]);
+				AddToEndPointList(multiEndCheck[temp], grid[TranslateIndex(temp, puzzle.gridSize.x)]);
 			}
 		}
 	}
@@ -294,7 +294,7 @@ public class GridLoader : MonoBehaviour
 					else
 					{
 						bridgeCount++;
-						GridNodeInitialiser.Instance.AddBridgePoint(grid[TranslateIndex(puzzle.lineData[i][j], puzzle.gridSize.y)]);
+						GridNodeInitialiser.Instance.AddBridgePoint(grid[TranslateIndex(puzzle.lineData[i][j], puzzle.gridSize.x)]);
 					}
 				}
 			}
@@ -303,11 +303,11 @@ public class GridLoader : MonoBehaviour
 		Puzzle.Instance.Bridges = bridgeCount;
 	}
 
-	int TranslateIndex(IntVector2 coord, int gridHeight)
+	int TranslateIndex(IntVector2 coord, int gridWidth)
 	{
-		// Row-major with the row length taken from the grid height, so this matches the grid only
-		// when the grid is square. (2,3) in a 5-high grid gives 17.
-		return (coord.y * gridHeight) + coord.x;
+		// Row-major with the row length taken from the grid width, as the grid lays out its tiles.
+		// (2,3) in a 5-wide grid gives 17.
+		return (coord.y * gridWidth) + coord.x;
 	}
 
 	void AddToEndPointList(int id, GridElement element)

@@ -33,7 +33,7 @@ public static class HintVendor
 		{
 			// Each line coordinate is mapped to its grid element so the drawn hint uses live
 			// tiles.
-			hintPath.Add(grid[TranslateIndex(path[i], puzzlePlan.gridSize.y)]);
+			hintPath.Add(grid[TranslateIndex(path[i], puzzlePlan.gridSize.x)]);
 		}
 
 		// Eligibility is checked only after the path is built, since it depends on the hint
@@ -60,7 +60,7 @@ public static class HintVendor
 
         for (int i = 0; i < path.Count; i++)
         {
-            hintPath.Add(grid[TranslateIndex(path[i], puzzlePlan.gridSize.y)]);
+            hintPath.Add(grid[TranslateIndex(path[i], puzzlePlan.gridSize.x)]);
         }
 
         return hintPath;
@@ -88,7 +88,7 @@ public static class HintVendor
 			{
 				// A line counts as done only while its tiles are correct from the first one on;
 				// the first wrong tile stops the count.
-				int index = TranslateIndex(puzzlePlan.lineData[i][j], puzzlePlan.gridSize.y);
+				int index = TranslateIndex(puzzlePlan.lineData[i][j], puzzlePlan.gridSize.x);
 
 				if (TileCorrectlyFilled(index, i))
                 {
@@ -172,11 +172,11 @@ public static class HintVendor
 		return longestPath;
 	}
 
-	static int TranslateIndex(IntVector2 coord, int gridHeight)
+	static int TranslateIndex(IntVector2 coord, int gridWidth)
 	{
-		// Row-major with gridSize.y as the row width, e.g. (2,3) on a 5-high grid gives 3*5+2 =
-		// 17; only exact for square grids.
-		return (coord.y * gridHeight) + coord.x;
+		// Row-major with gridSize.x as the row width, e.g. (2,3) on a 5-wide grid gives 3*5+2 =
+		// 17.
+		return (coord.y * gridWidth) + coord.x;
 	}
 
 	#endregion

@@ -33,6 +33,7 @@ public class PathObject : MonoBehaviour
 	bool _runningUnder;
 	bool _depthPending;
 	GridElement _bridgeClearElement;
+	int _step;
 
     int _spriteId;
 
@@ -47,8 +48,8 @@ public class PathObject : MonoBehaviour
 	#region Methods
 
 	/// <summary>
-	/// id picks the sprite and animal data, while lineID sets depth and rotations; they are kept
-	/// apart.
+	/// id picks the sprite and animal data, rotations included, while lineID sets depth; they are
+	/// kept apart.
 	/// </summary>
 	public void Init(int id, Transform newPosition, GridElement element, Transform parent, int bounds, int lineID)
 	{
@@ -96,7 +97,7 @@ public class PathObject : MonoBehaviour
 
         if (builder.adjustStartRotation)
         {
-            float[] newRot = PathMediator.ReturnAnimalByID(_thisId).rightRot;
+            float[] newRot = PathMediator.ReturnAnimalByID(_spriteId).rightRot;
             _animal.transform.rotation = Quaternion.Euler(newRot[0], newRot[1], newRot[2]);
         }
     }
@@ -142,6 +143,7 @@ public class PathObject : MonoBehaviour
     IEnumerator MoveIcon()
 	{
 		_movementActive = true;
+		int step = _step;
 
 		GridElement element = _pathQue.Dequeue();
 
@@ -183,7 +185,7 @@ public class PathObject : MonoBehaviour
 		Vector3 startPoint = gameObject.transform.position;
 		Vector3 endPoint = movePos;
 
-		while (i < 1.0f && _movementActive)
+		while (i < 1.0f && _movementActive && step == _step)
 		{
 			// A depth reset is scheduled once the element marking the end of the crossing has been
 			// reached.
@@ -193,6 +195,7 @@ public class PathObject : MonoBehaviour
 			if (startPoint != endPoint && !_walk)
 			{
 				walking = true;
+				_walk = true;
 				_animation.CrossFade("Run", 0.2f);
                 builder.OnRunBehaviour();
 			}
@@ -228,6 +231,10 @@ public class PathObject : MonoBehaviour
 			yield return null;
 		}
 
+        // A teleport ended this step; a step started since then goes on alone.
+        if (step != _step && _movementActive)
+            yield break;
+
         // Idle and facing are applied only when nothing more is queued, so a chain of tiles runs
         // without stopping.
         if (_pathQue.Count == 0)
@@ -254,7 +261,7 @@ public class PathObject : MonoBehaviour
             {
                 // A home reached moving up or down first turns the animal sideways before it
                 // celebrates.
-                if (_lastRotation == PathMediator.ReturnAnimalByID(_thisId).upRot || _lastRotation == PathMediator.ReturnAnimalByID(_thisId).downRot)
+                if (_lastRotation == PathMediator.ReturnAnimalByID(_spriteId).upRot || _lastRotation == PathMediator.ReturnAnimalByID(_spriteId).downRot)
                 {
                     StartCoroutine(FaceInward(0));
                 }
@@ -266,8 +273,10 @@ public class PathObject : MonoBehaviour
             
         }
 
-        // The previous tile sets the heading and bridge direction for the next step.
-        _lastTile = element;
+        // The previous tile sets the heading and bridge direction for the next step; after a
+        // teleport it is the tile teleported to.
+        if (step == _step)
+            _lastTile = element;
 
         _movementActive = false;
         CheckQueue();
@@ -282,6 +291,15 @@ public class PathObject : MonoBehaviour
 		Vector3 lastPos = element.transform.position;
 		builder.OnResetPositionBehaviour();
 
+		// Pending moves and bridge state are dropped so the teleport starts fresh; a bridge
+		// below sets its own.
+		_pathQue.Clear();
+		_depthPending = false;
+		_bridgeClearElement = null;
+		_endPointReached = false;
+		_runningUnder = false;
+		_lastTile = element;
+
 		if (element.node.GetType() == typeof(GridBridgeElement))
 		{
 			if (GetTilePosition(element.node.GetTileInput(element).node.GridPosition, element.node.GridPosition) == TilePosition.Left ||
@@ -290,7 +308,7 @@ public class PathObject : MonoBehaviour
 				lastPos = new Vector3(element.gameObject.transform.position.x, element.gameObject.transform.position.y + 0.25f,
 				GetDepth(element.gameObject.transform.position.y));
 			}
-			TilePosition linePos = GetTilePosition(element.node.GetTileInput(element).node.GridPosition, element.node.GridPosition);
+			TilePosition linePos = GetTilePosition(element.node.GridPosition, element.node.GetTileInput(element).node.GridPosition);
 			if (linePos == TilePosition.Above || linePos == TilePosition.Below)
 			{
 				GridElement _belowTile = Grid.Get(element.node.GridPosition.x, element.node.GridPosition.y + 1);
@@ -307,15 +325,11 @@ public class PathObject : MonoBehaviour
 			}
 		}
 
-		// Clearing this makes a running MoveIcon loop exit at its next frame check.
+		// Clearing this makes a running MoveIcon loop exit at its next frame check; the new step
+		// count ends it even when a move queued in the same frame sets the flag again.
 		if (_movementActive)
 			_movementActive = false;
-
-		// Pending moves and bridge state are dropped so the teleport starts fresh.
-		_pathQue.Clear();
-		_depthPending = false;
-		_bridgeClearElement = null;
-		_endPointReached = false;
+		_step++;
 
         if (element.node.GetType() == typeof(GridBridgeElement))
         {
@@ -368,16 +382,16 @@ public class PathObject : MonoBehaviour
 		switch (position)
 		{
 			case TilePosition.Above:
-				rotAmount = PathMediator.ReturnAnimalByID(_thisId).upRot;
+				rotAmount = PathMediator.ReturnAnimalByID(_spriteId).upRot;
 				break;
 			case TilePosition.Below:
-				rotAmount = PathMediator.ReturnAnimalByID(_thisId).downRot;
+				rotAmount = PathMediator.ReturnAnimalByID(_spriteId).downRot;
 				break;
 			case TilePosition.Left:
-				rotAmount = PathMediator.ReturnAnimalByID(_thisId).leftRot;
+				rotAmount = PathMediator.ReturnAnimalByID(_spriteId).leftRot;
 				break;
 			case TilePosition.Right:
-				rotAmount = PathMediator.ReturnAnimalByID(_thisId).rightRot;
+				rotAmount = PathMediator.ReturnAnimalByID(_spriteId).rightRot;
 				break;
 			default:
 				break;
@@ -401,12 +415,12 @@ public class PathObject : MonoBehaviour
 			float[] angle;
 			if (direction == 0)
 			{
-				angle = PathMediator.ReturnAnimalByID(_thisId).leftRot;
+				angle = PathMediator.ReturnAnimalByID(_spriteId).leftRot;
 				_animal.transform.rotation = Quaternion.Slerp(_animal.transform.rotation, Quaternion.Euler(angle[0], angle[1], angle[2]), i);
 			}
 			else
 			{
-				angle = PathMediator.ReturnAnimalByID(_thisId).rightRot;
+				angle = PathMediator.ReturnAnimalByID(_spriteId).rightRot;
 				_animal.transform.rotation = Quaternion.Slerp(_animal.transform.rotation, Quaternion.Euler(angle[0], angle[1], angle[2]), i);
 			}
 

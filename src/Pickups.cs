@@ -48,6 +48,7 @@ public class Pickups : MonoBehaviour
 
     public void RevealPickupLocation()
     {
+        ClearRevealBooster();
         var indicatorGo = Instantiate(Resources.Load("Pickups/PickupLocation")) as GameObject;
         indicatorGo.transform.position =
             new Vector3(_scorePickupPosition.gameObject.transform.position.x,
@@ -71,9 +72,9 @@ public class Pickups : MonoBehaviour
             }
         }
 
-        // Random.Range with ints excludes the upper bound, so the last empty tile is never chosen,
-        // and with a single empty tile index 0 is used. With no empty tiles, indexing throws.
-        var listMax = allEmptyList.Count - 1;
+        // Random.Range with ints excludes the upper bound, so the count lets every empty tile be
+        // chosen. With no empty tiles, indexing throws.
+        var listMax = allEmptyList.Count;
         var randomPick = Random.Range(0, listMax);
 
         _scorePickupPosition = allEmptyList[randomPick];

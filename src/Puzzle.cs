@@ -177,8 +177,8 @@ public class Puzzle : MonoBehaviour
         // The moves boost adds 20 percent, rounded: 10 turns become 12, 7 become 8 (8.4 rounds
         // down).
         AllowedTurns = ParseModule.GameStateController.GameState.MovesBoost == 1 ? Mathf.RoundToInt(turns * 1.2f) : turns;
-        // Kept so CalculatePuzzleScore can derive moves used as _startingTurns minus the remaining
-        // AllowedTurns.
+        // Kept so CalculatePuzzleScore can derive moves used as _startingTurns (with any moves
+        // bought) minus the remaining AllowedTurns.
         _startingTurns = AllowedTurns;
         TimeLimit = timeLimit;
         CompletedPoints = 0;
@@ -672,6 +672,7 @@ public class Puzzle : MonoBehaviour
     public void AddMovesContinue(int amount = 5)
     {
         AllowedTurns += amount;
+        _startingTurns += amount;
         UpdateMovesText();
         GridInput.Instance.StopInput(false);
         _timerActive = true;
@@ -923,10 +924,10 @@ public class Puzzle : MonoBehaviour
         var totalValid = starCount;
 
         // Uses the fraction cached by the last GetEmptyAmount call, not a fresh count.
-        if (_completedSquares > (ScoreThresholds[0] * .01))
+        if (_completedSquares >= (ScoreThresholds[0] * .01))
             _starRating = 1;
 
-        if (_completedSquares > (ScoreThresholds[1] * .01))
+        if (_completedSquares >= (ScoreThresholds[1] * .01))
             _starRating = 2;
 
         // Three stars when filled line tiles cover every non-special tile of the whole grid.

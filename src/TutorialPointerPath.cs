@@ -270,11 +270,13 @@ public class TutorialPointerPath : MonoBehaviour {
         float subNodeLerpTime = (lerpTime * (TotalNodes-1)) % 1; //New lerp time for every node
         int nodeIndex = Mathf.FloorToInt(lerpTime * (TotalNodes - 1));
 
-        // If the curve returns 1 or more, the index runs past the last segment. This guard skips
-        // the move for that frame.
+        // If the curve returns 1 or more, the index runs past the last segment, so the pointer is
+        // put on the last point.
         if (nodeIndex < _points.Count - 1) {
             SetPosition(Vector3.Lerp(_points[nodeIndex],
                 _points[nodeIndex + 1], subNodeLerpTime));
+        } else {
+            SetPosition(_points[_points.Count - 1]);
         }
 
         if (!isDone) return;

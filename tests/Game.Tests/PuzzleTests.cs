@@ -1,3 +1,4 @@
+using System.Linq;
 using I2.Loc;
 using UserInterface.Store;
 
@@ -53,6 +54,36 @@ public class PuzzleTests
             path.Add(At(path[path.Count - 1], step.x, step.y));
         }
         return path;
+    }
+
+    // The level as loaded, turned as it was.
+    private static PuzzleData Plan()
+    {
+        return Scene.Get<PuzzleData>(Puzzle.Instance, "_puzzleData");
+    }
+
+    private static List<GridElement> Line(int line)
+    {
+        return Plan().lineData[line].Select(Grid.Get).ToList();
+    }
+
+    private static PathObject PathObjectOf(int line)
+    {
+        return GameObject.Find("PathObject_" + line).GetComponent<PathObject>();
+    }
+
+    private static Quaternion Turn(PathObject animal)
+    {
+        return Scene.Get<Transform>(animal, "_animal").rotation;
+    }
+
+    // The turn of the line's animal for a step from one tile to the next.
+    private static Quaternion Heading(int line, GridElement from, GridElement to)
+    {
+        Animal animal = PathMediator.ReturnAnimalByID(Plan().spriteIds[line]);
+        IntVector2 step = Direction(from, to);
+        float[] angles = step.x > 0 ? animal.rightRot : step.x < 0 ? animal.leftRot : step.y > 0 ? animal.downRot : animal.upRot;
+        return Quaternion.Euler(angles[0], angles[1], angles[2]);
     }
 
     [Fact]
@@ -184,5 +215,121 @@ public class PuzzleTests
 
         Assert.Equal(2, Scene.Shown<WinPopup>().CompletionData.usedMoves);
         Assert.Equal("2", Scene.Get<Text>(Object.FindObjectOfType<WinPopupControl>(), "_movesText").text);
+    }
+
+    [Fact]
+    public void AGridWiderThanItIsHighHasEachAnimalAndHomeOnItsOwnTilesAndIsWonByItsLines()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        // Six columns by four rows: a row along the top, and a line winding through the rest.
+        PuzzleData level = new PuzzleData { gridSize = new IntVector2(6, 4), moves = 4 };
+        level.spriteIds.AddRange(new[] { 0, 1 });
+        level.lineData.Add(Enumerable.Range(0, 6).Select(x => new IntVector2(x, 0)).ToList());
+        level.lineData.Add(Enumerable.Range(6, 18).Select(i => new IntVector2(i / 6 == 2 ? 5 - i % 6 : i % 6, i / 6)).ToList());
+        // No shipped level has such a grid, so the game scene opens on a level with no file and
+        // is handed this one as a level file would give it.
+        Scene.Play(new LevelData(0, 0, 5));
+        Object.FindObjectOfType<GridLoader>().Loadlevel(level);
+        EngineLoop.RunSeconds(4);
+
+        Assert.IsType<GridStartElement>(Grid.Get(0, 1).node);
+        Assert.IsType<GridEndElement>(Grid.Get(5, 3).node);
+        Assert.IsType<GridEndElement>(Grid.Get(5, 0).node);
+        Assert.Equal(Line(1), HintVendor.GetTutorialLine());
+
+        Scene.Drag(HintVendor.GetTutorialLine());
+        Scene.Drag(HintVendor.GetTutorialLine());
+        EngineLoop.RunSeconds(5);
+
+        Assert.True(Puzzle.Instance.GameFinished);
+    }
+
+    [Fact]
+    public void ALineGrowingIntoATileShowsTheProgressSpriteOfTheSideItCameIn()
+    {
+        Play(new LevelData(0, 0, 0, string.Empty));
+        List<GridElement> line = HintVendor.GetTutorialLine();
+        // Every sprite of the animal's package told apart.
+        GridSpritePackage package = Resources.Load<GridSpritePackage>("SpritePackages/SpritePackage_" + Plan().spriteIds[line[0].node.GetCurrentLineID()]);
+        package.sprites = Enumerable.Range(0, 26).Select(i => new Sprite()).ToArray();
+
+        // The line is drawn up to its first step sideways.
+        int across = Enumerable.Range(1, line.Count - 2).First(i => Direction(line[i - 1], line[i]).x != 0);
+        Scene.Drag(line.GetRange(0, across + 1));
+
+        SpriteDefinitions.SpriteTypes side = Direction(line[across - 1], line[across]).x < 0 ? SpriteDefinitions.SpriteTypes.ProgressRight : SpriteDefinitions.SpriteTypes.ProgressLeft;
+        Assert.Same(package.GetPackageSprite(side), line[across].node.Sprite.sprite);
+    }
+
+    [Fact]
+    public void AnAnimalStandsAsSpawnedAndTurnsByItsOwnAnimalsAngles()
+    {
+        Play(new LevelData(0, 0, 0, string.Empty));
+        PathObject second = PathObjectOf(1);
+        Assert.Equal(1f, Quaternion.Dot(Turn(second), Turn(second)), 3);
+
+        // Both lines of the first level are the first chosen animal, so the second line's animal
+        // turns by its angles and not by those of the second chosen animal.
+        Animal animal = PathMediator.ReturnAnimalByID(Plan().spriteIds[1]);
+        animal.rightRot = animal.leftRot = animal.upRot = animal.downRot = new float[] { 0, 90, 0 };
+        Scene.Drag(Line(1).GetRange(0, 2));
+        EngineLoop.RunSeconds(2);
+
+        Assert.Equal(1f, Math.Abs(Quaternion.Dot(Turn(second), Quaternion.Euler(0, 90, 0))), 3);
+    }
+
+    [Fact]
+    public void AnAnimalTakenBackToItsStartHeadsFromThereOnItsNextStep()
+    {
+        Play(new LevelData(0, 0, 0, string.Empty));
+        // The longer line starts inside the grid and turns after its second tile, which is inside too.
+        List<GridElement> line = HintVendor.GetTutorialLine();
+        int id = line[0].node.GetCurrentLineID();
+        Scene.Drag(line.GetRange(0, 3));
+        EngineLoop.RunSeconds(2);
+
+        // Pressing the start takes the line back, and its animal with it.
+        Scene.Drag(line.GetRange(0, 2));
+        EngineLoop.RunSeconds(2);
+
+        Assert.Equal(1f, Math.Abs(Quaternion.Dot(Turn(PathObjectOf(id)), Heading(id, line[0], line[1]))), 3);
+    }
+
+    [Fact]
+    public void AHintTakenWhileTheAnimalWalksSendsItFromItsStartToItsHome()
+    {
+        Play(new LevelData(0, 0, 4, string.Empty));
+        List<GridElement> line = HintVendor.GetTutorialLine();
+        Transform animal = PathObjectOf(line[0].node.GetCurrentLineID()).transform;
+        Scene.Drag(line.GetRange(0, 4));
+
+        // The hint draws the line again from its start while the animal is on its way.
+        Object.FindObjectOfType<GameControl>().Hint();
+        EngineLoop.RunSeconds(3);
+
+        Vector3 home = line[line.Count - 1].transform.position;
+        Assert.Equal(home.x, animal.position.x, 0.1f);
+        Assert.Equal(home.y, animal.position.y, 0.1f);
+    }
+
+    [Fact]
+    public void AnAnimalPutBackOnABridgeItRunsUnderComesUpAfterIt()
+    {
+        Play(new LevelData(0, 0, 1, string.Empty));
+        // The line that runs over the bridge from top to bottom or back.
+        int id = Plan().lineData.FindIndex(path => path[0].x == path[1].x);
+        List<GridElement> line = Line(id);
+        int bridge = line.FindIndex(tile => tile.node is GridBridgeElement);
+        Scene.Drag(line.GetRange(0, bridge + 1));
+        EngineLoop.RunSeconds(2);
+
+        // Pressing the bridge, where the line ends, puts the animal there again; it goes on home.
+        Scene.Drag(line.GetRange(bridge, line.Count - bridge));
+        EngineLoop.RunSeconds(3);
+
+        // Out from under the bridge it is drawn at its row's depth again.
+        Transform animal = PathObjectOf(id).transform;
+        Assert.Equal(animal.position.y * 20 - 80 - id, animal.position.z, 0.01f);
     }
 }
