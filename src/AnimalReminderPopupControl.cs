@@ -22,11 +22,11 @@ public class AnimalReminderPopupControl : AnimatedPopupControl
         base.BeginPopup();
         // The key is missing on first run, so GetInt returns 0 and the first sprite shows.
         int amountSeen = PlayerPrefs.GetInt(_PREF_ANIMAL_AMOUNT);
-        // Once every sprite has been shown the popup closes at once and the counter is left
-        // unchanged.
+        // Once every sprite has been shown the popup closes at once, without the close animation
+        // that the opening one would block, and the counter is left unchanged.
         if (_animals == null || _animals.Length <= amountSeen)
         {
-            Close();
+            ClosePostAnimation();
             return;
         }
 
@@ -66,6 +66,12 @@ public class AnimalReminderPopupControl : AnimatedPopupControl
 
     public void GoToStore()
     {
+        // A tap during the open or close animation is dropped, as Close drops it.
+        if (IsAnimating)
+        {
+            return;
+        }
+
         // Fetch the popup before Close so its ReturnLocation can still be read.
         AnimalReminderPopup popup = GetPopup<AnimalReminderPopup>();
 

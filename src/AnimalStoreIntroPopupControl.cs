@@ -27,8 +27,13 @@ public class AnimalStoreIntroPopupControl : AnimatedPopupControl
 
     public override void Close()
     {
-        // The callback runs on every Close call, including ones the base then ignores during
-        // animation.
+        // A close during the open or close animation is dropped, as the base drops it, so the
+        // callback runs once, when the popup starts to close.
+        if (IsAnimating)
+        {
+            return;
+        }
+
         AnimalStoreIntroPopup popup = GetPopup<AnimalStoreIntroPopup>();
         if (popup != null)
         {

@@ -76,7 +76,7 @@ public class AnimatedPopupControl : PopupControl
         {
             return;
         }
-        _backgroundFade.OverrideTargetColor(new Color(0f, 0f, 0f, 220f));
+        _backgroundFade.OverrideTargetColor(new Color(0f, 0f, 0f, 220f / 255f));
     }
 
     public void RemoveOverlay(bool isRemove = true)

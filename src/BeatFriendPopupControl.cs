@@ -58,7 +58,9 @@ public class BeatFriendPopupControl : AnimatedPopupControl
 		string linkPicture = "http://i.imgur.com/ZSjOcwL.png";
 		SocialNetwork.Service.Post(toId, string.Empty, linkName, string.Empty, linkDescription, linkPicture, string.Empty, string.Empty, string.Empty, string.Empty, null, result =>
 			{
-				SwapSocialButtons();
+				// A popup closed meanwhile has no buttons left to swap; the challenge still goes.
+				if(this != null)
+					SwapSocialButtons();
 				SendChallengeMessage(toId);
 			});
 	}
@@ -115,8 +117,9 @@ public class BeatFriendPopupControl : AnimatedPopupControl
 		// Get picture
 		SocialNetwork.Service.RetrieveProfilePicture(_replacedFriend.User.Id, (result, picture) =>
 			{
-				// On failure the friend keeps whatever sprite the prefab had.
-				if(result.Succeeded)
+				// On failure the friend keeps whatever sprite the prefab had; a popup closed
+				// meanwhile is gone.
+				if(result.Succeeded && this != null)
 				{
 					_friendImage.sprite = SpriteTools.SpriteFromTexture(picture);
 				}
@@ -150,6 +153,10 @@ public class BeatFriendPopupControl : AnimatedPopupControl
 
 	public override void Close()
 	{
+		// A close during the open or close animation is dropped, as the base drops it.
+		if(IsAnimating)
+			return;
+
 		base.Close();
 		// Closing always returns to the map for the finished level.
 		LevelEndNavigation.MapReturn(_data.levelData);

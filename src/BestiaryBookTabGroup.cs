@@ -55,7 +55,7 @@ public class BestiaryBookTabGroup : MonoBehaviour
         ClearTabs();
 
         // The tab count follows the category's entry count; zero entries leave an empty array and
-        // the first-tab selection below fails.
+        // no tab to select.
         int amountToSpawn = BestiaryData.GetEntryCount(category);
         _tabs = new BestiaryBookTab[amountToSpawn];
         var tabToSpawn = Resources.Load<BestiaryBookTab>(_TERRAIN_TAB_RESOURCE);
@@ -75,7 +75,10 @@ public class BestiaryBookTabGroup : MonoBehaviour
             spawnedTab.transform.SetParent(_tabParent, false);
             _tabs[i] = spawnedTab;
         }
-        _tabs[0].SelectTab();
+        if (amountToSpawn > 0)
+        {
+            _tabs[0].SelectTab();
+        }
     }
 
     #region Event Handling

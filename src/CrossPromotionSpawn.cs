@@ -56,9 +56,24 @@ public class CrossPromotionSpawn : MonoBehaviour
 		if(_animating == true)
 			return;
 
-		// Always opens the Android link whatever the running platform; a short array falls back to
-		// index 0.
-		OpenLink(_ANDROID);
+		// Opens the running platform's link; other platforms, and a short array, fall back to
+		// index 0. Amazon builds run as Android.
+		int index = _FALLBACK;
+		switch(Application.platform)
+		{
+			case RuntimePlatform.IPhonePlayer: index = _IOS; break;
+			case RuntimePlatform.Android: index = _ANDROID; break;
+			case RuntimePlatform.OSXWebPlayer:
+			case RuntimePlatform.WindowsWebPlayer:
+			case RuntimePlatform.WebGLPlayer: index = _WEB; break;
+			case RuntimePlatform.WP8Player: index = _WINDOWS_PHONE; break;
+			case RuntimePlatform.WSAPlayerX86:
+			case RuntimePlatform.WSAPlayerX64:
+			case RuntimePlatform.WSAPlayerARM: index = _WINDOWS_STORE; break;
+			case RuntimePlatform.OSXPlayer: index = _OSX; break;
+			case RuntimePlatform.WindowsPlayer: index = _WINDOWS; break;
+		}
+		OpenLink(index);
 
 		Close();
 	}

@@ -56,9 +56,9 @@ public class MarkerGroup : MonoBehaviour {
 	void OnMouseUp(){
 		// A press shorter than 0.3s counts as a tap; taps during an animation are ignored.
 		if (Time.time - _onTouchDown < TapDuration && !expanding){
-			// Positions are cached only on the first tap, so markers added or moved later animate
-			// from stale spots.
-			if (_cachedPos == null) {
+			// Positions are cached on the first tap, and again once markers were added since, so
+			// every marker has its resting spot.
+			if (_cachedPos == null || _cachedPos.Count != markers.Count) {
 				CacheMarkerPositions();
 			}
 			Debug.Log("Expanding icons");

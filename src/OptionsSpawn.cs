@@ -22,15 +22,19 @@ public class OptionsSpawn : MonoBehaviour {
     [SerializeField]
     private bool _inGame;
 
+    // Whether input was already stopped, by something else, when the ring opened.
+    private bool _inputAlreadyStopped;
+
     public void OpenRing(bool open = true) { //Button
         _ringAnimation.SetBool("Open", open);
         if (_inGame) {
             if (StateMachine.State.GetType() == typeof(GameState)) { //In game
                 if (GridInput.Instance != null) {
-                    // Opening the ring while input is already stopped leaves it alone. Otherwise
-                    // closing the ring would turn input back on that something else had stopped.
-                    if (open && GridInput.Instance.inputStopped) return; //avoid accidentally unpausing
-                    GridInput.Instance.StopInput(open);
+                    // Opening the ring while input is already stopped leaves it alone, and so
+                    // does the closing after it. Otherwise closing the ring would turn input back
+                    // on that something else had stopped.
+                    if (open && !RingOpen) _inputAlreadyStopped = GridInput.Instance.inputStopped;
+                    if (!_inputAlreadyStopped) GridInput.Instance.StopInput(open); //avoid accidentally unpausing
                 }
             }
         }

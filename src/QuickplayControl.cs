@@ -48,8 +48,8 @@ public class QuickplayControl : UserInterface.System.UiControl
         {
             return;
         }
-        // Only a QuickplayState raises OnStatusReset. OnDestroy unsubscribes from whatever state
-        // is current then.
+        // Only a QuickplayState raises OnStatusReset. OnDestroy unsubscribes from this same state,
+        // kept in _mainState, even once another state is current.
         state.OnStatusReset += ResetDeals;
     }
 
@@ -60,7 +60,7 @@ public class QuickplayControl : UserInterface.System.UiControl
 
     protected override void OnDestroy()
     {
-        QuickplayState state = StateMachine.State as QuickplayState;
+        QuickplayState state = _mainState;
         if (state != null)
         {
             state.OnStatusReset -= ResetDeals;

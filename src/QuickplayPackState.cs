@@ -55,11 +55,12 @@ public class QuickplayPackState : UiState
         int offset = 0;
         for (int q = 0; q < data.quest; q++)
         {
-            offset += QuickplayMediator.GetPackSize(PackIndex, q);
+            // Each sub-pack starts on a new page, so an earlier one counts its whole pages.
+            offset += Mathf.CeilToInt(QuickplayMediator.GetPackSize(PackIndex, q)/(float)_PER_PAGE) * _PER_PAGE;
         }
 
-        // Level number counted from 1 across sub-packs. Level 4 in quest 1, after a 45-level quest
-        // 0, gives 50, which is page 2, index 1.
+        // Level number counted from 1 across sub-packs' pages. Level 4 in quest 1, after a
+        // 45-level quest 0 that takes 2 pages, gives 65, which is page 3, index 2.
         int levelValue = data.level + 1 + offset;
         int pageTarget = Mathf.CeilToInt(levelValue/(float)_PER_PAGE);
 

@@ -71,10 +71,11 @@ namespace UserInterface
             int agenow = -1;
             if (!string.IsNullOrEmpty(SocialNetwork.Service.Birthday))
             {
-                // Age uses calendar years only, so it can be one year high before the birthday. An
-                // unparseable date throws here.
-                global::System.DateTime birthday = global::System.DateTime.Parse(SocialNetwork.Service.Birthday);
-                agenow = global::System.DateTime.Now.Year - birthday.Year;
+                // Age uses calendar years only, so it can be one year high before the birthday. A
+                // date that can't be read, such as a year alone, leaves the age unknown.
+                global::System.DateTime birthday;
+                if (global::System.DateTime.TryParse(SocialNetwork.Service.Birthday, out birthday))
+                    agenow = global::System.DateTime.Now.Year - birthday.Year;
             }
 
             LevelAnalytics.SetDemographicData(SocialNetwork.Service.Gender, agenow);

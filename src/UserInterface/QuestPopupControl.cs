@@ -203,9 +203,8 @@ namespace UserInterface
         {
             int levels = _questButtons.Length;
 
-            // The second argument passes the level where the quest is expected. The same pattern
-            // is used in GetInitialPuzzle.
-            LevelData data = new LevelData(_questData.map, _questData.level, 0, string.Empty);
+            // Each of the quest's levels is compared with the progress, as in GetInitialPuzzle.
+            LevelData data = new LevelData(_questData.map, _questData.quest, 0, string.Empty);
 
             for (int i = 0; i < levels; i++)
             {
@@ -342,7 +341,7 @@ namespace UserInterface
         {
             int levels = _questButtons.Length;
 
-            LevelData data = new LevelData(_questData.map, _questData.level, 0, string.Empty);
+            LevelData data = new LevelData(_questData.map, _questData.quest, 0, string.Empty);
 
             for (int i = 0; i < levels; i++)
             {

@@ -144,12 +144,12 @@ namespace UserInterface
         public static void DebugUnlocker(int index, bool questBefore = false)
         {
             // A negative index first clears progress, then the rest runs with that index, so no
-            // world gets filled and RoadblocksCompleted is set to the negative value.
+            // world gets filled and no roadblock counts as completed.
             if (index < 0)
             {
                 Reset();
             }
-            GameStateController.GameState.RoadblocksCompleted = index;
+            GameStateController.GameState.RoadblocksCompleted = Math.Max(index, 0);
             GameStateController.GameState.RbFriendIDs = new List<string>();
             GameStateController.GameState.RbQuestsCompleted = 0;
 
@@ -187,8 +187,8 @@ namespace UserInterface
 
             GameStateController.GameState.Scores = tScores;
             GameStateController.GameState.Stars = tStars;
-            // Attempts gets the same list as Stars, so changing one also changes the other.
-            GameStateController.GameState.Attempts = tStars;
+            // Attempts gets a copy of Stars, so that counting an attempt leaves the stars alone.
+            GameStateController.GameState.Attempts = tStars.ConvertAll(world => world.ConvertAll(quest => new List<int>(quest)));
 
             // Reset does not save. Only DebugUnlocker calls Save.
             UserController.Save(null, false, false);

@@ -342,7 +342,7 @@ namespace UserInterface
             }
 
             // Display if appropriate
-            if (_starDifference >= plusTotal && plusTotal > 0)
+            if (plusTotal > starToDisplay && plusTotal > 0)
             {
                 // The number updates after the pump delay, so it changes after the star has flown
                 // in.

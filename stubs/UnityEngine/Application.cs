@@ -20,6 +20,9 @@ namespace UnityEngine
 			set { persistentPath = value; }
 		}
 
+		// The stand-in plays an Android phone; settable so that a test plays another platform.
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+
 		public static bool isPlaying
 		{
 			get { return true; }
@@ -68,6 +71,22 @@ namespace UnityEngine
 		NotReachable,
 		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
+	}
+
+	// The platforms the game names, with Unity's values.
+	public enum RuntimePlatform
+	{
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		OSXWebPlayer = 3,
+		WindowsWebPlayer = 5,
+		IPhonePlayer = 8,
+		Android = 11,
+		WebGLPlayer = 17,
+		WSAPlayerX86 = 18,
+		WSAPlayerX64 = 19,
+		WSAPlayerARM = 20,
+		WP8Player = 21
 	}
 
 	// The languages the game names, with Unity's values.

@@ -58,6 +58,20 @@ public class LaunchTests
     }
 
     [Fact]
+    public void TheSplashsDebugUnlockKeepsItsStarsWhenALevelIsAttempted()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        Object.FindObjectOfType<SplashControl>().DebugUnlock();
+        Scene.Play(new LevelData(0, 0, 0, string.Empty));
+        Scene.FirstStep();
+
+        // The attempt is counted on the three that the unlock set, and the level keeps its 3 stars.
+        Assert.Equal(4, GameStateController.GameState.Attempts[0][0][0]);
+        Assert.Equal(3, StorageMediator.GetStars(new LevelData(0, 0, 0)));
+    }
+
+    [Fact]
     public void AnOutdatedBuildShowsTheUpdatePopupAndStaysInInitState()
     {
         Scene.Fresh();

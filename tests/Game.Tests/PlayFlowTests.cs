@@ -48,6 +48,21 @@ public class PlayFlowTests
     }
 
     [Fact]
+    public void AReplayThatWinsTwoMoreStarsAddsBothToTheTotalShown()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        Scene.WinQuest(1);
+        Scene.Play(new LevelData(0, 0, 0, string.Empty));
+        Scene.Drag(HintVendor.GetTutorialLine());
+        Scene.Drag(HintVendor.GetTutorialLine());
+        EngineLoop.RunSeconds(6);
+
+        Assert.Equal(3, GameStateController.RetrieveUserTotalStarCount());
+        Assert.Equal("3", Scene.Get<Text>(Object.FindObjectOfType<WinPopupControl>(), "_starTotal").text);
+    }
+
+    [Fact]
     public void QuittingALevelOnceStartedCostsALife()
     {
         Scene.Fresh();

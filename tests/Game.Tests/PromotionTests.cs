@@ -73,6 +73,33 @@ public class PromotionTests
     }
 
     [Fact]
+    public void APromotionTappedOpensTheLinkOfThePlatformItRunsOn()
+    {
+        Scene.Fresh();
+        PopupMachine.Spawn(new CrossPromotionPopup(Resources.Load<GameObject>("PromotionSample")));
+        CrossPromotionSpawn shown = Object.FindObjectOfType<CrossPromotionSpawn>();
+        // The bundle's links: the fallback, iOS's and Android's.
+        Scene.Set(shown, "_links", new[] { "https://promo.example", "https://promo.example/ios", "https://promo.example/android" });
+        EngineLoop.RunSeconds(1f);
+
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Console.SetOut(log);
+        try
+        {
+            shown.Tap();
+        }
+        finally
+        {
+            Console.SetOut(console);
+            Application.platform = RuntimePlatform.Android;
+        }
+
+        Assert.Contains("OpenURL: https://promo.example/ios" + Environment.NewLine, log.ToString());
+    }
+
+    [Fact]
     public void AnnouncementHandedToTheDownloaderOpensGrantsItsRewardAndClosesOnOkay()
     {
         Scene.Fresh();

@@ -79,6 +79,25 @@ public class QuickplayTests
     }
 
     [Fact]
+    public void ALevelOfALaterSubPackOpensThePackOnThatSubPacksPage()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        Scene.WinQuest(3);
+        // A pack of two open sub-packs, of 45 and 30 levels: the first takes two pages of 30.
+        QuickplayMediator.SetUp(new List<QuickPlayPackProduct> { SubPack(0, 45), SubPack(1, 30) });
+
+        Assert.Equal(2, new QuickplayPackState(new LevelData(0, 1, 4, true)).InitialPageIndex);
+        QuickplayMediator.SetUp(ProductList.AllQuickPlayProducts);
+    }
+
+    private static QuickPlayPackProduct SubPack(int subPack, int levels)
+    {
+        return Newtonsoft.Json.JsonConvert.DeserializeObject<QuickPlayPackProduct>(string.Format(
+            "{{\"id\":\"pack.{0}\",\"packIndex\":{0},\"pack\":0,\"subPack\":{0},\"levels\":{1},\"starRequirement\":1}}", subPack, levels));
+    }
+
+    [Fact]
     public void QuickplayLevelIsTitledWithItsPackAndItsRightArrowStopsAtThePacksLastLevel()
     {
         Scene.Fresh();

@@ -62,4 +62,25 @@ public class StoreTests
         Assert.Equal(PurchaseResult.Failed, result);
         Assert.Equal(0, WalletController.Currency);
     }
+
+    [Fact]
+    public void TheAnimalStoresIntroRunsItsCallbackOnceAsItCloses()
+    {
+        Scene.Fresh();
+        int calls = 0;
+        PopupMachine.Spawn(new AnimalStoreIntroPopup(() => calls++), true);
+        AnimalStoreIntroPopupControl intro = Object.FindObjectOfType<AnimalStoreIntroPopupControl>();
+
+        // A tap while it opens is ignored.
+        intro.ButtonOkay();
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(0, calls);
+
+        // A quick second tap while it closes is ignored too.
+        intro.ButtonOkay();
+        intro.ButtonClose();
+        EngineLoop.RunSeconds(1);
+        Assert.Equal(1, calls);
+        Assert.True(intro == null);
+    }
 }
