@@ -143,8 +143,9 @@ public class AudioPool : MonoBehaviour
     //plays the music that comes in
     public void PlayNewMusic( AudioClip clip, AudioClip secondClip, float fadeTime)
     {
-        // && binds tighter than ||, so a match on either track alone skips changing both tracks.
-        if (music.clip == clip && music.isPlaying || secondaryMusic.clip == secondClip && secondaryMusic.isPlaying)
+        // Skips only when both tracks already play what is asked; a null second clip asks for a
+        // silent secondary track.
+        if (music.clip == clip && music.isPlaying && (secondClip == null ? !secondaryMusic.isPlaying : secondaryMusic.clip == secondClip && secondaryMusic.isPlaying))
         {
             return;
         }
@@ -155,9 +156,9 @@ public class AudioPool : MonoBehaviour
     //plays music no matter what
     public void ForceNewMusicTrack(AudioClip clip, AudioClip secondClip, float fadeTime, float delay = 0)
     {
-        // Only the clip is compared, not isPlaying, so a stopped source still holding this clip is
-        // not restarted.
-        if (music.clip != clip)
+        // Only a track already playing this clip is left alone; a stopped source still holding it
+        // is restarted.
+        if (music.clip != clip || !music.isPlaying)
         {
             StartCoroutine(FadeMainTrack(clip, fadeTime, secondClip, delay));
         }

@@ -41,7 +41,7 @@ public class AutoBorderSize : UIBehaviour, ILayoutSelfController
 
 	public void SetLayoutHorizontal()
 	{
-		if (MainImage == null || MainRect == null)
+		if (MainImage == null || MainRect == null || MainImage.sprite == null)
 		{
 			return;
 		}
@@ -55,7 +55,7 @@ public class AutoBorderSize : UIBehaviour, ILayoutSelfController
 
 	public void SetLayoutVertical()
 	{
-		if (MainImage == null || MainRect == null)
+		if (MainImage == null || MainRect == null || MainImage.sprite == null)
 		{
 			return;
 		}

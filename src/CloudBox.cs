@@ -38,8 +38,8 @@ public class CloudBox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A cuttoff of -1 makes every forward respawn in Update stop, since any further z is above it;
-	/// pass a z to cap how far clouds reach.
+	/// A cuttoff of -1 leaves forward respawns in Update uncapped; pass a z to cap how far clouds
+	/// reach.
 	/// </summary>
 	public void SetUp(float cuttoff = -1) {
 		_cuttoff = cuttoff;
@@ -62,8 +62,8 @@ public class CloudBox : MonoBehaviour {
 			// out of bounds
 			if(_clouds[i].transform.position.z < cam.transform.position.z - 2) {
 				float newZDist = Mathf.Max(_clouds[Furtherest].transform.position.z + spacing, cam.transform.position.z + cloudZoneLength);
-				// Returning here skips the remaining clouds for this frame, not just this one.
-				if(newZDist > _cuttoff) return;
+				// Past the cuttoff this cloud waits; the remaining clouds still move this frame.
+				if(_cuttoff >= 0 && newZDist > _cuttoff) continue;
 				_clouds[i].RandomSpawn(cloudZoneWidth, newZDist);
 				index += 1;
 			} else if(_clouds[i].transform.position.z > cam.transform.position.z + cloudZoneLength + 2) {

@@ -39,4 +39,9 @@ public class DebugQuickplayCoverLerp : MonoBehaviour
         _loaded.SetFloat("_Amount", _curve.Evaluate(progress));
         _image.SetMaterialDirty();
     }
+
+    private void OnDestroy()
+    {
+        Destroy(_loaded);
+    }
 }

@@ -99,4 +99,9 @@ public class LerpDissolveMaterial : LerpBehaviour
     {
         SetAmount(0f);
     }
+
+    private void OnDestroy()
+    {
+        Destroy(_loaded);
+    }
 }

@@ -15,6 +15,8 @@ public static class LevelAnalytics {
     private static string _ageGroup = "Unset";
     private static string _gender = "Unset";
 
+    private static bool _uploading;
+
     private static int _shouldSubmit = -1;
     private static bool _ShouldSubmit {
         get {
@@ -97,7 +99,7 @@ public static class LevelAnalytics {
     }
 
     private static void UploadedIfNeeded() {
-        if (cachedLevelAnalytics.Count >= CACHE_AMOUNT && Reachability.IsServerReachable) {
+        if (!_uploading && cachedLevelAnalytics.Count >= CACHE_AMOUNT && Reachability.IsServerReachable) {
             UploadCachedAnalytics();
         }
     }
@@ -128,11 +130,15 @@ public static class LevelAnalytics {
             {"cachedCalls", cachedLevelAnalytics}
         };
 
-        // The cache is cleared only in the callback. Entries added while the call is in flight are
-        // lost when it is replaced, and a call with no callback keeps the whole cache.
+        // The sent entries are removed only in the callback, once saved; entries added while the
+        // call is in flight stay for the next upload, and a failed call keeps them all.
+        int sent = cachedLevelAnalytics.Count;
+        _uploading = true;
         Server.CloudCall("RecordAnalytics", options, delegate(ServerResult result) {
+            _uploading = false;
+            if (!result.isSuccessful) return;
             Debug.Log("LevelAnalytics : Analytics saved.");
-            cachedLevelAnalytics = new List<Dictionary<string, object>>();
+            cachedLevelAnalytics.RemoveRange(0, sent);
         });
         
     }

@@ -100,6 +100,7 @@ public class LocalizedFont : MonoBehaviour
 
         // the resource is valid, update the text asset.
         _usingText.font = selection;
+        _languageIndex = language;
     }
 
     private void FindText()

@@ -43,6 +43,27 @@ public class MapTests
     }
 
     [Fact]
+    public void CloudsBehindTheViewKeepDriftingWhenTheyCannotRespawnPastTheCloudEdge()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        StateMachine.LoadNewState(new MapState(true));
+        EngineLoop.RunSeconds(3f);
+        Transform[] clouds = Object.FindObjectOfType<CloudBox>().GetComponentsInChildren<Cloud>().Select(cloud => cloud.transform).ToArray();
+        float[] before = clouds.Select(cloud => cloud.position.z).ToArray();
+
+        // The view scrolled to the top of the world, just under the cloud edge (z 127.5 for a new
+        // player): the first cloud left behind respawns ahead of it, the next would pass the edge.
+        Object.FindObjectOfType<WorldScroller>().CenterCamToZPos(WorldMapTiler.Instance.WorldHeight);
+        EngineLoop.RunSeconds(1f);
+
+        Assert.True(clouds[0].position.z > Camera.main.transform.position.z);
+        // The others stay behind and still drift.
+        Assert.InRange(before[1] - clouds[1].position.z, 0.15f, 0.25f);
+        Assert.InRange(before[2] - clouds[2].position.z, 0.15f, 0.25f);
+    }
+
+    [Fact]
     public void BestiaryTurnsItsTabsAndPagesAndAnnouncesAnUnlockedPageOnce()
     {
         Scene.Fresh();

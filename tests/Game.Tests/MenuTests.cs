@@ -1,6 +1,6 @@
 /// <summary>
-/// The options menu, the language switch, the back key and the version display, driven through the
-/// game's own classes.
+/// The options menu, the music, the language switch, the back key and the version display, driven
+/// through the game's own classes.
 /// </summary>
 public class MenuTests
 {
@@ -31,6 +31,28 @@ public class MenuTests
         Scene.Launch();
         Assert.Equal(0f, AudioPool.Instance.MusicVolume);
         Assert.True(Scene.Get<Toggle>(ShowMenu(), "_musicToggle").isOn);
+    }
+
+    [Fact]
+    public void NewMusicReplacesTheMenuMusicUnderTheSameAmbience()
+    {
+        Scene.Fresh();
+        Scene.Launch();
+        AudioPool pool = AudioPool.Instance;
+        // Both music tracks loop, as the pool is set up in the editor.
+        pool.music.loop = true;
+        pool.secondaryMusic.loop = true;
+        StateMachine.LoadNewState(new MapState(true));
+        EngineLoop.RunSeconds(3f);
+        Assert.Same(Audio.GetClip("menuMusic"), pool.music.clip);
+        Assert.True(pool.secondaryMusic.isPlaying);
+
+        pool.PlayNewMusic(Audio.GetClip("totemMusic"), Audio.GetClip("menuAmbience"), 0.7f);
+        EngineLoop.RunSeconds(2f);
+
+        Assert.Same(Audio.GetClip("totemMusic"), pool.music.clip);
+        Assert.True(pool.music.isPlaying);
+        Assert.Same(Audio.GetClip("menuAmbience"), pool.secondaryMusic.clip);
     }
 
     [Fact]

@@ -78,6 +78,7 @@ public class SocialTests
         Assert.True(conflict == null);
         Assert.True(_loggedIn);
         Assert.Equal(hints + 5, GameStateController.GameState.Hints);
+        Assert.Equal(new DateTime(2016, 3, 1), GameStateController.GameState.LastCompletedLevel);
 
         LoginWithAServerSaveOf(hints + 9).UseLocal();
         EngineLoop.RunSeconds(1f);
@@ -96,6 +97,7 @@ public class SocialTests
     {
         ParseModule.LocalData.GameState server = FileIO.Deserialize<ParseModule.LocalData.GameState>(FileIO.Serialize(GameStateController.GameState));
         server.Hints = hints;
+        server.LastCompletedLevel = new DateTime(2016, 3, 1);
         server.Changes += 20;
         Server.SaveGameState(Database.UserStore.DeviceId, server, null);
 

@@ -3,8 +3,8 @@ using Generator;
 using MatrixManipulation;
 
 /// <summary>
-/// The developer tools: the level generator's panels, the matrix transforms and the GameAnalytics
-/// studio and game lists.
+/// The developer tools: the level generator's panels, the matrix transforms, the GameAnalytics
+/// studio and game lists, and an image sized to its sprite's border in edit mode.
 /// </summary>
 public class ToolsTests
 {
@@ -33,6 +33,23 @@ public class ToolsTests
         ui.ChangeMenu("Settings");
         Assert.Equal("Animals", ui.title.text);
         Assert.False(ui.panels[1].activeSelf);
+    }
+
+    [Fact]
+    public void BorderSizedImageWaitsForItsSpriteAtALayoutRebuild()
+    {
+        Scene.Fresh();
+        // An image in edit mode, its sprite not yet chosen.
+        GameObject frame = new GameObject("Frame", typeof(RectTransform), typeof(Image));
+        AutoBorderSize border = frame.AddComponent<AutoBorderSize>();
+        RectTransform rect = frame.GetComponent<RectTransform>();
+        rect.offsetMax = new Vector2(1f, 2f);
+
+        // The layout rebuild's calls, as the engine makes them.
+        border.SetLayoutHorizontal();
+        border.SetLayoutVertical();
+
+        Assert.Equal(new Vector2(1f, 2f), rect.offsetMax);
     }
 
     [Fact]

@@ -27,6 +27,7 @@ namespace ParseModule.DataWrapper {
             record["rbFriendIDs"] = state.RbFriendIDs;
             record["rbQuestCompletedTime"] = state.RbQuestCompletedTime;
             record["rbQuestsCompleted"] = state.RbQuestsCompleted;
+            record["lastCompletedLevel"] = state.LastCompletedLevel;
             record["introducedAnimals"] = state.IntroducedAnimals;
             record["selectedAnimals"] = state.SelectedAnimals;
             record["lastDailyChestIndex"] = state.LastDailyChestIndex;
@@ -55,6 +56,7 @@ namespace ParseModule.DataWrapper {
                 RbFriendIDs = record.ContainsKey("rbFriendIDs") ? Items(record["rbFriendIDs"]).Select(id => (string)id).ToList() : null,
                 RbQuestCompletedTime = Value<DateTime>(record, "rbQuestCompletedTime"),
                 RbQuestsCompleted = Value<int>(record, "rbQuestsCompleted"),
+                LastCompletedLevel = Value<DateTime>(record, "lastCompletedLevel"),
                 IntroducedAnimals = Value<int>(record, "introducedAnimals"),
                 SelectedAnimals = record.ContainsKey("selectedAnimals") ? Items(record["selectedAnimals"]).Select(Convert.ToInt32).ToList() : null,
                 LastDailyChestIndex = Value<int>(record, "lastDailyChestIndex"),

@@ -309,6 +309,7 @@ namespace ParseModule.LocalData {
             // A copy is taken, so later edits to the local list do not reach the server object.
             RbFriendIDs             = serverGameState.RbFriendIDs != null ? new List<string>(serverGameState.RbFriendIDs) : new List<string>();
             RbQuestCompletedTime    = serverGameState.RbQuestCompletedTime;
+            LastCompletedLevel      = serverGameState.LastCompletedLevel;
             IntroducedAnimals       = serverGameState.IntroducedAnimals;
             SelectedAnimals         = serverGameState.SelectedAnimals != null ? new List<int>(serverGameState.SelectedAnimals): new List<int>(Constants.INITIAL_SELECTED_ANIMALS);
             LastDailyChestIndex     = serverGameState.LastDailyChestIndex;

@@ -24,6 +24,7 @@ namespace ParseModule.ServerData {
         public List<string> RbFriendIDs { get; set; }
         public DateTime RbQuestCompletedTime { get; set; }
         public int RbQuestsCompleted { get; set; }
+        public DateTime LastCompletedLevel { get; set; }
         public int IntroducedAnimals { get; set; }
         public List<int> SelectedAnimals { get; set; }
         public int LastDailyChestIndex { get; set; }
