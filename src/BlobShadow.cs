@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class BlobShadow : MonoBehaviour
 {
-	Quaternion initalRot;
+	Quaternion initialRot;
 
 	void Start()
     {
-		initalRot = transform.rotation;
+		initialRot = transform.rotation;
 	}
 
 	/// <summary>
@@ -15,6 +15,6 @@ public class BlobShadow : MonoBehaviour
 	/// </summary>
 	void LateUpdate()
     {
-		transform.rotation = initalRot;
+		transform.rotation = initialRot;
 	}
 }

@@ -307,12 +307,12 @@ public class GameControl : UiControl {
 
         int movesUsed = Puzzle.Instance.GetMovesUsed();
         int bestMoves = Puzzle.Instance.GetBestMoves();
-        int extectedMoves = Puzzle.Instance.RequiredPoints;
+        int expectedMoves = Puzzle.Instance.RequiredPoints;
         // Colour rule: above RequiredPoints is orange, equal is green, below is white. For
         // example, 7 moves against 6 required shows orange.
-        if (movesUsed > extectedMoves) {
+        if (movesUsed > expectedMoves) {
             _quickplayMoves.color = new Color32(255, 144, 0, 255);
-        } else if (movesUsed == extectedMoves) {
+        } else if (movesUsed == expectedMoves) {
             _quickplayMoves.color = new Color32(108, 232, 108, 255);
         } else {
             _quickplayMoves.color = Color.white;
@@ -320,13 +320,13 @@ public class GameControl : UiControl {
 
         // The shown best is replaced by the current count when no best is stored yet, or when all
         // points are complete and this run ties or beats it.
-        if (bestMoves == 0 || (extectedMoves == Puzzle.Instance.CompletedPoints && movesUsed <= bestMoves)) {
+        if (bestMoves == 0 || (expectedMoves == Puzzle.Instance.CompletedPoints && movesUsed <= bestMoves)) {
             bestMoves = movesUsed;
         }
 
-        if (bestMoves > extectedMoves) {
+        if (bestMoves > expectedMoves) {
             _quickplayBestMoves.color = new Color32(255, 144, 0, 255);
-        } else if (bestMoves == extectedMoves) {
+        } else if (bestMoves == expectedMoves) {
             _quickplayBestMoves.color = new Color32(108, 232, 108, 255);
         } else {
             _quickplayBestMoves.color = Color.white;

@@ -22,19 +22,19 @@ public class Goblin : MonoBehaviour
 	{
 		public Anim(string parameter, int value, float freq = 1)
 		{
-			frequecy = freq;
+			frequency = freq;
 			this.parameter = parameter;
 			this.value = value;
 		}
 
 		public void UpdateFrequency(float freq)
 		{
-			frequecy = freq;
+			frequency = freq;
 		}
 
 		public string parameter;
 		public int value;
-		public float frequecy;
+		public float frequency;
 	}
 
 	private Anim playingAction;
@@ -68,14 +68,14 @@ public class Goblin : MonoBehaviour
 
 		for(int i = 0; i < actions.Count; i++)
 		{
-			downScale += actions[i].frequecy;
+			downScale += actions[i].frequency;
 		}
 		
 		for(int i = 0; i < actions.Count; i++)
 		{
 			// Anim is a struct, so the copy has to be written back or the change is lost.
 			Anim anim = actions[i];
-			anim.frequecy /= downScale;
+			anim.frequency /= downScale;
 			actions[i] = anim;
 		}
 	}
@@ -220,12 +220,12 @@ public class Goblin : MonoBehaviour
 		
 		for(int i = 0; i < actions.Count; i++)
 		{
-			if(val >= limit && val < actions[i].frequecy + limit)
+			if(val >= limit && val < actions[i].frequency + limit)
 			{
 				return actions[i];
 			}
 			
-			limit += actions[i].frequecy;
+			limit += actions[i].frequency;
 		}
 		
 		// Covers a roll that lands past the summed weights through rounding. An empty list returns

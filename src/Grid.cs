@@ -107,7 +107,7 @@ public class Grid : MonoBehaviour {
 		Camera.main.orthographicSize = _startCamSize;
 		float screenWorldWidth = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - 
 			Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).x;
-		float screenworldHeight = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y - 
+		float screenWorldHeight = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height, 0)).y - 
 			Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).y;
 		
 		// Adjust down the camera to account for ad banner height
@@ -133,7 +133,7 @@ public class Grid : MonoBehaviour {
 				spacing = 2.4f + (2.4f * percent);
 				// Wide screens fit by grid height, taller screens by grid width, so the grid plus
 				// margin fills the screen along the limiting axis.
-				relativeSize = (((gridSize.y * _defaultTileSize.y) + spacing) / screenworldHeight);
+				relativeSize = (((gridSize.y * _defaultTileSize.y) + spacing) / screenWorldHeight);
 			}
 			else {
 				float percent = AdPixelPercentage / 100 ;
@@ -144,7 +144,7 @@ public class Grid : MonoBehaviour {
 		else {
 			if(CheckAspect()) {
 				spacing = 2.2f;
-				relativeSize = (((gridSize.y * _defaultTileSize.y) + spacing) / screenworldHeight);
+				relativeSize = (((gridSize.y * _defaultTileSize.y) + spacing) / screenWorldHeight);
 			}
 			else {
 				spacing = .38f;

@@ -120,7 +120,7 @@ public class GridEndElement : IGridElement {
             return true;
         }
 
-        if (!ProceedQeueCompletion(GridPosition, element.node.GridPosition)) {
+        if (!ProceedQueueCompletion(GridPosition, element.node.GridPosition)) {
             return true;
         }
 
@@ -145,7 +145,7 @@ public class GridEndElement : IGridElement {
     /// True only for the four edge neighbours. Diagonals and the same cell return false, for
     /// example (2,3) next to (1,3) is true and (1,2) is false.
     /// </summary>
-    bool ProceedQeueCompletion(IntVector2 currentPos, IntVector2 previousPos) {
+    bool ProceedQueueCompletion(IntVector2 currentPos, IntVector2 previousPos) {
         if (((currentPos.x - 1 == previousPos.x) && (currentPos.y == previousPos.y))
             || ((currentPos.x + 1 == previousPos.x) && (currentPos.y == previousPos.y))
             || ((currentPos.y - 1 == previousPos.y) && (currentPos.x == previousPos.x))

@@ -22,7 +22,7 @@ public class GridLoader : MonoBehaviour
 
 		var asset = levelFile.bytes;
 		var puzzle = Deserialise(asset);
-		Loadlevel(puzzle);
+		LoadLevel(puzzle);
 		return true;
 	}
 	
@@ -35,9 +35,9 @@ public class GridLoader : MonoBehaviour
 
 		var asset = levelFile.bytes;
 		var puzzle = Deserialise(asset);
-		// Any value other than -1 is replaced in Loadlevel by a count-based limit, so only its
+		// Any value other than -1 is replaced in LoadLevel by a count-based limit, so only its
 		// being set matters.
-		Loadlevel(puzzle, 20);
+		LoadLevel(puzzle, 20);
 		return true;
 	}
 
@@ -53,8 +53,8 @@ public class GridLoader : MonoBehaviour
 
 		var asset = levelFile.bytes;
 		var puzzle = Deserialise(asset);
-		// Free play skips the distortion step in Loadlevel.
-		Loadlevel(puzzle, -1, true);
+		// Free play skips the distortion step in LoadLevel.
+		LoadLevel(puzzle, -1, true);
 		return true;
 	}
 
@@ -64,7 +64,7 @@ public class GridLoader : MonoBehaviour
 	        return false;
 
 		var puzzle = Deserialise(asset.bytes);
-		Loadlevel(puzzle);
+		LoadLevel(puzzle);
 		return true;
 	}
 
@@ -75,7 +75,7 @@ public class GridLoader : MonoBehaviour
 	        return false;
 
 		var puzzle = Deserialise(asset.bytes);
-		Loadlevel(puzzle);
+		LoadLevel(puzzle);
 		return true;
 	}
 
@@ -96,7 +96,7 @@ public class GridLoader : MonoBehaviour
 		return puzzle;
     }
 
-	public void Loadlevel(PuzzleData puzzle, int timeLimit = -1, bool isFreePlay = false)
+	public void LoadLevel(PuzzleData puzzle, int timeLimit = -1, bool isFreePlay = false)
 	{
 		if(isFreePlay == false)
 		{
@@ -189,7 +189,7 @@ public class GridLoader : MonoBehaviour
 		// Empty tiles go last, after every path tile has been marked as occupied.
 		SetEmptyPoints(puzzle);
 		
-		HintVendor.LinkVenderToPuzzle(puzzle, grid);
+		HintVendor.LinkVendorToPuzzle(puzzle, grid);
 		
 		if (Pickups.Instance)
 		{

@@ -120,7 +120,7 @@ public class GridMultiEndElement : IGridElement
 
 		// Polling stops only when the incoming tile carries one of this home's two lines and sits
 		// directly next to it.
-		if ((element.node.GetCurrentLineID() != LineIds[0] && element.node.GetCurrentLineID() != LineIds[1]) || !ProceedQeueCompletion(GridPosition, element.node.GridPosition))
+		if ((element.node.GetCurrentLineID() != LineIds[0] && element.node.GetCurrentLineID() != LineIds[1]) || !ProceedQueueCompletion(GridPosition, element.node.GridPosition))
 		{
 			return true;
 		}
@@ -132,7 +132,7 @@ public class GridMultiEndElement : IGridElement
 	/// True only for the four edge neighbours; diagonals and the tile itself give false. From
 	/// (3,3), (2,3) and (3,4) count, (2,2) does not.
 	/// </summary>
-	private bool ProceedQeueCompletion(IntVector2 currentPos, IntVector2 previousPos)
+	private bool ProceedQueueCompletion(IntVector2 currentPos, IntVector2 previousPos)
 	{
 		return (currentPos.x - 1 == previousPos.x && currentPos.y == previousPos.y) || (currentPos.x + 1 == previousPos.x && currentPos.y == previousPos.y) || (currentPos.y - 1 == previousPos.y && currentPos.x == previousPos.x) || (currentPos.y + 1 == previousPos.y && currentPos.x == previousPos.x);
 	}

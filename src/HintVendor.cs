@@ -18,7 +18,7 @@ public static class HintVendor
 	/// <summary>
 	/// Must run before ShowHint or GetTutorialLine; both read the grid and plan stored here.
 	/// </summary>
-	public static void LinkVenderToPuzzle(PuzzleData plan, GridElement[] puzzle)
+	public static void LinkVendorToPuzzle(PuzzleData plan, GridElement[] puzzle)
 	{
 		puzzlePlan = plan;
 		grid = puzzle;
@@ -38,7 +38,7 @@ public static class HintVendor
 
 		// Eligibility is checked only after the path is built, since it depends on the hint
 		// length.
-		if (!Puzzle.Instance.CheckHintEligability(hintPath.Count))
+		if (!Puzzle.Instance.CheckHintEligibility(hintPath.Count))
 			return;
 
 		// The time penalty and the achievement progress happen only once the hint has passed the

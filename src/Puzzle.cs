@@ -202,7 +202,7 @@ public class Puzzle : MonoBehaviour
 
 
         if (!isQuickPlay)
-            StartCoroutine(CheckintroStatus());
+            StartCoroutine(CheckIntroStatus());
 
         // Get the manipulator for basic sound pitch data.
         float convertedRequiredPoints = requiredPoints;
@@ -484,7 +484,7 @@ public class Puzzle : MonoBehaviour
     }
 
     // Ensures the grid rotations are locked until everything has been introduced to the player, and the grid is positioned and sized correctly.
-    private IEnumerator CheckintroStatus()
+    private IEnumerator CheckIntroStatus()
     {
         GridInput.Instance.StopInput(true);
         yield return null;
@@ -825,7 +825,7 @@ public class Puzzle : MonoBehaviour
     /// Starts a cooldown of frames plus 5 frames and 0.1 seconds even when it then returns false. A
     /// timer still at zero counts as eligible so the first hint can start the puzzle.
     /// </summary>
-    public bool CheckHintEligability(int frames)
+    public bool CheckHintEligibility(int frames)
     {
         // Helps to stop spamming when your position doesn't change.
         if (!hintEligable)

@@ -230,7 +230,7 @@ public class PuzzleTests
         // No shipped level has such a grid, so the game scene opens on a level with no file and
         // is handed this one as a level file would give it.
         Scene.Play(new LevelData(0, 0, 5));
-        Object.FindObjectOfType<GridLoader>().Loadlevel(level);
+        Object.FindObjectOfType<GridLoader>().LoadLevel(level);
         EngineLoop.RunSeconds(4);
 
         Assert.IsType<GridStartElement>(Grid.Get(0, 1).node);
