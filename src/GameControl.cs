@@ -427,8 +427,8 @@ public class GameControl : UiControl {
     }
 
 
-    public void ShowTapToContinue(bool dir) {
-        _tapToContinue.SetActive(dir);
+    public void ShowTapToContinue(bool show) {
+        _tapToContinue.SetActive(show);
     }
 
     #endregion

@@ -38,8 +38,8 @@ public class Grid : MonoBehaviour {
 	// Initialized
 	private static bool _initialized;
 
-	//Ad pixel size
-	private static float _adPixelSize;
+	//Ad pixel percentage
+	private static float _adPixelPercentage;
 
 	//Adjusted cam position
 	private Vector3 _adjustedCamPos;
@@ -51,8 +51,8 @@ public class Grid : MonoBehaviour {
 
 	// Screen percentage the ad's occupy
 	public static float AdPixelPercentage {
-		get { return (_adPixelSize); }
-		set { _adPixelSize = value; }
+		get { return (_adPixelPercentage); }
+		set { _adPixelPercentage = value; }
 	}
 	
 	// Initialize grid scene object
@@ -194,7 +194,7 @@ public class Grid : MonoBehaviour {
 	
 	// Change the camera size in portrait or landscape mode
 	private void SizeLandscape(bool portrait) {
-		float num = .35f;
+		float viewRaise = .35f;
 		// Without a game state (such as in the editor) only the size is set; position is left as
 		// the ad shift put it.
 		if(_gameState == null) {
@@ -236,14 +236,14 @@ public class Grid : MonoBehaviour {
 			// of 5 columns or fewer and 0.35 otherwise.
 			Camera.main.orthographicSize = _originalOrthSize - .35f;
 			if( _gridSize.x <= 5)
-				num = .2f;
+				viewRaise = .2f;
 			
 			Camera.main.transform.position = new Vector3(_adjustedCamPos.x, 
-			                                             _adjustedCamPos.y + num,
+			                                             _adjustedCamPos.y + viewRaise,
 			                                             _adjustedCamPos.z);
 			if(_bgLoad) {
 				_bgLoad.transform.position = new Vector3(_adjustedCamPos.x, 
-				                                         _adjustedCamPos.y + num, _bgLoad.transform.position.z);
+				                                         _adjustedCamPos.y + viewRaise, _bgLoad.transform.position.z);
 			}
 		}
 		/// Has to be set because it is hard coded to the size for landscape

@@ -33,11 +33,11 @@ public class GridFrameModifier : MonoBehaviour
 	{
 		// Clamps the enum value to the styles provided, so Roadblock with a single style uses
 		// style 0.
-		int num = Mathf.Clamp((int)newType, 0, _frameStyles.Length - 1);
+		int styleIndex = Mathf.Clamp((int)newType, 0, _frameStyles.Length - 1);
 		for (int i = 0; i < _frames.Length; i++)
 		{
 			SpriteRenderer spriteRenderer = _frames[i];
-			spriteRenderer.sprite = _frameStyles[num];
+			spriteRenderer.sprite = _frameStyles[styleIndex];
 		}
 	}
 }

@@ -15,8 +15,8 @@ public class GridLoader : MonoBehaviour
 		// Assumes 5 levels per quest and 5 quests per map: map 1, quest 2, index 3 gives 25 + 10 +
 		// 3 = 38.
 		levelLoaded = (map * 25) + (quest * 5) + index;
-		var dict = string.Format("level_{0}_{1}_{2}", map, quest, index);
-		TextAsset levelFile = Load(dict);
+		var levelName = string.Format("level_{0}_{1}_{2}", map, quest, index);
+		TextAsset levelFile = Load(levelName);
 		if (levelFile == null)
 			return false;
 
@@ -28,8 +28,8 @@ public class GridLoader : MonoBehaviour
 	
 	public bool LoadRoadblock(int map, int index)
 	{
-		var dict = string.Format("level_{0}_R_{1}", map, index);
-		TextAsset levelFile = Load(dict);
+		var levelName = string.Format("level_{0}_R_{1}", map, index);
+		TextAsset levelFile = Load(levelName);
 		if (levelFile == null)
 			return false;
 
@@ -44,8 +44,8 @@ public class GridLoader : MonoBehaviour
 	public bool LoadQuickplay(LevelData data)
 	{
 		int mapIndex = QuickplayMediator.TranslatePackIndex(data.map, data.quest);
-		var dict = string.Format("level_F_{0}_{1}", mapIndex, data.level);
-		TextAsset levelFile = Load(dict);
+		var levelName = string.Format("level_F_{0}_{1}", mapIndex, data.level);
+		TextAsset levelFile = Load(levelName);
 		if (levelFile == null)
 		{
 			return false;
@@ -254,21 +254,21 @@ public class GridLoader : MonoBehaviour
 		{
 			// The second line ending on a tile turns it into a shared home; a third line pairs
 			// with the first again.
-			IntVector2 temp = puzzle.lineData[i][puzzle.lineData[i].Count - 1];
+			IntVector2 endPosition = puzzle.lineData[i][puzzle.lineData[i].Count - 1];
 
-			if (!multiEndCheck.ContainsKey(temp))
+			if (!multiEndCheck.ContainsKey(endPosition))
 			{
-				multiEndCheck.Add(temp, i);
+				multiEndCheck.Add(endPosition, i);
 			}
 			else
 			{
 				GridNodeInitialiser.Instance.AddMultiEndPoint(
-					grid[TranslateIndex(temp, puzzle.gridSize.x)], 
-					multiEndCheck[temp], 
+					grid[TranslateIndex(endPosition, puzzle.gridSize.x)], 
+					multiEndCheck[endPosition], 
 					i,
 					puzzle.spriteIds[i]);
-				AddToEndPointList(i, grid[TranslateIndex(temp, puzzle.gridSize.x)]);
-				AddToEndPointList(multiEndCheck[temp], grid[TranslateIndex(temp, puzzle.gridSize.x)]);
+				AddToEndPointList(i, grid[TranslateIndex(endPosition, puzzle.gridSize.x)]);
+				AddToEndPointList(multiEndCheck[endPosition], grid[TranslateIndex(endPosition, puzzle.gridSize.x)]);
 			}
 		}
 	}

@@ -290,30 +290,30 @@ public class GridMultiEndElement : IGridElement
 		}
 		else
 		{
-			IntVector2 gridPosition3;
+			IntVector2 inputGridPosition;
 			if (TileInputs[0] != null)
 			{
-				gridPosition3 = TileInputs[0].node.GridPosition;
+				inputGridPosition = TileInputs[0].node.GridPosition;
 			}
 			else
 			{
-				gridPosition3 = TileInputs[1].node.GridPosition;
+				inputGridPosition = TileInputs[1].node.GridPosition;
 			}
 			
-			var tilePosition3 = GetTilePosition(GridPosition, gridPosition3);
-			if (tilePosition3 == TilePosition.Right)
+			var inputPosition = GetTilePosition(GridPosition, inputGridPosition);
+			if (inputPosition == TilePosition.Right)
 			{
 				sprite = GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.EndRight);
 			}
-			else if (tilePosition3 == TilePosition.Below)
+			else if (inputPosition == TilePosition.Below)
 			{
 				sprite = GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.EndDown);
 			}
-			else if (tilePosition3 == TilePosition.Above)
+			else if (inputPosition == TilePosition.Above)
 			{
 				sprite = GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.EndUp);
 			}
-			else if (tilePosition3 == TilePosition.Left)
+			else if (inputPosition == TilePosition.Left)
 			{
 				sprite = GridSprites.Instance.GetSprite(SpriteId, SpriteDefinitions.SpriteTypes.EndLeft);
 			}

@@ -18,10 +18,10 @@ public static class HintVendor
 	/// <summary>
 	/// Must run before ShowHint or GetTutorialLine; both read the grid and plan stored here.
 	/// </summary>
-	public static void LinkVendorToPuzzle(PuzzleData plan, GridElement[] puzzle)
+	public static void LinkVendorToPuzzle(PuzzleData plan, GridElement[] elements)
 	{
 		puzzlePlan = plan;
-		grid = puzzle;
+		grid = elements;
 	}
 
 	public static void ShowHint()

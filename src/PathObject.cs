@@ -288,7 +288,7 @@ public class PathObject : MonoBehaviour
     /// <param name="element">Grid element to move to</param>
     public void SetNewPosition(GridElement element)
 	{
-		Vector3 lastPos = element.transform.position;
+		Vector3 targetPos = element.transform.position;
 		builder.OnResetPositionBehaviour();
 
 		// Pending moves and bridge state are dropped so the teleport starts fresh; a bridge
@@ -305,7 +305,7 @@ public class PathObject : MonoBehaviour
 			if (GetTilePosition(element.node.GetTileInput(element).node.GridPosition, element.node.GridPosition) == TilePosition.Left ||
 				GetTilePosition(element.node.GetTileInput(element).node.GridPosition, element.node.GridPosition) == TilePosition.Right)
 			{
-				lastPos = new Vector3(element.gameObject.transform.position.x, element.gameObject.transform.position.y + 0.25f,
+				targetPos = new Vector3(element.gameObject.transform.position.x, element.gameObject.transform.position.y + 0.25f,
 				GetDepth(element.gameObject.transform.position.y));
 			}
 			TilePosition linePos = GetTilePosition(element.node.GridPosition, element.node.GetTileInput(element).node.GridPosition);
@@ -335,7 +335,7 @@ public class PathObject : MonoBehaviour
         {
 			if (!_runningUnder)
 			{
-				gameObject.transform.position = new Vector3(element.gameObject.transform.position.x, element.gameObject.transform.position.y + 0.25f, GetDepth(lastPos.y));
+				gameObject.transform.position = new Vector3(element.gameObject.transform.position.x, element.gameObject.transform.position.y + 0.25f, GetDepth(targetPos.y));
 			}
 			else
 			{
@@ -344,7 +344,7 @@ public class PathObject : MonoBehaviour
         }
 		else
 		{
-			gameObject.transform.position = new Vector3(element.gameObject.transform.position.x, element.gameObject.transform.position.y, GetDepth(lastPos.y));
+			gameObject.transform.position = new Vector3(element.gameObject.transform.position.x, element.gameObject.transform.position.y, GetDepth(targetPos.y));
 		}
 	}
 
