@@ -62,7 +62,7 @@ public class AnimalBuilder : MonoBehaviour
 		GameObject mesh = GameObject.Instantiate(
 
 		ParseModule.AssetLibrary.Load<GameObject>(animalMeshName)
-		, Vector3.zero, new Quaternion(0, 180, 0, 0)) as GameObject;
+		, Vector3.zero, new Quaternion(0, 180, 0, 0));
 		// set it as child of animal
 		mesh.transform.parent = gameObject.transform;
 		mesh.transform.localPosition = Vector3.zero;
@@ -126,7 +126,7 @@ public class AnimalBuilder : MonoBehaviour
 				{
 					// The bestiary prefab shares its index with animalExtras, so both arrays must
 					// stay the same length and order.
-					GameObject extra = GameObject.Instantiate(animalBestiaryExtras[j], Vector3.zero, Quaternion.identity) as GameObject;
+					GameObject extra = GameObject.Instantiate(animalBestiaryExtras[j], Vector3.zero, Quaternion.identity);
 
 					if (extra)
 					{
@@ -165,7 +165,7 @@ public class AnimalBuilder : MonoBehaviour
 				}
 				if(target != null)
 				{
-					GameObject extra = GameObject.Instantiate(animalExtras[j], Vector3.zero, Quaternion.identity) as GameObject;
+					GameObject extra = GameObject.Instantiate(animalExtras[j], Vector3.zero, Quaternion.identity);
 
 					if (extra)
 					{

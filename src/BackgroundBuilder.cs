@@ -56,7 +56,7 @@ public class BackgroundBuilder : MonoBehaviour
 		// Pushed 0.5 along z so the tile sits behind the grid element it marks.
 		GameObject tileObject = GameObject.Instantiate(spawnObject, 
 			new Vector3(gridPoint.gameObject.transform.position.x, gridPoint.transform.position.y, gridPoint.transform.position.z + 0.5f), 
-			Quaternion.identity) as GameObject;
+			Quaternion.identity);
 
 		tileObject.transform.parent = _parentObject.transform;
 	}
