@@ -77,15 +77,12 @@ public class AnimalBuilder : MonoBehaviour
 			//for every rendered material, if it's not a whiskers material, then get the material from the material librarys
 			if (!rend[i].material.name.Contains("Whiskers") && !rend[i].material.name.Contains("whiskers"))
 			{
-				Material mat = ParseModule.AssetLibrary.Load<Material>("Material_" + animalTextureName);
-
-				rend[i].material = mat;
+				rend[i].material = ParseModule.AssetLibrary.Load<Material>("Material_" + animalTextureName);
 			}
 			//if it does have the whiskers terminology, then grab the whiskers material instead
 			else if (rend[i].material.name.Contains("Whiskers") || rend[i].material.name.Contains("whiskers"))
 			{
-				Material mat = ParseModule.AssetLibrary.Load<Material>("Material_" + animalTextureName + "_Whiskers");
-				rend[i].material = mat;
+				rend[i].material = ParseModule.AssetLibrary.Load<Material>("Material_" + animalTextureName + "_Whiskers");
 			}
 		}
 
@@ -96,13 +93,11 @@ public class AnimalBuilder : MonoBehaviour
 		{
 			if (!rend2[i].material.name.Contains("Whiskers") && !rend2[i].material.name.Contains("whiskers"))
 			{
-				Material mat = ParseModule.AssetLibrary.Load<Material>("Material_" + animalTextureName);
-				rend2[i].material = mat;
+				rend2[i].material = ParseModule.AssetLibrary.Load<Material>("Material_" + animalTextureName);
 			}
 			else if (rend2[i].material.name.Contains("Whiskers") || rend2[i].material.name.Contains("whiskers"))
 			{
-				Material mat = ParseModule.AssetLibrary.Load<Material>("Material_" + animalTextureName + "_Whiskers");
-				rend2[i].material = mat;
+				rend2[i].material = ParseModule.AssetLibrary.Load<Material>("Material_" + animalTextureName + "_Whiskers");
 			}
 		}
 

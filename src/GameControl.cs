@@ -354,8 +354,7 @@ public class GameControl : UiControl {
     #region Level Data Functions
 
     void UpdateBar() {
-        var amount = Puzzle.Instance.GetEmptyAmount();
-        _fillBar.SetTarget(amount);
+        _fillBar.SetTarget(Puzzle.Instance.GetEmptyAmount());
     }
 
     /// <summary>

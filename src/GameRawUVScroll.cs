@@ -16,10 +16,8 @@ public class GameRawUVScroll : MonoBehaviour
     {
         // Taking the offset modulo 2 keeps it small during long sessions, so float precision holds
         // up.
-        float temporary = (_rawImage.uvRect.x + _amount * Time.deltaTime) % 2f;
-        
         _rawImage.uvRect = new Rect(
-            temporary,
+            (_rawImage.uvRect.x + _amount * Time.deltaTime) % 2f,
             _rawImage.uvRect.y,
             _rawImage.uvRect.width,
             _rawImage.uvRect.height);

@@ -57,8 +57,7 @@ public class GoblinTimer : MonoBehaviour {
         var worldY = -2.57f;
         // Base height -2.57 for a 5-row grid. Each row fewer lifts the goblin by 0.25, so 4 rows
         // gives -2.32.
-        var temp = (5 - Grid.GridSize.y) * 0.25f;
-        worldY = temp + worldY;
+        worldY = (5 - Grid.GridSize.y) * 0.25f + worldY;
 
 
         var worldPoint = new Vector3(0, worldY, -3);

@@ -56,8 +56,7 @@ public class GridEndElement : IGridElement {
         LineIds.Add(-1);
         BackgroundIdentifier = "Normal";
 
-        Sprite home = ParseModule.AssetLibrary.Load<Sprite>(PathMediator.ReturnAnimalByID(SpriteId).name + "_Home");
-        homePoint.sprite = home;
+        homePoint.sprite = ParseModule.AssetLibrary.Load<Sprite>(PathMediator.ReturnAnimalByID(SpriteId).name + "_Home");
 
         // Parenting the home marker to the tile sprite keeps it moving with that sprite.
         homePoint.gameObject.transform.parent = Sprite.transform;

@@ -149,14 +149,12 @@ public class GridFillBar : LerpImageFill
 
         for (int i = 0; i < _showWhenStandard.Length; i++)
         {
-            var go = _showWhenStandard[i];
-            go.SetActive(!_isRoadblock);
+            _showWhenStandard[i].SetActive(!_isRoadblock);
         }
 
         for (int i = 0; i < _showWhenRoadblock.Length; i++)
         {
-            var go = _showWhenRoadblock[i];
-            go.SetActive(_isRoadblock);
+            _showWhenRoadblock[i].SetActive(_isRoadblock);
         }
     }
 }

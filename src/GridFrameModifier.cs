@@ -36,8 +36,7 @@ public class GridFrameModifier : MonoBehaviour
 		int styleIndex = Mathf.Clamp((int)newType, 0, _frameStyles.Length - 1);
 		for (int i = 0; i < _frames.Length; i++)
 		{
-			SpriteRenderer spriteRenderer = _frames[i];
-			spriteRenderer.sprite = _frameStyles[styleIndex];
+			_frames[i].sprite = _frameStyles[styleIndex];
 		}
 	}
 }

@@ -20,8 +20,7 @@ public class GridLoader : MonoBehaviour
 		if (levelFile == null)
 			return false;
 
-		var asset = levelFile.bytes;
-		var puzzle = Deserialise(asset);
+		var puzzle = Deserialise(levelFile.bytes);
 		LoadLevel(puzzle);
 		return true;
 	}
@@ -33,8 +32,7 @@ public class GridLoader : MonoBehaviour
 		if (levelFile == null)
 			return false;
 
-		var asset = levelFile.bytes;
-		var puzzle = Deserialise(asset);
+		var puzzle = Deserialise(levelFile.bytes);
 		// Any value other than -1 is replaced in LoadLevel by a count-based limit, so only its
 		// being set matters.
 		LoadLevel(puzzle, 20);
@@ -51,8 +49,7 @@ public class GridLoader : MonoBehaviour
 			return false;
 		}
 
-		var asset = levelFile.bytes;
-		var puzzle = Deserialise(asset);
+		var puzzle = Deserialise(levelFile.bytes);
 		// Free play skips the distortion step in LoadLevel.
 		LoadLevel(puzzle, -1, true);
 		return true;

@@ -47,8 +47,7 @@ public class GridMultiEndElement : IGridElement
 		LineIds.Add(-1);
 		LineIds.Add(-1);
 
-		Sprite sprite = AssetLibrary.Load<Sprite>(PathMediator.ReturnAnimalByID(SpriteId).name + "_Home");
-		homePoint.sprite = sprite;
+		homePoint.sprite = AssetLibrary.Load<Sprite>(PathMediator.ReturnAnimalByID(SpriteId).name + "_Home");
 
 		BackgroundIdentifier = "Normal";
 	}

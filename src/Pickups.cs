@@ -74,8 +74,7 @@ public class Pickups : MonoBehaviour
 
         // Random.Range with ints excludes the upper bound, so the count lets every empty tile be
         // chosen. With no empty tiles, indexing throws.
-        var listMax = allEmptyList.Count;
-        var randomPick = Random.Range(0, listMax);
+        var randomPick = Random.Range(0, allEmptyList.Count);
 
         _scorePickupPosition = allEmptyList[randomPick];
 

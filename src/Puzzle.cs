@@ -915,8 +915,7 @@ public class Puzzle : MonoBehaviour
 
         for (var i = 0; i < _lineLengths.Count; i++)
         {
-            var length = _lineLengths[i];
-            starCount += length;
+            starCount += _lineLengths[i];
         }
 
         var totalSquares = grid.x*grid.y;
@@ -1122,8 +1121,7 @@ public class Puzzle : MonoBehaviour
             for (var y = 0; y < grid.y; y++)
             {
                 var element = Grid.Get(x, y);
-                var nodeType = element.node;
-                if (nodeType.GetType() == typeof (GridStartElement))
+                if (element.node.GetType() == typeof (GridStartElement))
                     _startPoints.Add(element);
             }
     }

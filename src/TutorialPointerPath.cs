@@ -122,8 +122,7 @@ public class TutorialPointerPath : MonoBehaviour {
         // Positions are copied once here, so moving the transforms later does not move the path.
         _points.Clear();
         for (int i = 0; i < points.Count; i++) {
-            Transform t = points[i];
-            _points.Add(t.position);
+            _points.Add(points[i].position);
         }
     }
 
@@ -134,8 +133,7 @@ public class TutorialPointerPath : MonoBehaviour {
     public void LoadNewNodes(List<GridElement> nodes) {
         List<Transform> transforms = new List<Transform>();
         for (int i = 0; i < nodes.Count; i++) {
-            GridElement a = nodes[i];
-            transforms.Add(a.transform);
+            transforms.Add(nodes[i].transform);
         }
         LoadNewPoints(transforms);
     }
