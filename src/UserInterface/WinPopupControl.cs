@@ -77,7 +77,7 @@ namespace UserInterface
         private const float _ANIM_TIME = .15f;
 
         /// <summary>
-        /// Appears to be unused in this class.
+        /// The most stars that one win can add to the total.
         /// </summary>
         private const int _DIFF_MAX = 3;
         
@@ -333,7 +333,7 @@ namespace UserInterface
             
             // Example: gaining 2 new stars gives starToDisplay 1, so steps 2 and 3 add 1 and 2 to
             // the total shown.
-            int starToDisplay = 3 - _starDifference;
+            int starToDisplay = _DIFF_MAX - _starDifference;
             int remainderTotal = Mathf.Max(plusTotal - starToDisplay, 0);
 
             if (instant)
