@@ -874,7 +874,7 @@ public class Puzzle : MonoBehaviour
         {
             // Point at hint.
             if ((StorageMediator.GetScore(lastLevel.map, lastLevel.quest, lastLevel.level)).score <= 0 &&
-                ParseModule.UserController.LocalUser.GameState.Hints == 3)
+                ParseModule.UserController.LocalUser.GameState.Hints == ParseModule.Constants.INITIAL_HINTS)
             {
                 UserInterface.System.PopupMachine.Spawn(new TutorialHintPopup(), false);
             }
