@@ -145,13 +145,13 @@ public class AnimalCycle : MonoBehaviour
     {
         Debug.Log("About to play legacy animation");
         anim.CrossFade("Home");
-        StartCoroutine(ResumeIde(anim));
+        StartCoroutine(ResumeIdle(anim));
     }
 
     /// <summary>
     /// Waits for the "Home" clip to stop, then crossfades back to "Idle" and allows taps again.
     /// </summary>
-    private IEnumerator ResumeIde(Animation anim)
+    private IEnumerator ResumeIdle(Animation anim)
     {
         while (anim.isPlaying)
             yield return null;
