@@ -67,7 +67,7 @@ public class AnimalCycle : MonoBehaviour
                 {
                     onHit[i] = () =>
                     {
-                        PlayMechanimAnimation(mech);
+                        PlayMecanimAnimation(mech);
                     };
                 }
                 else
@@ -134,7 +134,7 @@ public class AnimalCycle : MonoBehaviour
         }
     }
 
-    private void PlayMechanimAnimation(Animator animator)
+    private void PlayMecanimAnimation(Animator animator)
     {
         animator.SetTrigger("Hit");
         // Cleared right after the trigger, so a Mecanim model can be tapped again at once.
