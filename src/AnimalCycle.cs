@@ -43,14 +43,14 @@ public class AnimalCycle : MonoBehaviour
             AnimalBuilder abuilder = animal.GetComponent<AnimalBuilder>();
             // With an AnimalBuilder the spawned animal is used, otherwise the loaded object
             // itself.
-            GameObject button = abuilder == null ? animal : abuilder.SpawnAnimal(false);
+            GameObject model = abuilder == null ? animal : abuilder.SpawnAnimal(false);
             Debug.Log("watch model to load is: " + models[i]);
-            button.transform.parent = animalParent;
+            model.transform.parent = animalParent;
             if (abuilder != null)
                 Destroy(animal);
-            button.transform.localPosition = Vector3.zero;
-            button.transform.localEulerAngles = Vector3.zero;
-            Animation anim = button.GetComponentInChildren<Animation>();
+            model.transform.localPosition = Vector3.zero;
+            model.transform.localEulerAngles = Vector3.zero;
+            Animation anim = model.GetComponentInChildren<Animation>();
             if (anim != null)
             {
                 // A legacy Animation anywhere in the children is preferred over an Animator on the
@@ -62,7 +62,7 @@ public class AnimalCycle : MonoBehaviour
             }
             else
             {
-                Animator mech = button.GetComponent<Animator>();
+                Animator mech = model.GetComponent<Animator>();
                 if (mech != null)
                 {
                     onHit[i] = () =>
@@ -81,10 +81,10 @@ public class AnimalCycle : MonoBehaviour
                     };
                 }
             }
-            button.SetActive(false);
+            model.SetActive(false);
             // For example, a scale of 0.5 gives localScale (0.5, 0.5, 0.5).
-            button.transform.localScale = new Vector3(1, 1, 1) * models[i].scale;
-            animals[i] = button;
+            model.transform.localScale = new Vector3(1, 1, 1) * models[i].scale;
+            animals[i] = model;
         }
 
         // startingIndex must lie within 0 and models.Count - 1.
