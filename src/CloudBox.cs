@@ -21,16 +21,16 @@ public class CloudBox : MonoBehaviour {
 	private int index;
 
 	/// <summary>
-	/// index marks the nearest cloud in the ring; Closest and Furtherest wrap it, e.g. index -1
-	/// with 4 clouds gives Closest 3 and Furtherest 2.
+	/// index marks the nearest cloud in the ring; Closest and Furthest wrap it, e.g. index -1
+	/// with 4 clouds gives Closest 3 and Furthest 2.
 	/// </summary>
 	private int Closest { get { return Mod(index, _clouds.Count); } }
-	private int Furtherest { get { return Mod(index + (_clouds.Count-1), _clouds.Count); } }
+	private int Furthest { get { return Mod(index + (_clouds.Count-1), _clouds.Count); } }
 
 	public static CloudBox Instance;
 
 	public bool autoSpawn;
-	private float _cuttoff;
+	private float _cutoff;
 
 	void Awake() {
 		Instance = this;
@@ -38,11 +38,11 @@ public class CloudBox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A cuttoff of -1 leaves forward respawns in Update uncapped; pass a z to cap how far clouds
+	/// A cutoff of -1 leaves forward respawns in Update uncapped; pass a z to cap how far clouds
 	/// reach.
 	/// </summary>
-	public void SetUp(float cuttoff = -1) {
-		_cuttoff = cuttoff;
+	public void SetUp(float cutoff = -1) {
+		_cutoff = cutoff;
 		// One cloud per spacing step: length 6 and spacing 2.5 give clouds at 0, 2.5 and 5.
 		for(float z = 0; z < cloudZoneLength; z += spacing) {
 			var cloudPrefab = cloudPrefabs[Random.Range(0, cloudPrefabs.Length)];
@@ -61,9 +61,9 @@ public class CloudBox : MonoBehaviour {
 
 			// out of bounds
 			if(_clouds[i].transform.position.z < cam.transform.position.z - 2) {
-				float newZDist = Mathf.Max(_clouds[Furtherest].transform.position.z + spacing, cam.transform.position.z + cloudZoneLength);
-				// Past the cuttoff this cloud waits; the remaining clouds still move this frame.
-				if(_cuttoff >= 0 && newZDist > _cuttoff) continue;
+				float newZDist = Mathf.Max(_clouds[Furthest].transform.position.z + spacing, cam.transform.position.z + cloudZoneLength);
+				// Past the cutoff this cloud waits; the remaining clouds still move this frame.
+				if(_cutoff >= 0 && newZDist > _cutoff) continue;
 				_clouds[i].RandomSpawn(cloudZoneWidth, newZDist);
 				index += 1;
 			} else if(_clouds[i].transform.position.z > cam.transform.position.z + cloudZoneLength + 2) {
@@ -75,12 +75,12 @@ public class CloudBox : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// C# % keeps the sign of x, so negative indexes are folded into 0..diviser-1; diviser must be
+	/// C# % keeps the sign of x, so negative indexes are folded into 0..divisor-1; divisor must be
 	/// nonzero.
 	/// </summary>
-	int Mod(int x, int diviser) {
-		int val = x % diviser;
-		if(val < 0) val = diviser + val;
+	int Mod(int x, int divisor) {
+		int val = x % divisor;
+		if(val < 0) val = divisor + val;
 		return val;
 	}
 }
