@@ -134,25 +134,25 @@ public class QuickplaySlide : MonoBehaviour
     }
     
     /// <summary>
-    /// "opened" is true for every status except Open; the cover, ribbon and closed description show
+    /// "covered" is true for every status except Open; the cover, ribbon and closed description show
     /// in all of those. Art is loaded only when the pack is Open.
     /// </summary>
     private void SetImmediateStatus(Status status)
     {
-        bool opened = status != Status.Open;
+        bool covered = status != Status.Open;
         _textLock.SetActive(status == Status.Locked);
-        _background.SetActive(!opened);
-        _cover.SetActive(opened);
-        _icon.SetActive(!opened);
-        _openDesc.SetActive(!opened);
-        _closedDesc.SetActive(opened);
-        _ribbon.SetActive(opened);
+        _background.SetActive(!covered);
+        _cover.SetActive(covered);
+        _icon.SetActive(!covered);
+        _openDesc.SetActive(!covered);
+        _closedDesc.SetActive(covered);
+        _ribbon.SetActive(covered);
         _ribbonAnimatedVersion.SetActive(false);
         _currentStatus = status;
         // Star unlock text shows only for Locked, and is hidden anyway when the requirement is
         // zero or less.
         SetStarUnlockTextActive(status == Status.Locked);
-        if(!opened)
+        if(!covered)
         {
             SetImages();
         }
