@@ -67,8 +67,8 @@ public class SplashThemeSwap : MonoBehaviour
     /// <summary>
     /// Resizes the icon if needed.
     /// </summary>
-    /// <param name="newSize">New sprite that is being used.</param>
-    private void UpdateSpriteSize(Sprite newSize)
+    /// <param name="newSprite">New sprite that is being used.</param>
+    private void UpdateSpriteSize(Sprite newSprite)
     {
         RectTransform rect = _actingSprite.transform as RectTransform;
 
@@ -79,6 +79,6 @@ public class SplashThemeSwap : MonoBehaviour
 
         // Bounds are in world units, so multiplying by pixels per unit gives the native pixel
         // size. Example: 2 units at 100 ppu gives 200.
-        rect.sizeDelta = newSize.bounds.size * newSize.pixelsPerUnit;
+        rect.sizeDelta = newSprite.bounds.size * newSprite.pixelsPerUnit;
     }
 }
