@@ -15,23 +15,23 @@ public class QuestBreakdown
 	{
 		int availableBundles = MapsDownloaded ();
 		
-		bool breakdown = !FileIO.FileExists(FileName, string.Empty);
+		bool needsBreakdown = !FileIO.FileExists(FileName, string.Empty);
 		
 		//if this file exists, the amount of bundles available should match what we load up
-		if (!breakdown)
+		if (!needsBreakdown)
 		{
 			Breakdown loadedBreakdown = FileIO.Deserialize<Breakdown>(File.ReadAllText(FileName));
 			// Each bundle holds two map chunks, so a stored breakdown is reused only if its length
 			// is twice the bundle count; otherwise it is rebuilt.
-			breakdown = (availableBundles * 2 != loadedBreakdown.breakdown.Length);
-			if (!breakdown)
+			needsBreakdown = (availableBundles * 2 != loadedBreakdown.breakdown.Length);
+			if (!needsBreakdown)
 			{
 				MapConstants.SetPuzzleBreakdown(loadedBreakdown);
 			}
 		}
 
 		//if we haven't loaded a breakdown, create one
-		if (breakdown)
+		if (needsBreakdown)
 		{
 			UpdateBreakDown(availableBundles, callback);
 		}
