@@ -120,13 +120,13 @@ namespace UserInterface {
 		void ShowQuickPlayUnlockPopups(Dictionary<string, ParseModule.AssetTrigger.TriggerCondition> triggers) {
 			Debug.Log("Downloaded " + triggers.Count + " bundles with triggers");
 			if (triggers.Count > 0) {
-				foreach (var tmp in triggers) {
-					Debug.Log("Downloaded bundle for product: " + tmp.Key);
-					if (!ProductList.AllProducts.ContainsKey(tmp.Key)) {
+				foreach (var trigger in triggers) {
+					Debug.Log("Downloaded bundle for product: " + trigger.Key);
+					if (!ProductList.AllProducts.ContainsKey(trigger.Key)) {
 						continue;
 					}
 
-					var product = ProductList.AllProducts[tmp.Key] as Purchasing.QuickPlayPackProduct;
+					var product = ProductList.AllProducts[trigger.Key] as Purchasing.QuickPlayPackProduct;
 					if (product == null) {
 						continue;
 					}
