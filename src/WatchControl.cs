@@ -62,11 +62,11 @@ public class WatchControl : UiControl
         _usedPips.Add(pip.GetComponent<Image>());
         for (int i = 1; i < _amount; i++)
         {
-            GameObject pool = Instantiate(pip);
+            GameObject newPip = Instantiate(pip);
             // Passing false keeps the copy's local layout under the same parent as the template
             // pip.
-            pool.transform.SetParent(pip.transform.parent, false);
-            _usedPips.Add(pool.GetComponent<Image>());
+            newPip.transform.SetParent(pip.transform.parent, false);
+            _usedPips.Add(newPip.GetComponent<Image>());
         }
 
         SelectCurrentPip();
