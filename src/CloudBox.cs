@@ -46,7 +46,7 @@ public class CloudBox : MonoBehaviour {
 		// One cloud per spacing step: length 6 and spacing 2.5 give clouds at 0, 2.5 and 5.
 		for(float z = 0; z < cloudZoneLength; z += spacing) {
 			var cloudPrefab = cloudPrefabs[Random.Range(0, cloudPrefabs.Length)];
-			var instance = Instantiate(cloudPrefab) as GameObject;
+			var instance = Instantiate(cloudPrefab);
 			instance.transform.parent = transform;
 			var cloud = instance.GetComponent<Cloud>();
 			_clouds.Add(cloud);

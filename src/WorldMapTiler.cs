@@ -271,7 +271,7 @@ public class WorldMapTiler : MonoBehaviour
         // Clouded maps share one local prefab; uncovered maps load "chunk" + index from
         // AssetLibrary.
         GameObject go = ChunkUncovered(chunkIndex) ? ParseModule.AssetLibrary.Load<GameObject>("chunk" + chunkIndex) : Resources.Load<GameObject>("ChunkClouded");
-        GameObject newChunk = Instantiate(go) as GameObject;
+        GameObject newChunk = Instantiate(go);
         newChunk.transform.parent = transform;
 
         return SetupChunk(newChunk, chunkIndex);
@@ -290,7 +290,7 @@ public class WorldMapTiler : MonoBehaviour
                 return;
             }
             Destroy(_chunks[indexInLoaded].gameObject);
-            GameObject newChunk = Instantiate(chunk) as GameObject;
+            GameObject newChunk = Instantiate(chunk);
             WorldChunk final = newChunk.GetComponent<WorldChunk>();
             _chunks[indexInLoaded] = final;
 
