@@ -82,7 +82,7 @@ public class CenterMapToPosition : MonoBehaviour
 				ShowScrollUp = false;
 			}
 		}
-		else if(currCamDiff < -50)
+		else if(currCamDiff < -DistanceTillIndicator)
 		{
 			if(teleportArrow != -1)
 			{

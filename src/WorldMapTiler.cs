@@ -134,7 +134,7 @@ public class WorldMapTiler : MonoBehaviour
             int pos = (start + i);
             if (!MapsLoaded.Contains(pos))
             {
-                int chunkPos = pos % 3;
+                int chunkPos = pos % _LOADED_CHUNKS;
                 Destroy(_chunks[chunkPos].gameObject); // Destroy the old and replace
                 // The current map gets the chunk spawned above rather than a second one.
                 _chunks[chunkPos] = pos != prog.map ? SpawnNewChunk(pos) : chunk;
