@@ -24,8 +24,7 @@ public class QuickplayAcornPurchasePopupControl : AnimatedPopupControl
         name = name.RichToPlainText();
         string price = popup.DisplayProduct.GetPrice();
 
-        string temp = I2.Loc.ScriptLocalization.Get("QPCONFIRM_SubText");
-        _mainText.text = string.Format(temp, name, price);
+        _mainText.text = string.Format(I2.Loc.ScriptLocalization.Get("QPCONFIRM_SubText"), name, price);
     }
 
     public void Confirm()

@@ -48,8 +48,7 @@ public class QuickplayState : UiState
         if (!PlayerPrefs.HasKey(_PPREF_LOADED_QUICKPLAY))
         {
             PlayerPrefs.SetInt(_PPREF_LOADED_QUICKPLAY, 1);
-            Popup pop = new QuickplayIntroPopup();
-            PopupMachine.Spawn(pop, true);
+            PopupMachine.Spawn(new QuickplayIntroPopup(), true);
         }
     }
 

@@ -57,8 +57,7 @@ namespace UserInterface
 	    {
             if (!SocialNetwork.Service.IsLoggedIn)
             {
-                var popup = new ConnectHelpPopup("CONH_InviteFriends");
-                PopupMachine.Spawn(popup);
+                PopupMachine.Spawn(new ConnectHelpPopup("CONH_InviteFriends"));
             }
             else
             {
@@ -70,8 +69,7 @@ namespace UserInterface
         {
             if (!SocialNetwork.Service.IsLoggedIn)
             {
-                var popup = new ConnectHelpPopup("CONH_SendLives");
-                PopupMachine.Spawn(popup);
+                PopupMachine.Spawn(new ConnectHelpPopup("CONH_SendLives"));
             }
             else
             {

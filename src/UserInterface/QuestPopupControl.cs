@@ -116,8 +116,7 @@ namespace UserInterface
         {
             for (int i = 0; i < _selectedOverlays.Length; i++)
             {
-                GameObject obj = _selectedOverlays[i];
-                obj.SetActive(false);
+                _selectedOverlays[i].SetActive(false);
             }
 
             _selectedLevel = index;
