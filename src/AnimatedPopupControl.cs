@@ -64,7 +64,7 @@ public class AnimatedPopupControl : PopupControl
         return false;
     }
 
-    protected virtual bool OverrideBackgroundFaceAmount()
+    protected virtual bool OverrideBackgroundFadeAmount()
     {
         return true;
     }
@@ -72,7 +72,7 @@ public class AnimatedPopupControl : PopupControl
     private void SetBackgroundAmount()
     {
         // Subclasses can return false to keep the fade's own target color.
-        if (!OverrideBackgroundFaceAmount() || _backgroundFade == null)
+        if (!OverrideBackgroundFadeAmount() || _backgroundFade == null)
         {
             return;
         }

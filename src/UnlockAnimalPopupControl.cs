@@ -125,7 +125,7 @@ public class UnlockAnimalPopupControl : AnimatedPopupControl
 		return true;
 	}
 
-	protected override bool OverrideBackgroundFaceAmount()
+	protected override bool OverrideBackgroundFadeAmount()
 	{
 		return false;
 	}

@@ -257,7 +257,7 @@ public class UnlockPopupControl : AnimatedPopupControl
 		return true;
 	}
 
-	protected override bool OverrideBackgroundFaceAmount()
+	protected override bool OverrideBackgroundFadeAmount()
 	{
 		return false;
 	}
