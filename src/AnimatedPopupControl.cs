@@ -86,7 +86,7 @@ public class AnimatedPopupControl : PopupControl
 
     private IEnumerator AnimationDelay(bool open, System.Action callback)
     {
-        bool closedStateReached = false;
+        bool targetStateReached = false;
 
         IsAnimating = true;
 
@@ -131,12 +131,12 @@ public class AnimatedPopupControl : PopupControl
 
         // Ends only when, outside a transition, layer 0 is in the state named for the direction; a
         // missing state name would loop forever.
-        while (!closedStateReached)
+        while (!targetStateReached)
         {
             if (!_animationController.IsInTransition(0))
             {
                 AnimatorStateInfo stateInfo = _animationController.GetCurrentAnimatorStateInfo(0);
-                closedStateReached = stateInfo.IsName(open ? OPEN_ANIM : CLOSE_ANIM);
+                targetStateReached = stateInfo.IsName(open ? OPEN_ANIM : CLOSE_ANIM);
             }
 
             yield return new WaitForEndOfFrame();
