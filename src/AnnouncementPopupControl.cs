@@ -55,7 +55,7 @@ public class AnnouncementPopupControl : AnimatedPopupControl
         if (!string.IsNullOrEmpty(_announcement.unit))
         {
             // The reward is granted as soon as the popup opens, before any button is pressed.
-            ValidateProduct(_announcement.unit, _announcement.amount);
+            GrantReward(_announcement.unit, _announcement.amount);
         }
     }
 
@@ -173,7 +173,7 @@ public class AnnouncementPopupControl : AnimatedPopupControl
 
     #region PRIVATE METHODS
 
-    private void ValidateProduct(string unit, int amount)
+    private void GrantReward(string unit, int amount)
     {
         // Unknown units grant nothing; acorns go straight to the wallet and the rest count as
         // virtual goods.
