@@ -40,14 +40,14 @@ public class BestiaryAnimalSelect : MonoBehaviour
         // checks are skipped entirely.
         if (state == null)
         {
-            int index1 = ParseModule.GameStateController.GameState.SelectedAnimals[index];
-            SetDisplayIndex(index1, _medalContainer.GetMedalFromIndex(index1));
+            int selectedAnimal = ParseModule.GameStateController.GameState.SelectedAnimals[index];
+            SetDisplayIndex(selectedAnimal, _medalContainer.GetMedalFromIndex(selectedAnimal));
             return;
         }
         else
         {
-            int index1 = state.SelectedAnimals[index];
-            SetDisplayIndex(index1, _medalContainer.GetMedalFromIndex(index1));
+            int selectedAnimal = state.SelectedAnimals[index];
+            SetDisplayIndex(selectedAnimal, _medalContainer.GetMedalFromIndex(selectedAnimal));
         }
         // The tutorial is held back while any popup is open; the intro popup can start it through
         // its own callback instead.

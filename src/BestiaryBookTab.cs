@@ -80,18 +80,18 @@ public class BestiaryBookTab : MonoBehaviour
     private void SpawnSprite(string resource)
     {
         HideSprite();
-        var newSprite = Resources.Load<GameObject>(resource);
-        if (newSprite == null)
+        var iconPrefab = Resources.Load<GameObject>(resource);
+        if (iconPrefab == null)
         {
             return;
         }
-        var instantiatedSprite = Instantiate(newSprite);
-        if (instantiatedSprite == null)
+        var icon = Instantiate(iconPrefab);
+        if (icon == null)
         {
             return;
         }
         // Passing false keeps the prefab's local layout under the image.
-        instantiatedSprite.transform.SetParent(_terrainSprite.transform, false);
+        icon.transform.SetParent(_terrainSprite.transform, false);
     }
 
     public void Init(int index, Sprite newSprite, BestiaryBookTabGroup parentGroup)

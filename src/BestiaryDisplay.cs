@@ -69,13 +69,13 @@ public class BestiaryDisplay : MonoBehaviour
         ShowResources("Bestiary/Locked");
     }
 
-    private void ShowResources(string imageResource, string descResource = null)
+    private void ShowResources(string imageResource, string iconResource = null)
     {
         // Clearing first keeps at most one image and one icon alive across repeated SetEntry
         // calls.
         ClearSpawns();
         LoadImage(imageResource);
-        LoadIcon(descResource);
+        LoadIcon(iconResource);
     }
 
     private void LoadImage(string resource)
