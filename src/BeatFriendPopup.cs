@@ -11,9 +11,9 @@ public class BeatFriendPopup : Popup
 	#region VARIABLES
     private BeatFriendData _beatData;
 
-    public BeatFriendPopup(BeatFriendData _data) 
+    public BeatFriendPopup(BeatFriendData data) 
     {
-        _beatData = _data;
+        _beatData = data;
     }
 
 	#endregion

@@ -68,7 +68,7 @@ public class FriendPanel : MonoBehaviour {
 
     private string FirstName(string name)
     {
-        return GetStringCompopnents(name, 0);
+        return GetStringComponent(name, 0);
     }
 
     private string LastName(string name)
@@ -82,7 +82,7 @@ public class FriendPanel : MonoBehaviour {
         return name.Substring(index, name.Length - index);
     }
 
-    private string GetStringCompopnents(string text, int component)
+    private string GetStringComponent(string text, int component)
     {
         var components = text.Split(' ');
 
