@@ -47,13 +47,13 @@ public class CrossPromotionOrb : MonoBehaviour
 
         // The full promotion bundle may be missing even when its icon loaded. In that case the tap
         // does nothing.
-        GameObject p = CrossPromotionMediator.GetPromotionObject(_promo);
+        GameObject promotion = CrossPromotionMediator.GetPromotionObject(_promo);
 
-        if (p == null)
+        if (promotion == null)
         {
             return;
         }
 
-        UserInterface.System.PopupMachine.Spawn(new CrossPromotionPopup(p), false);
+        UserInterface.System.PopupMachine.Spawn(new CrossPromotionPopup(promotion), false);
     }
 }

@@ -24,14 +24,14 @@ public class Promotion
     {
         if (Log.Validate(Log.Type.Server, Log.Verbosity.Entry)) { Debug.Log("Promotion - Init()"); }
 
-        List<string> cp = ConfigController.Config.CrossPromotionList;
+        List<string> configuredPromotions = ConfigController.Config.CrossPromotionList;
         currentPromotions = new List<string>();
 
-        for (int i = 0; i < cp.Count; i++)
+        for (int i = 0; i < configuredPromotions.Count; i++)
         {
-            if (AssetLibrary.BundleExists(cp[i]))
+            if (AssetLibrary.BundleExists(configuredPromotions[i]))
             {
-                currentPromotions.Add(cp[i]);
+                currentPromotions.Add(configuredPromotions[i]);
             }
         }
 
