@@ -192,11 +192,11 @@ namespace UserInterface.Store
 			{
 				UiState state = StateMachine.State as UiState;
 
-				Object resourceTest = state.GetResource(_SLIDE_RESOURCE);
+				Object resource = state.GetResource(_SLIDE_RESOURCE);
 
-				if (resourceTest is ProductSlideControl)
+				if (resource is ProductSlideControl)
 				{
-					prefab = resourceTest as ProductSlideControl;
+					prefab = resource as ProductSlideControl;
 				}
 				else
 				{
@@ -254,16 +254,16 @@ namespace UserInterface.Store
 				return null;
 			}
 
-			QuickplayDeal test = dealPrefab.GetComponent<QuickplayDeal>();
+			QuickplayDeal prefabDeal = dealPrefab.GetComponent<QuickplayDeal>();
 
-			if (test == null)
+			if (prefabDeal == null)
 			{
 				return null;
 			}
 
 			// Returns null when the icon has no QuickplayDeal component or the add fails, so
 			// callers must check the result.
-			QuickplayDeal deal = MainCanvas.Add<QuickplayDeal>(test, _dealParent, product.GetDisplayName(), false);
+			QuickplayDeal deal = MainCanvas.Add<QuickplayDeal>(prefabDeal, _dealParent, product.GetDisplayName(), false);
 
 			if (deal == null)
 			{
