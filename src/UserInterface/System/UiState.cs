@@ -78,8 +78,8 @@ namespace UserInterface.System {
             var asyncPreload = GetAsyncPreloadResources();
 
             // Despite the name, these are loaded at once with Resources.Load, not as requests.
-            foreach (var j in asyncPreload) {
-                _stateResources.Add(j, Resources.Load(j));
+            foreach (var resourceName in asyncPreload) {
+                _stateResources.Add(resourceName, Resources.Load(resourceName));
             }
         }
 
