@@ -104,8 +104,7 @@ public class AnnouncementPopupControl : AnimatedPopupControl
             {
                 // Keeps the image's proportions at the layout's width: 400 by 200 at width 300
                 // gives height 150.
-                float newHeight = (float)popTex.height / popTex.width * layout.preferredWidth;
-                layout.preferredHeight = newHeight;
+                layout.preferredHeight = (float)popTex.height / popTex.width * layout.preferredWidth;
             }
         }
         else

@@ -168,9 +168,8 @@ public class BeatFriendContentTiler : MonoBehaviour {
     {
         for (var i = 0; i < data.Length; ++i)
         {
-            var fData = data[i];
             // FriendPanelData is read from the same object by the panels' refresh below.
-            fData.selected = state;
+            data[i].selected = state;
         }
 
         for (var i = 0; i < panels.Length; ++i)

@@ -26,8 +26,7 @@ public class BestiaryTab : MonoBehaviour
 
     public static BestiaryTab Spawn(Transform newParent, int newIndex, BestiaryEntry entry, Action<int> triggerFunction, bool defaultSelected = false)
     {
-        BestiaryTab obj = Resources.Load<BestiaryTab>(_TAB_RESOURCE);
-        BestiaryTab spawn = Instantiate(obj);
+        BestiaryTab spawn = Instantiate(Resources.Load<BestiaryTab>(_TAB_RESOURCE));
 
         if (spawn == null)
         {

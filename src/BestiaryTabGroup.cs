@@ -85,8 +85,7 @@ public class BestiaryTabGroup : MonoBehaviour
     {
         for (int i = 0; i < _tabs.Count; i++)
         {
-            var tab = _tabs[i];
-            Destroy(tab.gameObject);
+            Destroy(_tabs[i].gameObject);
         }
         _tabs.Clear();
         int amount = BestiaryData.GetEntryCount(index);

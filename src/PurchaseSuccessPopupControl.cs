@@ -127,16 +127,12 @@ public class PurchaseSuccessPopupControl : AnimatedPopupControl
     {
         for(int i = 0; i < _useForPurchase.Length; i++)
         {
-            GameObject purchaseObj = _useForPurchase[i];
-
-            purchaseObj.SetActive(!isTotem);
+            _useForPurchase[i].SetActive(!isTotem);
         }
 
         for(int i = 0; i < _useForTotem.Length; i++)
         {
-            GameObject totemObj = _useForTotem[i];
-
-            totemObj.SetActive(isTotem);
+            _useForTotem[i].SetActive(isTotem);
         }
     }
 

@@ -52,11 +52,9 @@ public class PurchaseSuccessTotemReward : MonoBehaviour
     /// </summary>
     public void SetType(int type)
     {
-        int rewardType = type;
-
         for(int i = 0; i < _icons.Length; i++)
         {
-            _icons[i].SetActive(i == rewardType);
+            _icons[i].SetActive(i == type);
         }
     }
 }

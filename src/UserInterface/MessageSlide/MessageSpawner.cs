@@ -26,11 +26,9 @@ namespace UserInterface.MessageSlide
                 return null;
             }
 
-            Transform transform = newSlide.transform;
-
             // False keeps the prefab's local layout instead of preserving its world position under
             // the new parent.
-            transform.SetParent(parentTransform, false);
+            newSlide.transform.SetParent(parentTransform, false);
 
             newSlide.Init(data);
 

@@ -224,10 +224,8 @@ namespace UserInterface.Store
 				return;
 			}
 
-			Transform slideTransform = slide.transform;
-
 			// Passing false keeps the slide's local layout values instead of its world position.
-			slideTransform.SetParent(useScroll ? _scrollContainer : _container, false);
+			slide.transform.SetParent(useScroll ? _scrollContainer : _container, false);
 
 			slide.SetData(data);
 		}

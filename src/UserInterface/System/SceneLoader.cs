@@ -29,10 +29,8 @@ namespace UserInterface.System
 
 		private IEnumerator SceneLoad(string toScene, Action callback = null)
 		{
-			AsyncOperation async = Application.LoadLevelAsync(toScene);
-
 			// The callback runs only after the new scene has loaded.
-			yield return async;
+			yield return Application.LoadLevelAsync(toScene);
 
 			if (callback != null)
 			{
