@@ -41,7 +41,7 @@ public static class SpecialOffer
 	public static void CheckForSpawn()
 	{
 		// No random offer during the first 300 seconds since launch.
-		if (Time.realtimeSinceStartup < 300f)
+		if (Time.realtimeSinceStartup < OFFER_FREE_PERIOD)
 		{
 			return;
 		}
