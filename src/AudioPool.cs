@@ -164,7 +164,7 @@ public class AudioPool : MonoBehaviour
         }
     }
 
-    public void PlayeNewMusic(AudioClip clip, AudioClip secondClip, float fadeTime, float delay)
+    public void PlayNewMusic(AudioClip clip, AudioClip secondClip, float fadeTime, float delay)
     {
         if (music.clip == clip && music.isPlaying)
         {
