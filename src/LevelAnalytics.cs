@@ -64,7 +64,7 @@ public static class LevelAnalytics {
             {"Moves", moves},
             {"Stars", stars}
         });
-        UploadedIfNeeded();
+        UploadIfNeeded();
     }
 
     public static void SaveFail(int level) {
@@ -74,7 +74,7 @@ public static class LevelAnalytics {
             {"Score", 0}
         });
 
-        UploadedIfNeeded();
+        UploadIfNeeded();
     }
 
     public static void SaveRetryHit(int level) {
@@ -85,7 +85,7 @@ public static class LevelAnalytics {
             {"Retry", 1}
         });
 
-        UploadedIfNeeded();
+        UploadIfNeeded();
     }
 
     public static void SaveHintHit(int level) {
@@ -95,10 +95,10 @@ public static class LevelAnalytics {
             {"Score", 0},
             {"Hints", 1}
         });
-        UploadedIfNeeded();
+        UploadIfNeeded();
     }
 
-    private static void UploadedIfNeeded() {
+    private static void UploadIfNeeded() {
         if (!_uploading && cachedLevelAnalytics.Count >= CACHE_AMOUNT && Reachability.IsServerReachable) {
             UploadCachedAnalytics();
         }
