@@ -18,7 +18,7 @@ public static class LevelAnalytics {
     private static bool _uploading;
 
     private static int _shouldSubmit = -1;
-    private static bool _ShouldSubmit {
+    private static bool ShouldSubmit {
         get {
             // The roll happens once per session. With an allocation of 30, about 30% of sessions
             // submit anything.
@@ -56,7 +56,7 @@ public static class LevelAnalytics {
 	}
     
     public static void SaveLevelComplete(int level, float time, float score, int moves, int stars) {
-        if (!_ShouldSubmit) return;
+        if (!ShouldSubmit) return;
         cachedLevelAnalytics.Add(new Dictionary<string, object> {
             {"Level", level},
             {"Time", time},
@@ -68,7 +68,7 @@ public static class LevelAnalytics {
     }
 
     public static void SaveFail(int level) {
-        if (!_ShouldSubmit) return;
+        if (!ShouldSubmit) return;
         cachedLevelAnalytics.Add(new Dictionary<string, object> {
             {"Level", level},
             {"Score", 0}
@@ -78,7 +78,7 @@ public static class LevelAnalytics {
     }
 
     public static void SaveRetryHit(int level) {
-        if (!_ShouldSubmit) return;
+        if (!ShouldSubmit) return;
         cachedLevelAnalytics.Add(new Dictionary<string, object> {
             {"Level", level},
             {"Score", 0},
@@ -89,7 +89,7 @@ public static class LevelAnalytics {
     }
 
     public static void SaveHintHit(int level) {
-        if (!_ShouldSubmit) return;
+        if (!ShouldSubmit) return;
         cachedLevelAnalytics.Add(new Dictionary<string, object> {
             {"Level", level},
             {"Score", 0},
