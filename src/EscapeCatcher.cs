@@ -30,14 +30,14 @@ public class EscapeCatcher : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.Escape))
         {
             // Propogate the escape down.
-            PropogateEscape();
+            PropagateEscape();
         }
     }
 
     /// <summary>
     /// Propogates a back key press down to machines.
     /// </summary>
-    private void PropogateEscape()
+    private void PropagateEscape()
     {
         // Popups get the back key first. The state machine sees it only when no popup handled it.
         if (UserInterface.System.PopupMachine.Escape())
