@@ -67,10 +67,10 @@ namespace ParseModule
              get {
                  // Resources.Load runs on every get, even once the catalogue is cached. A missing
                  // TextAsset converts to false and yields an empty catalogue.
-                 var didLoadResourceBundleCatalogue = Resources.Load<TextAsset>("ResourceBundleCatalogue");
+                 var resourceBundleCatalogueAsset = Resources.Load<TextAsset>("ResourceBundleCatalogue");
                  return _resourceBundleCatalogue ?? 
-                        (_resourceBundleCatalogue = didLoadResourceBundleCatalogue
-                            ? FileIO.Deserialize<Dictionary<string, List<string>>>(didLoadResourceBundleCatalogue.bytes)
+                        (_resourceBundleCatalogue = resourceBundleCatalogueAsset
+                            ? FileIO.Deserialize<Dictionary<string, List<string>>>(resourceBundleCatalogueAsset.bytes)
                             : new Dictionary<string, List<string>>());
              }
          }
