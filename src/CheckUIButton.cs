@@ -18,7 +18,7 @@ using UnityEngine.UI;
 			}
 		}
 
-		Button ButtonRaycast() {
+		Button SelectedButton() {
 			if (EventSystem.current == null) {
 				return null;
 			}
@@ -30,7 +30,7 @@ using UnityEngine.UI;
 		}
 
 		void ValidateUp() {
-			Button button = ButtonRaycast();
+			Button button = SelectedButton();
 			if (button == null) return;
 			if (button.GetComponent<StopClickSound>() != null) return;
 			PlayClick();
