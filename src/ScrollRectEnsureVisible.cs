@@ -61,7 +61,7 @@ public class ScrollRectEnsureVisible : LerpBehaviour
                                     Mathf.Abs(contentHeight) > Mathf.Epsilon ? diff.y / contentHeight : 0f);
 
         // Clamp the result so it doesn't go offscreen.
-        Vector2 result = _scrollRect.normalizedPosition - (Vector2)percentOverflow;
+        Vector2 result = _scrollRect.normalizedPosition - percentOverflow;
         // Elastic and Clamped rects must stay within 0 to 1; only Unrestricted may go past.
         if (_scrollRect.movementType != ScrollRect.MovementType.Unrestricted)
         {
