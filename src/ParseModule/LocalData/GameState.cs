@@ -272,13 +272,11 @@ namespace ParseModule.LocalData {
             // With Scores as [[[a,b]],[[c],[d,e,f]]], this gives map 1, quest 1, level 2.
             var level = Scores[map][quest].Count - 1;
 
-            var ld = new LevelData {
+            return new LevelData {
                 map = map,
                 quest = quest,
                 level = level
             };
-
-            return ld;
         }
         #endregion
 
