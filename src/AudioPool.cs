@@ -205,8 +205,7 @@ public class AudioPool : MonoBehaviour
         {
             // List order sets the index later passed to PlayGrowLoop. GridSprites must already
             // hold a package for every id.
-            AudioClip clip = GridSprites.Instance.GetPathSound( ids[ i ] );
-            _lineEffects.Add( clip );
+            _lineEffects.Add( GridSprites.Instance.GetPathSound( ids[ i ] ) );
         }
     }
 
@@ -219,8 +218,7 @@ public class AudioPool : MonoBehaviour
             return;
         }
 
-        AudioClip clip = _lineEffects[ id ];
-        lineEffect.clip = clip;
+        lineEffect.clip = _lineEffects[ id ];
 
         // Setting _loopPlaying inside FadeAudioIn makes a running FadeAudioOut give up and leave
         // the loop playing.
@@ -259,8 +257,7 @@ public class AudioPool : MonoBehaviour
 
         for( int i = 0; i < effectSources.Count; i++ )
         {
-            AudioSource source = effectSources[ i ];
-            source.Stop();
+            effectSources[ i ].Stop();
         }
     }
 
