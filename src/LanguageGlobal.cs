@@ -77,40 +77,40 @@ public static class LanguageGlobal
     {
         switch (index)
         {
-            case 0:
+            case ENGLISH_I:
                 Change(ENGLISH_S);
                 break;
-            case 1:
+            case SPANISH_I:
                 Change(SPANISH_S);
                 break;
-            case 2:
+            case ITALIAN_I:
                 Change(ITALIAN_S);
                 break;
-            case 3:
+            case GERMAN_I:
                 Change(GERMAN_S);
                 break;
-            case 4:
+            case FRENCH_I:
                 Change(FRENCH_S);
                 break;
-            case 5:
+            case CHINESE_I:
                 Change(CHINESE_S);
                 break;
-            case 6:
+            case JAPANESE_I:
                 Change(JAPANESE_S);
                 break;
-            case 7:
+            case KOREAN_I:
                 Change(KOREAN_S);
                 break;
-            case 8:
+            case RUSSIAN_I:
                 Change(RUSSIAN_S);
                 break;
-            case 9:
+            case PORTUGUESE_I:
                 Change(PORTUGUESE_S);
                 break;
-            case 10:
+            case CHINESETRADITIONAL_I:
                 Change(CHINESETRADITIONAL_S);
                 break;
-            case 11:
+            case INDONESIAN_I:
                 Change(INDONESIAN_S);
                 break;
             default:
