@@ -228,7 +228,7 @@ public class AudioPool : MonoBehaviour
     //stop grow loop
     public void StopGrowLoop()
     {
-        _fadeOut = StartCoroutine(FadeAudioOut(lineEffect, 1.0f));
+        _fadeOut = StartCoroutine(FadeAudioOut(lineEffect, _fadeTime));
     }
 
     //clears the line effects
@@ -262,7 +262,7 @@ public class AudioPool : MonoBehaviour
     }
 
     //FADE IN FOR LOOP
-    public IEnumerator FadeAudioIn(AudioSource source, float volume, float fadeTime = 1.0f)
+    public IEnumerator FadeAudioIn(AudioSource source, float volume, float fadeTime = _fadeTime)
     {
         float index = 0;
         // The rate is per second. For example, fadeTime 0.4 gives 2.5, so index reaches 1 after
@@ -280,7 +280,7 @@ public class AudioPool : MonoBehaviour
     }
 
     //fade out for loop
-    public IEnumerator FadeAudioOut(AudioSource source,  float fadeTime = 1.0f)
+    public IEnumerator FadeAudioOut(AudioSource source,  float fadeTime = _fadeTime)
     {
         float startVolume = source.volume;
         float index = 0;
